@@ -1,0 +1,12 @@
+namespace FendaRex.ChannelSmart.DataLayer
+{
+    /// <summary>
+    /// Holds no members; only the public parameterless constructor is defined.
+    /// </summary>
+    public class TempData
+    {
+        public TempData()
+        {
+        }
+    }
+}

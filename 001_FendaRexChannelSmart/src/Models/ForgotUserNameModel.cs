@@ -1,0 +1,10 @@
+namespace FendaRex.ChannelSmart.Models
+{
+    public class ForgotUserNameModel
+    {
+        /// <summary>
+        /// The only field sent when recovering a username.
+        /// </summary>
+        public string email { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using System.IO;
+
+namespace FendaRex.ChannelSmart.Models
+{
+    public class ProfilePictureModel
+    {
+        public Guid UserId { get; set; }
+        /// <summary>
+        /// Stream is held here, not owned; whoever opens it decides when to dispose it.
+        /// </summary>
+        public Stream file { get; set; }
+        public string fileName { get; set; }
+
+    }
+}

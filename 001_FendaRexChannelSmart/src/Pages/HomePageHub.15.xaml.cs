@@ -1,0 +1,15 @@
+using System.ComponentModel;
+
+using Plugin.Multilingual;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+
+namespace FendaRex.ChannelSmart.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class HomePageHub : ContentPage, INotifyPropertyChanged
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using FendaRex.ChannelSmart.ViewModels;
+using System.ComponentModel;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace FendaRex.ChannelSmart.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    [XamlFilePath("Pages\\HomePageHub.xaml")]
+    public partial class HomePageHub : ContentPage, INotifyPropertyChanged
+    {
+    }
+}

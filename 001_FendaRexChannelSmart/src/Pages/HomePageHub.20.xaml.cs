@@ -1,0 +1,16 @@
+using FreshMvvm;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace FendaRex.ChannelSmart.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class HomePageHub : ContentPage
+    {        
+        public HomePageHub()
+		{
+			// Loads the XAML, which wires ItemSelected and ItemTapped handlers by method name.
+			InitializeComponent();
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using System.ComponentModel;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace FendaRex.ChannelSmart.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class HomePageHub : ContentPage, INotifyPropertyChanged
+    {
+    }
+}

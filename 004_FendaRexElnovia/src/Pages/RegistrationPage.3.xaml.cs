@@ -1,0 +1,339 @@
+using FendaRex.Elnovia.Models;
+using FendaRex.Elnovia.Pages.Popups;
+using FendaRex.Elnovia.Services;
+using FendaRex.Elnovia.Services.Interfaces;
+using FendaRex.Elnovia.Utilities;
+using FendaRex.Elnovia.Models.CommonSvcReqRes;
+using FendaRex.Elnovia.Helpers;
+using CarouselView.FormsPlugin.Abstractions;
+using ImageCircle.Forms.Plugin.Abstractions;
+using Microcharts;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Plugin.FilePicker;
+using Plugin.FilePicker.Abstractions;
+using Plugin.Media;
+using Plugin.Media.Abstractions;
+using Plugin.Multilingual;
+using Plugin.Permissions;
+using Plugin.Permissions.Abstractions;
+using Rg.Plugins.Popup.Extensions;
+using SkiaSharp;
+using System;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using FendaRex.Elnovia.ViewModels;
+using System.Net.Http;
+using Microsoft.CSharp.RuntimeBinder;
+using System.Runtime.CompilerServices;
+
+namespace FendaRex.Elnovia.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class RegistrationPage : ContentPage
+    {
+        /// <summary>
+        /// Every control field is set once, inside InitializeComponent, so all of them are null
+        /// until the constructor has run.
+        /// </summary>
+        private CircleImage ProfilePicImage;
+        private Label ProfileImageValidityMessage;
+        private Span FirstNamePromptLabel;
+        private Entry FirstNameEntry;
+        private Label FirstNameValidityLabel;
+        private Span LastNamePromptLabel;
+        private Entry LastNameEntry;
+        private Label LastNameValidityMessage;
+        private Span MobileNumberPromptLabel;
+        private Entry MobileNumberEntry;
+        private Span FirmNamePromptLabel;
+        private Entry entryFirmname;
+        private Label FirmNameValidityLabel;
+        private Label FirmNameInfo;
+        private Span RolePromptLabel;
+        private Picker JobRolePicker;
+        private Label RoleValidityLabel;
+        private Span DOBPromptLabel;
+        private DatePicker DOBEntry;
+        private Label MaritalStatusPromptLabel;
+        private Picker MaritalStatusPicker;
+        private StackLayout DOALayout;
+        private Label DOAPromptLabel;
+        private DatePicker DOAEntry;
+        private Label GenderPromptLabel;
+        private Picker GenderPicker;
+        private Span EmailIDPromptLabel;
+        private Entry EmailIDEntry;
+        private Label EmailIDValidityLabel;
+        private Span IdentityTypePromtLabel;
+        private Picker IdentityTypePicker;
+        private StackLayout stkAttachmentProof;
+        private Span PANCardPromptLabel;
+        private Entry PANCardEntry;
+        private Label lblIdentityTypeExample;
+        private Label PANCardValidityLabel;
+        private Label PANProofPromptLabel;
+        private Entry PANCardProofEntry;
+        private Image PANProofIcon;
+        private Label PANProofCriteriaLabel;
+        private Label PANProofValidityLabel;
+        private Label lblUserDetailsPromptLabel;
+        private Span Address1PromptLabel;
+        private Entry Address1Entry;
+        private Label Address1CriteriaLabel;
+        private Label Address1ValidityLabel;
+        private Span Address2PromptLabel;
+        private Entry Address2Entry;
+        private Label Address2CriteriaLabel;
+        private Label Address2ValidityLabel;
+        private Label Address3PromptLabel;
+        private Entry Address3Entry;
+        private Label Address3CriteriaLabel;
+        private Span CountryPromptLabel;
+        private Picker CountryPicker;
+        private Label CountryValidityLabel;
+        private Span StatePromptLabel;
+        private Picker StatesPicker;
+        private Label StateValidityLabel;
+        private Span DistrictPromptLabel;
+        private Picker DistrictPicker;
+        private Label DistrictValidityLabel;
+        private Span CityPromptLabel;
+        private Entry City;
+        private Label CityValidityLabel;
+        private Span PinCodePromptLabel;
+        private Entry PincodeEntry;
+        private Label PincodeValidityLabel;
+        private Label lblOrganisationDetailsPromptLabel;
+        private Image imgCheckBox;
+        private Label ChkValidityLabel;
+        private Span ShopNamePromptLabel;
+        private Label ShopNamevalueLabel;
+        private Label ShopNameValidityLabel;
+        private Span SAddress1PromptLabel;
+        private Entry SAddress1Entry;
+        private Label SAddress1CriteriaLabel;
+        private Label SAddress1ValidityLabel;
+        private Span SAddress2PromptLabel;
+        private Entry SAddress2Entry;
+        private Label SAddress2CriteriaLabel;
+        private Label SAddress2ValidityLabel;
+        private Label SAddress3PromptLabel;
+        private Entry SAddress3Entry;
+        private Label SAddress3CriteriaLabel;
+        private Span SCountryPromptLabel;
+        private Picker SCountryPicker;
+        private Label SCountryValidityLabel;
+        private Span SStatePromptLabel;
+        private Picker SStatesPicker;
+        private Label SStateValidityLabel;
+        private Span SDistrictPromptLabel;
+        private Picker SDistrictPicker;
+        private Label SDistrictValidityLabel;
+        private Span SCityPromptLabel;
+        private Entry SCity;
+        private Label SCityValidityLabel;
+        private Span SPinCodePromptLabel;
+        private Entry SPincodeEntry;
+        private Label SPincodeValidityLabel;
+        private Span SMobileNumberPromptLabel;
+        private Entry SMobile;
+        private Span SEmailIDPromptLabel;
+        private Entry SEmailIDEntry;
+        private Label SEmailIDValidityLabel;
+        private Label CaptchaTitleLabel;
+        private Entry CaptchaEntry;
+        private CustomGradientButton RegisterButton;
+        /// <summary>
+        /// Placed in the same root grid cell as the scroll view and added after it, so this layer
+        /// sits on top of the form.
+        /// </summary>
+        private Grid indicatorLayout;
+        private ActivityIndicator indicator;
+
+        public RegistrationPage ()
+        {
+            // This calls the hand-built InitializeComponent below, not a XAML-generated one, so it
+            // is the only place where the fields get assigned.
+            InitializeComponent ();
+        }
+
+        /// <summary>
+        /// A Span is not a View and cannot go into a layout, so it is wrapped in a Label's
+        /// FormattedText. The caller keeps the Span field so that setting its text later changes
+        /// the shown label.
+        /// </summary>
+        private static Label PromptLabel(Span span)
+        {
+            return new Label { FormattedText = new FormattedString { Spans = { span } } };
+        }
+
+        /// <summary>
+        /// Children are added in display order from top to bottom, so moving an Add call moves that
+        /// control on screen. DOALayout and stkAttachmentProof each group their controls, so one
+        /// IsVisible change shows or hides the whole group. In proofRow the entry fills and
+        /// expands, taking the width the icon leaves free.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            var form = new StackLayout();
+
+            form.Children.Add(ProfilePicImage = new CircleImage());
+            form.Children.Add(ProfileImageValidityMessage = new Label());
+
+            form.Children.Add(PromptLabel(FirstNamePromptLabel = new Span()));
+            form.Children.Add(FirstNameEntry = new Entry());
+            form.Children.Add(FirstNameValidityLabel = new Label());
+
+            form.Children.Add(PromptLabel(LastNamePromptLabel = new Span()));
+            form.Children.Add(LastNameEntry = new Entry());
+            form.Children.Add(LastNameValidityMessage = new Label());
+
+            form.Children.Add(PromptLabel(MobileNumberPromptLabel = new Span()));
+            form.Children.Add(MobileNumberEntry = new Entry());
+
+            form.Children.Add(PromptLabel(FirmNamePromptLabel = new Span()));
+            form.Children.Add(entryFirmname = new Entry());
+            form.Children.Add(FirmNameValidityLabel = new Label());
+            form.Children.Add(FirmNameInfo = new Label());
+
+            form.Children.Add(PromptLabel(RolePromptLabel = new Span()));
+            form.Children.Add(JobRolePicker = new Picker());
+            form.Children.Add(RoleValidityLabel = new Label());
+
+            form.Children.Add(PromptLabel(DOBPromptLabel = new Span()));
+            form.Children.Add(DOBEntry = new DatePicker());
+
+            form.Children.Add(MaritalStatusPromptLabel = new Label());
+            form.Children.Add(MaritalStatusPicker = new Picker());
+
+            DOALayout = new StackLayout();
+            DOALayout.Children.Add(DOAPromptLabel = new Label());
+            DOALayout.Children.Add(DOAEntry = new DatePicker());
+            form.Children.Add(DOALayout);
+
+            form.Children.Add(GenderPromptLabel = new Label());
+            form.Children.Add(GenderPicker = new Picker());
+
+            form.Children.Add(PromptLabel(EmailIDPromptLabel = new Span()));
+            form.Children.Add(EmailIDEntry = new Entry());
+            form.Children.Add(EmailIDValidityLabel = new Label());
+
+            form.Children.Add(PromptLabel(IdentityTypePromtLabel = new Span()));
+            form.Children.Add(IdentityTypePicker = new Picker());
+
+            stkAttachmentProof = new StackLayout();
+            stkAttachmentProof.Children.Add(PromptLabel(PANCardPromptLabel = new Span()));
+            stkAttachmentProof.Children.Add(PANCardEntry = new Entry());
+            stkAttachmentProof.Children.Add(lblIdentityTypeExample = new Label());
+            stkAttachmentProof.Children.Add(PANCardValidityLabel = new Label());
+            stkAttachmentProof.Children.Add(PANProofPromptLabel = new Label());
+            var proofRow = new StackLayout { Orientation = StackOrientation.Horizontal };
+            proofRow.Children.Add(PANCardProofEntry = new Entry { HorizontalOptions = LayoutOptions.FillAndExpand });
+            proofRow.Children.Add(PANProofIcon = new Image());
+            stkAttachmentProof.Children.Add(proofRow);
+            stkAttachmentProof.Children.Add(PANProofCriteriaLabel = new Label());
+            stkAttachmentProof.Children.Add(PANProofValidityLabel = new Label());
+            form.Children.Add(stkAttachmentProof);
+
+            form.Children.Add(lblUserDetailsPromptLabel = new Label());
+
+            form.Children.Add(PromptLabel(Address1PromptLabel = new Span()));
+            form.Children.Add(Address1Entry = new Entry());
+            form.Children.Add(Address1CriteriaLabel = new Label());
+            form.Children.Add(Address1ValidityLabel = new Label());
+
+            form.Children.Add(PromptLabel(Address2PromptLabel = new Span()));
+            form.Children.Add(Address2Entry = new Entry());
+            form.Children.Add(Address2CriteriaLabel = new Label());
+            form.Children.Add(Address2ValidityLabel = new Label());
+
+            form.Children.Add(Address3PromptLabel = new Label());
+            form.Children.Add(Address3Entry = new Entry());
+            form.Children.Add(Address3CriteriaLabel = new Label());
+
+            form.Children.Add(PromptLabel(CountryPromptLabel = new Span()));
+            form.Children.Add(CountryPicker = new Picker());
+            form.Children.Add(CountryValidityLabel = new Label());
+
+            form.Children.Add(PromptLabel(StatePromptLabel = new Span()));
+            form.Children.Add(StatesPicker = new Picker());
+            form.Children.Add(StateValidityLabel = new Label());
+
+            form.Children.Add(PromptLabel(DistrictPromptLabel = new Span()));
+            form.Children.Add(DistrictPicker = new Picker());
+            form.Children.Add(DistrictValidityLabel = new Label());
+
+            form.Children.Add(PromptLabel(CityPromptLabel = new Span()));
+            form.Children.Add(City = new Entry());
+            form.Children.Add(CityValidityLabel = new Label());
+
+            form.Children.Add(PromptLabel(PinCodePromptLabel = new Span()));
+            form.Children.Add(PincodeEntry = new Entry());
+            form.Children.Add(PincodeValidityLabel = new Label());
+
+            form.Children.Add(lblOrganisationDetailsPromptLabel = new Label());
+            form.Children.Add(imgCheckBox = new Image());
+            form.Children.Add(ChkValidityLabel = new Label());
+
+            form.Children.Add(PromptLabel(ShopNamePromptLabel = new Span()));
+            form.Children.Add(ShopNamevalueLabel = new Label());
+            form.Children.Add(ShopNameValidityLabel = new Label());
+
+            form.Children.Add(PromptLabel(SAddress1PromptLabel = new Span()));
+            form.Children.Add(SAddress1Entry = new Entry());
+            form.Children.Add(SAddress1CriteriaLabel = new Label());
+            form.Children.Add(SAddress1ValidityLabel = new Label());
+
+            form.Children.Add(PromptLabel(SAddress2PromptLabel = new Span()));
+            form.Children.Add(SAddress2Entry = new Entry());
+            form.Children.Add(SAddress2CriteriaLabel = new Label());
+            form.Children.Add(SAddress2ValidityLabel = new Label());
+
+            form.Children.Add(SAddress3PromptLabel = new Label());
+            form.Children.Add(SAddress3Entry = new Entry());
+            form.Children.Add(SAddress3CriteriaLabel = new Label());
+
+            form.Children.Add(PromptLabel(SCountryPromptLabel = new Span()));
+            form.Children.Add(SCountryPicker = new Picker());
+            form.Children.Add(SCountryValidityLabel = new Label());
+
+            form.Children.Add(PromptLabel(SStatePromptLabel = new Span()));
+            form.Children.Add(SStatesPicker = new Picker());
+            form.Children.Add(SStateValidityLabel = new Label());
+
+            form.Children.Add(PromptLabel(SDistrictPromptLabel = new Span()));
+            form.Children.Add(SDistrictPicker = new Picker());
+            form.Children.Add(SDistrictValidityLabel = new Label());
+
+            form.Children.Add(PromptLabel(SCityPromptLabel = new Span()));
+            form.Children.Add(SCity = new Entry());
+            form.Children.Add(SCityValidityLabel = new Label());
+
+            form.Children.Add(PromptLabel(SPinCodePromptLabel = new Span()));
+            form.Children.Add(SPincodeEntry = new Entry());
+            form.Children.Add(SPincodeValidityLabel = new Label());
+
+            form.Children.Add(PromptLabel(SMobileNumberPromptLabel = new Span()));
+            form.Children.Add(SMobile = new Entry());
+
+            form.Children.Add(PromptLabel(SEmailIDPromptLabel = new Span()));
+            form.Children.Add(SEmailIDEntry = new Entry());
+            form.Children.Add(SEmailIDValidityLabel = new Label());
+
+            form.Children.Add(CaptchaTitleLabel = new Label());
+            form.Children.Add(CaptchaEntry = new Entry());
+
+            form.Children.Add(RegisterButton = new CustomGradientButton());
+
+            var root = new Grid();
+            root.Children.Add(new ScrollView { Content = form });
+            indicatorLayout = new Grid();
+            indicatorLayout.Children.Add(indicator = new ActivityIndicator());
+            root.Children.Add(indicatorLayout);
+
+            Content = root;
+        }
+    }
+}
