@@ -1,6 +1,6 @@
 using Android.Runtime;
 
-namespace FendaRex.ChannelSmart.Android.Droid
+namespace FendaRex.Elnovia.Droid
 {
 	public partial class Resource
 	{

@@ -2,9 +2,9 @@ using System;
 using System.Globalization;
 using Xamarin.Forms;
 
-using FendaRex.ChannelSmart.Constants;
+using FendaRex.Elnovia.Constants;
 
-namespace FendaRex.ChannelSmart.Converters
+namespace FendaRex.Elnovia.Converters
 {
     /// <summary>
     /// Used to determine if an item is the winner, and then

@@ -3,7 +3,7 @@ using System.Globalization;
 
 using Xamarin.Forms;
 
-namespace FendaRex.ChannelSmart.Converters
+namespace FendaRex.Elnovia.Converters
 {
     /// <summary>
     /// Used to set a column width from a record count.

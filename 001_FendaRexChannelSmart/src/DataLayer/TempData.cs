@@ -1,4 +1,4 @@
-namespace FendaRex.ChannelSmart.DataLayer
+namespace FendaRex.Elnovia.DataLayer
 {
     /// <summary>
     /// Holds no members; only the public parameterless constructor is defined.

@@ -1,11 +1,11 @@
-using FendaRex.ChannelSmart.Services;
+using FendaRex.Elnovia.Services;
 using Xamarin.Forms;
 using System;
 using System.Collections.Generic;
-using FendaRex.ChannelSmart.Models;
+using FendaRex.Elnovia.Models;
 using Plugin.Multilingual;
 
-namespace FendaRex.ChannelSmart.DataTemplateSelectors {
+namespace FendaRex.Elnovia.DataTemplateSelectors {
     /// <summary>
     /// Each template property must be set before the list binds, or the matching rows resolve to
     /// null.

@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 
 using Newtonsoft.Json;
 
-namespace FendaRex.ChannelSmart.Models
+namespace FendaRex.Elnovia.Models
 {
 
     /// <summary>
@@ -312,6 +312,7 @@ namespace FendaRex.ChannelSmart.Models
         public long Reward { get; set; }
     }
 
+#if false // one copy: the fuller class stands in 004_FendaRexElnovia/src/Models
     public partial class MyProfileExtension
     {
         /// <summary>
@@ -337,6 +338,7 @@ namespace FendaRex.ChannelSmart.Models
         public object identityType { get; set; }
         public string identityNumber { get; set; }
     }
+#endif
 
     public partial class Instance
     {
@@ -419,12 +421,15 @@ namespace FendaRex.ChannelSmart.Models
         public string redirectUrl { get; set; }
     }
 
+#if false // one copy: the fuller class stands in 004_FendaRexElnovia/src/Models
     public partial class RewardsSSO
     {
         [JsonProperty("redirectUrl")]
         public string RedirectURL { get; set; }
     }
+#endif
 
+#if false // one copy: the fuller class stands in 004_FendaRexElnovia/src/Models
     public partial class LanguageResponse
     {
         public string organisationUpdateMethod { get; set; }
@@ -446,7 +451,9 @@ namespace FendaRex.ChannelSmart.Models
         public string automatedUploadFolder { get; set; }
         public bool accountCreatedEmail { get; set; }
     }
+#endif
 
+#if false // one copy: the fuller class stands in 004_FendaRexElnovia/src/Models
     public partial class Platformlanguage
     {
         public string languageCulture { get; set; }
@@ -457,12 +464,15 @@ namespace FendaRex.ChannelSmart.Models
         /// </summary>
         public bool IsSelected { get; set; }
     }
+#endif
 
+#if false // one copy: the fuller class stands in 004_FendaRexElnovia/src/Models
     public partial class Cataloguereference
     {
         public string isoCode { get; set; }
         public string catalogueId { get; set; }
     }
+#endif
 
     public partial class TncStatus
     {
@@ -470,6 +480,7 @@ namespace FendaRex.ChannelSmart.Models
         public bool TermsAcceptedStatus { get; set; }
     }
 
+#if false // one copy: the fuller class stands in 004_FendaRexElnovia/src/Models
     /// <summary>
     /// Built by the app from league Items for display; Rank and Result are non-nullable here, so
     /// null values from Item must be mapped before filling it.
@@ -480,6 +491,7 @@ namespace FendaRex.ChannelSmart.Models
         public string FullName { get; set; }
         public long Result { get; set; }
     }
+#endif
 
     public class MenuArticlePageResponse
     {

@@ -1,4 +1,4 @@
-namespace FendaRex.ChannelSmart.Models
+namespace FendaRex.Elnovia.Models
 {
     public class ForgotUserNameModel
     {

@@ -1,7 +1,7 @@
 using System;
 using Newtonsoft.Json;
 
-namespace FendaRex.ChannelSmart.Models
+namespace FendaRex.Elnovia.Models
 {
     // Class for My Awards Api calls
     public class MyAwardsApiResponse

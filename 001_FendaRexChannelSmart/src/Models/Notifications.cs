@@ -1,4 +1,4 @@
-namespace FendaRex.ChannelSmart.Models
+namespace FendaRex.Elnovia.Models
 {
     /// <summary>
     /// Plain data holder with an id and a type string, and no rules of its own.

@@ -1,5 +1,5 @@
 using System;
-namespace FendaRex.ChannelSmart.Models
+namespace FendaRex.Elnovia.Models
 {
     public class Performance
     {

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-namespace FendaRex.ChannelSmart.Models
+namespace FendaRex.Elnovia.Models
 {
     public class ProfilePictureModel
     {

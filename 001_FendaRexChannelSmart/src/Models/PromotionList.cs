@@ -2,7 +2,7 @@ using Newtonsoft.Json;
 using System;
 using Xamarin.Forms;
 
-namespace FendaRex.ChannelSmart.Models
+namespace FendaRex.Elnovia.Models
 {
     public class PromotionList
     {

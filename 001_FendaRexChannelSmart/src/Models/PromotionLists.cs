@@ -1,7 +1,7 @@
 using Newtonsoft.Json;
 using System.Collections.ObjectModel;
 
-namespace FendaRex.ChannelSmart.Models
+namespace FendaRex.Elnovia.Models
 {
     public class PromotionLists
     {

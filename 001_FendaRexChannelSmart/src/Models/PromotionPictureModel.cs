@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Net.NetworkInformation;
 
-namespace FendaRex.ChannelSmart.Models
+namespace FendaRex.Elnovia.Models
 {
     public class PromotionPictureModel
     {

@@ -6,14 +6,14 @@ using FreshMvvm;
 using Xamarin.Forms;
 using Plugin.Connectivity;
 using Acr.UserDialogs;
-using FendaRex.ChannelSmart.Models;
-using FendaRex.ChannelSmart.Views;
-using FendaRex.ChannelSmart.Constants;
-using FendaRex.ChannelSmart.DataLayer;
-using FendaRex.ChannelSmart.Networking;
-using FendaRex.ChannelSmart.Helpers;
+using FendaRex.Elnovia.Models;
+using FendaRex.Elnovia.Views;
+using FendaRex.Elnovia.Constants;
+using FendaRex.Elnovia.DataLayer;
+using FendaRex.Elnovia.Networking;
+using FendaRex.Elnovia.Helpers;
 
-namespace FendaRex.ChannelSmart.PageModels
+namespace FendaRex.Elnovia.PageModels
 {
     /// <summary>
     /// Page model for recovering a login name: validates the entered e-mail, then shows either an

@@ -4,14 +4,14 @@ using System.Collections.ObjectModel;
 using FreshMvvm;
 using Xamarin.Forms;
 using Plugin.Connectivity;
-using FendaRex.ChannelSmart.Models;
-using FendaRex.ChannelSmart.Skins;
-using FendaRex.ChannelSmart.Views;
-using FendaRex.ChannelSmart.Constants;
-using FendaRex.ChannelSmart.DataLayer;
-using FendaRex.ChannelSmart.Networking;
+using FendaRex.Elnovia.Models;
+using FendaRex.Elnovia.Skins;
+using FendaRex.Elnovia.Views;
+using FendaRex.Elnovia.Constants;
+using FendaRex.Elnovia.DataLayer;
+using FendaRex.Elnovia.Networking;
 
-namespace FendaRex.ChannelSmart.PageModels
+namespace FendaRex.Elnovia.PageModels
 {
     /// <summary>
     /// Home page model that sends a logged-out user to the login page and otherwise fetches data

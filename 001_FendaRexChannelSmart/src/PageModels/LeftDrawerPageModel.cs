@@ -1,13 +1,13 @@
 using Xamarin.Forms;
 using Com.OneSignal;
 using FreshMvvm;
-using FendaRex.ChannelSmart.Models;
-using FendaRex.ChannelSmart.DataLayer;
-using FendaRex.ChannelSmart.Networking;
-using FendaRex.ChannelSmart.Views;
-using FendaRex.ChannelSmart.Constants;
+using FendaRex.Elnovia.Models;
+using FendaRex.Elnovia.DataLayer;
+using FendaRex.Elnovia.Networking;
+using FendaRex.Elnovia.Views;
+using FendaRex.Elnovia.Constants;
 
-namespace FendaRex.ChannelSmart.PageModels
+namespace FendaRex.Elnovia.PageModels
 {
     /// <summary>
     /// Page model for the side menu. It adds nothing beyond the base initialisation.

@@ -3,15 +3,15 @@ using System.Net;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Newtonsoft.Json;
-using FendaRex.ChannelSmart.Constants;
-using FendaRex.ChannelSmart.DataLayer;
+using FendaRex.Elnovia.Constants;
+using FendaRex.Elnovia.DataLayer;
 using Plugin.Connectivity;
 using FreshMvvm;
-using FendaRex.ChannelSmart.Models;
+using FendaRex.Elnovia.Models;
 using Plugin.Multilingual;
 using System.Globalization;
 
-namespace FendaRex.ChannelSmart.PageModels
+namespace FendaRex.Elnovia.PageModels
 {
     /// <summary>
     /// Page model for the login screen. It checks the three inputs, resolves the organisation's

@@ -3,11 +3,11 @@ using System.Globalization;
 using System.Net;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
-using FendaRex.ChannelSmart.Constants;
-using FendaRex.ChannelSmart.DataLayer;
-using FendaRex.ChannelSmart.Helpers;
-using FendaRex.ChannelSmart.Models;
-using FendaRex.ChannelSmart.Pages;
+using FendaRex.Elnovia.Constants;
+using FendaRex.Elnovia.DataLayer;
+using FendaRex.Elnovia.Helpers;
+using FendaRex.Elnovia.Models;
+using FendaRex.Elnovia.Pages;
 using FreshMvvm;
 using Newtonsoft.Json;
 using Plugin.Connectivity;
@@ -15,7 +15,7 @@ using Plugin.Multilingual;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
-namespace FendaRex.ChannelSmart.PageModels
+namespace FendaRex.Elnovia.PageModels
 {
     /// <summary>
     /// View model for the sign-in screen. It checks the inputs, authenticates, stores the session
@@ -310,7 +310,7 @@ namespace FendaRex.ChannelSmart.PageModels
         {
             // When the activation page sends ActivationDone, the modal page is popped with
             // animation.
-            MessagingCenter.Subscribe<FendaRex.ChannelSmart.PageModels.ActivateAccountPageModel>(this,
+            MessagingCenter.Subscribe<FendaRex.Elnovia.PageModels.ActivateAccountPageModel>(this,
                 AppConstants.MessageType.ActivationDone, async (sender) =>
                 {
                     await CoreMethods.PopPageModel(true, true);
@@ -350,7 +350,7 @@ namespace FendaRex.ChannelSmart.PageModels
 
         public void HomePage()
         {
-            Application.Current.MainPage = new FendaRex.ChannelSmart.Pages.LeftDrawerPage("");
+            Application.Current.MainPage = new FendaRex.Elnovia.Pages.LeftDrawerPage("");
         }
         private Boolean AreInputsValid()
         {

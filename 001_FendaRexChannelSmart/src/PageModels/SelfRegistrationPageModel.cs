@@ -1,9 +1,9 @@
-using FendaRex.ChannelSmart.Constants;
-using FendaRex.ChannelSmart.Models;
-using FendaRex.ChannelSmart.Pages;
+using FendaRex.Elnovia.Constants;
+using FendaRex.Elnovia.Models;
+using FendaRex.Elnovia.Pages;
 using FreshMvvm;
 
-namespace FendaRex.ChannelSmart.PageModels
+namespace FendaRex.Elnovia.PageModels
 {
     public class SelfRegistrationPageModel : FreshBasePageModel
     {

@@ -1,8 +1,8 @@
-using FendaRex.ChannelSmart.Models;
+using FendaRex.Elnovia.Models;
 using System.Collections.Generic;
 
 
-namespace FendaRex.ChannelSmart.PageModels
+namespace FendaRex.Elnovia.PageModels
 {
     /// <summary>
     /// No list is created by default, so Sections and SubMenus may be null.

@@ -1,18 +1,18 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
-using FendaRex.ChannelSmart.Converters;
-using FendaRex.ChannelSmart.Helpers;
-using FendaRex.ChannelSmart.Models;
-using FendaRex.ChannelSmart.Resources;
-using FendaRex.ChannelSmart.ViewModels;
+using FendaRex.Elnovia.Converters;
+using FendaRex.Elnovia.Helpers;
+using FendaRex.Elnovia.Models;
+using FendaRex.Elnovia.Resources;
+using FendaRex.Elnovia.ViewModels;
 using FreshMvvm;
 using Plugin.Multilingual;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     [XamlCompilationAttribute(XamlCompilationOptions.Compile)]
     public partial class ClaimFormPage : ContentPage, System.ComponentModel.INotifyPropertyChanged

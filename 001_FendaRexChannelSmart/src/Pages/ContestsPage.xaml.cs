@@ -3,8 +3,8 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.Net;
 using System.Threading.Tasks;
-using FendaRex.ChannelSmart.DataLayer;
-using FendaRex.ChannelSmart.Models;
+using FendaRex.Elnovia.DataLayer;
+using FendaRex.Elnovia.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Newtonsoft.Json;
@@ -13,7 +13,7 @@ using System.Diagnostics;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ContestsPage : ContentPage

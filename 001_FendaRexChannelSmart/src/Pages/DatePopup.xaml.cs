@@ -1,4 +1,4 @@
-using FendaRex.ChannelSmart.Constants;
+using FendaRex.Elnovia.Constants;
 using FreshMvvm;
 using Rg.Plugins.Popup.Pages;
 using System;
@@ -6,7 +6,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Acr.UserDialogs;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DatePopup : PopupPage

@@ -1,11 +1,11 @@
 using System;
 using Acr.UserDialogs;
-using FendaRex.ChannelSmart.Constants;
+using FendaRex.Elnovia.Constants;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EarnHistoryFilter : Rg.Plugins.Popup.Pages.PopupPage

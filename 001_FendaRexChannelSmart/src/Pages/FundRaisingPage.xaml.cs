@@ -6,20 +6,20 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
-using FendaRex.ChannelSmart.Constants.AppConstants;
-using FendaRex.ChannelSmart.CustomControls;
-using FendaRex.ChannelSmart.DataLayer;
-using FendaRex.ChannelSmart.DependencyServices;
-using FendaRex.ChannelSmart.Helpers;
-using FendaRex.ChannelSmart.Models;
-using FendaRex.ChannelSmart.PageModels;
+using FendaRex.Elnovia.Constants.AppConstants;
+using FendaRex.Elnovia.CustomControls;
+using FendaRex.Elnovia.DataLayer;
+using FendaRex.Elnovia.DependencyServices;
+using FendaRex.Elnovia.Helpers;
+using FendaRex.Elnovia.Models;
+using FendaRex.Elnovia.PageModels;
 using Microsoft.AppCenter.Analytics;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PhotoContestPage : ContentPage, IShare
@@ -165,9 +165,9 @@ namespace FendaRex.ChannelSmart.Pages
                 // after an await.
                 Device.BeginInvokeOnMainThread(async () =>
                {
-                   await DisplayAlert(FendaRex.ChannelSmart.Constants.AppStrings.General.ServerBusyAlertTitle,
-                   FendaRex.ChannelSmart.Constants.AppStrings.General.ServerBusyAlertText,
-                   FendaRex.ChannelSmart.Constants.AppStrings.General.ServerBusyAlertButtonText);
+                   await DisplayAlert(FendaRex.Elnovia.Constants.AppStrings.General.ServerBusyAlertTitle,
+                   FendaRex.Elnovia.Constants.AppStrings.General.ServerBusyAlertText,
+                   FendaRex.Elnovia.Constants.AppStrings.General.ServerBusyAlertButtonText);
                });
             }
         }
@@ -582,9 +582,9 @@ namespace FendaRex.ChannelSmart.Pages
                     // the UI thread after the await.
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        await DisplayAlert(FendaRex.ChannelSmart.Constants.AppStrings.General.ServerBusyAlertTitle,
-                           FendaRex.ChannelSmart.Constants.AppStrings.General.ServerBusyAlertText,
-                            FendaRex.ChannelSmart.Constants.AppStrings.General.ServerBusyAlertButtonText);
+                        await DisplayAlert(FendaRex.Elnovia.Constants.AppStrings.General.ServerBusyAlertTitle,
+                           FendaRex.Elnovia.Constants.AppStrings.General.ServerBusyAlertText,
+                            FendaRex.Elnovia.Constants.AppStrings.General.ServerBusyAlertButtonText);
                     });
                 }
             }

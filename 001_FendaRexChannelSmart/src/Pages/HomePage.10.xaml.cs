@@ -3,7 +3,7 @@
 using System.Collections.Generic;
 using Xamarin.Forms;
 
-namespace FendaRex.ChannelSmart.Pages {
+namespace FendaRex.Elnovia.Pages {
     
     
 	public partial class HomePage : global::Xamarin.Forms.ContentPage, global::System.ComponentModel.INotifyPropertyChanged {

@@ -1,6 +1,6 @@
 using System;
 using System.ComponentModel;
-using FendaRex.ChannelSmart.Services;
+using FendaRex.Elnovia.Services;
 using ChannelSmart.Models;
 using FreshMvvm;
 using Newtonsoft.Json;
@@ -9,7 +9,7 @@ using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePage : ContentPage, INotifyPropertyChanged

@@ -1,14 +1,14 @@
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     using System;
     using System.ComponentModel;
     using System.Threading.Tasks;
-    using FendaRex.ChannelSmart.DataTemplateSelectors;
-    using FendaRex.ChannelSmart.Helpers;
-    using FendaRex.ChannelSmart.Interfaces;
-    using FendaRex.ChannelSmart.Models;
-    using FendaRex.ChannelSmart.Pages.Actions;
-    using FendaRex.ChannelSmart.Utilities;
+    using FendaRex.Elnovia.DataTemplateSelectors;
+    using FendaRex.Elnovia.Helpers;
+    using FendaRex.Elnovia.Interfaces;
+    using FendaRex.Elnovia.Models;
+    using FendaRex.Elnovia.Pages.Actions;
+    using FendaRex.Elnovia.Utilities;
     using FreshMvvm;
     using ImageCircle.Forms.Plugin.Abstractions;
     using Microcharts;

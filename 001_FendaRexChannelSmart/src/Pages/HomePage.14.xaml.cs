@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using Xamarin.Forms;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     public partial class HomePage : ContentPage, INotifyPropertyChanged
     {

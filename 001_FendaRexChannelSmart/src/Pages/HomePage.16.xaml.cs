@@ -1,6 +1,6 @@
 using Xamarin.Forms;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     public partial class HomePage : ContentPage
     {

@@ -1,6 +1,6 @@
-using FendaRex.ChannelSmart.Helpers;
-using FendaRex.ChannelSmart.Interfaces;
-using FendaRex.ChannelSmart.Models;
+using FendaRex.Elnovia.Helpers;
+using FendaRex.Elnovia.Interfaces;
+using FendaRex.Elnovia.Models;
 using FreshMvvm;
 using FreshTinyIoC;
 using Rg.Plugins.Popup.Extensions;
@@ -9,7 +9,7 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePage : ContentPage, INotifyPropertyChanged

@@ -1,9 +1,9 @@
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using FendaRex.ChannelSmart.Converters;
-using FendaRex.ChannelSmart.Helpers;
-using FendaRex.ChannelSmart.Models;
-using FendaRex.ChannelSmart.Services;
+using FendaRex.Elnovia.Converters;
+using FendaRex.Elnovia.Helpers;
+using FendaRex.Elnovia.Models;
+using FendaRex.Elnovia.Services;
 using FreshMvvm;
 using Newtonsoft.Json;
 using ImageCircle.Forms.Plugin.Abstractions;
@@ -12,9 +12,9 @@ using System.ComponentModel.Design;
 using ExpandableView.Delegates;
 using System.Security.Cryptography.X509Certificates;
 using Xamarin.Forms;
-using FendaRex.ChannelSmart.Data;
+using FendaRex.Elnovia.Data;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePage : ContentPage, INotifyPropertyChanged

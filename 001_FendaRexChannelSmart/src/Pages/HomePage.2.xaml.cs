@@ -1,9 +1,9 @@
-using FendaRex.ChannelSmart.Helpers;
+using FendaRex.Elnovia.Helpers;
 using ImageCircle.Forms.Plugin.Abstractions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-namespace FendaRex.ChannelSmart.Pages {
+namespace FendaRex.Elnovia.Pages {
     public partial class HomePage : ContentPage {
         /// <summary>
         /// The template resources are added before the selector because its initializer reads them

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
-namespace FendaRex.ChannelSmart.Pages {
+namespace FendaRex.Elnovia.Pages {
     
     
     /// <summary>

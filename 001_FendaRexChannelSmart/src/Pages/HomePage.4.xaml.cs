@@ -1,15 +1,15 @@
 using System;
 using System.ComponentModel;
 using Acr.UserDialogs;
-using FendaRex.ChannelSmart.ApiModels;
-using FendaRex.ChannelSmart.Controllers;
-using FendaRex.ChannelSmart.Helpers;
-using FendaRex.ChannelSmart.PagesModels;
+using FendaRex.Elnovia.ApiModels;
+using FendaRex.Elnovia.Controllers;
+using FendaRex.Elnovia.Helpers;
+using FendaRex.Elnovia.PagesModels;
 using Plugin.Multilingual;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePage : ContentPage, INotifyPropertyChanged

@@ -13,10 +13,10 @@ using Acr.UserDialogs;
 
 using MediaPlugin = Plugin.Media.CrossMedia;
 
-using FendaRex.ChannelSmart.Helpers;
-using FendaRex.ChannelSmart.PageModels;
+using FendaRex.Elnovia.Helpers;
+using FendaRex.Elnovia.PageModels;
 using Xamarin.Essentials;
-using FendaRex.ChannelSmart.ViewModels;
+using FendaRex.Elnovia.ViewModels;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Services;
@@ -28,11 +28,11 @@ using SkiaSharp;
 using System.Collections;
 
 using Entry = Microcharts.ChartEntry;
-using FendaRex.ChannelSmart.Entities;
-using FendaRex.ChannelSmart.Common;
+using FendaRex.Elnovia.Entities;
+using FendaRex.Elnovia.Common;
 using System.Runtime.CompilerServices;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     public partial class HomePage : ContentPage, INotifyPropertyChanged
     {

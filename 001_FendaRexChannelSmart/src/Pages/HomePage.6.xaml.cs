@@ -1,21 +1,21 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
-using FendaRex.ChannelSmart.Constants;
-using FendaRex.ChannelSmart.Controllers;
-using FendaRex.ChannelSmart.Controllers.Services;
-using FendaRex.ChannelSmart.Helpers;
-using FendaRex.ChannelSmart.Models;
-using FendaRex.ChannelSmart.Pages.Navigation;
-using FendaRex.ChannelSmart.UiHelpers;
-using FendaRex.ChannelSmart.ViewModels;
+using FendaRex.Elnovia.Constants;
+using FendaRex.Elnovia.Controllers;
+using FendaRex.Elnovia.Controllers.Services;
+using FendaRex.Elnovia.Helpers;
+using FendaRex.Elnovia.Models;
+using FendaRex.Elnovia.Pages.Navigation;
+using FendaRex.Elnovia.UiHelpers;
+using FendaRex.Elnovia.ViewModels;
 using Microcharts;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePage : ContentPage, INotifyPropertyChanged

@@ -1,8 +1,8 @@
-using FendaRex.ChannelSmart.BusinessObjects;
-using FendaRex.ChannelSmart.Helpers;
-using FendaRex.ChannelSmart.Models;
-using FendaRex.ChannelSmart.Pages.Transactions;
-using FendaRex.ChannelSmart.ViewModels;
+using FendaRex.Elnovia.BusinessObjects;
+using FendaRex.Elnovia.Helpers;
+using FendaRex.Elnovia.Models;
+using FendaRex.Elnovia.Pages.Transactions;
+using FendaRex.Elnovia.ViewModels;
 using FreshMvvm;
 using System;
 using System.Data.SqlTypes;
@@ -12,7 +12,7 @@ using Xamarin.Forms.Xaml;
 using XF.GoalQuest.Model;
 using XSocialMedia;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     public partial class HomePage : ContentPage
     {

@@ -1,11 +1,11 @@
 using System.ComponentModel;
-using FendaRex.ChannelSmart.DataTemplateSelectors;
-using FendaRex.ChannelSmart.Interface;
-using FendaRex.ChannelSmart.Services;
-using FendaRex.ChannelSmart.ViewModels;
+using FendaRex.Elnovia.DataTemplateSelectors;
+using FendaRex.Elnovia.Interface;
+using FendaRex.Elnovia.Services;
+using FendaRex.Elnovia.ViewModels;
 using Xamarin.Forms;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
 	public partial class HomePage : ContentPage, INotifyPropertyChanged
 	{

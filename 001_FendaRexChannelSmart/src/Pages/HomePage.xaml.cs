@@ -1,8 +1,8 @@
-using FendaRex.ChannelSmart.Constants;
-using FendaRex.ChannelSmart.DataLayer;
-using FendaRex.ChannelSmart.Models;
-using FendaRex.ChannelSmart.Pages.Landing;
-using FendaRex.ChannelSmart.Util;
+using FendaRex.Elnovia.Constants;
+using FendaRex.Elnovia.DataLayer;
+using FendaRex.Elnovia.Models;
+using FendaRex.Elnovia.Pages.Landing;
+using FendaRex.Elnovia.Util;
 using System.Collections.ObjectModel;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -14,7 +14,7 @@ using Device = Xamarin.Forms.Device;
 using System.Net;
 using System.ComponentModel;
 using Plugin.Connectivity;
-using FendaRex.ChannelSmart.Localization;
+using FendaRex.Elnovia.Localization;
 using Plugin.Multilingual;
 using Microsoft.AppCenter.Analytics;
 using Plugin.LatestVersion;
@@ -23,7 +23,7 @@ using System.Collections.Generic;
 using SkiaSharp;
 using Microcharts;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     public partial class HomePage : ContentPage, INotifyPropertyChanged
     {

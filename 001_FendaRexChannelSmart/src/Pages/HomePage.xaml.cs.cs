@@ -7,18 +7,18 @@ using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
 
-using FendaRex.ChannelSmart.Converters;
-using FendaRex.ChannelSmart.DataTemplateSelectors;
-using FendaRex.ChannelSmart.Models;
-using FendaRex.ChannelSmart.Helpers;
-using FendaRex.ChannelSmart.Services;
-using FendaRex.ChannelSmart.ViewModels;
-using FendaRex.ChannelSmart.Enums;
+using FendaRex.Elnovia.Converters;
+using FendaRex.Elnovia.DataTemplateSelectors;
+using FendaRex.Elnovia.Models;
+using FendaRex.Elnovia.Helpers;
+using FendaRex.Elnovia.Services;
+using FendaRex.Elnovia.ViewModels;
+using FendaRex.Elnovia.Enums;
 
 using Microcharts;
 using Microcharts.Forms;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePage : ContentPage, INotifyPropertyChanged

@@ -1,8 +1,8 @@
 using System.ComponentModel;
 using Acr.UserDialogs;
-using FendaRex.ChannelSmart.Helpers;
-using FendaRex.ChannelSmart.Interfaces;
-using FendaRex.ChannelSmart.Models;
+using FendaRex.Elnovia.Helpers;
+using FendaRex.Elnovia.Interfaces;
+using FendaRex.Elnovia.Models;
 using Newtonsoft.Json;
 using Plugin.Connectivity;
 using Plugin.Multilingual;
@@ -11,7 +11,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Plugin.Firebase.RemoteConfig.Abstractions;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     public partial class HomePageHub : ContentPage, INotifyPropertyChanged
     {

@@ -15,15 +15,15 @@ using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
 using Microsoft.AppCenter.Analytics;
 
-using FendaRex.ChannelSmart.Services;
-using FendaRex.ChannelSmart.Model;
-using FendaRex.ChannelSmart.PageModels;
-using FendaRex.ChannelSmart.Popups;
-using FendaRex.ChannelSmart.Constants;
-using FendaRex.ChannelSmart.HelperClasses;
-using FendaRex.ChannelSmart.Helpers;
+using FendaRex.Elnovia.Services;
+using FendaRex.Elnovia.Model;
+using FendaRex.Elnovia.PageModels;
+using FendaRex.Elnovia.Popups;
+using FendaRex.Elnovia.Constants;
+using FendaRex.Elnovia.HelperClasses;
+using FendaRex.Elnovia.Helpers;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePageHub : ContentPage

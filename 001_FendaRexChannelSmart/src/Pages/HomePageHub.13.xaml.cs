@@ -1,8 +1,8 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using FendaRex.ChannelSmart.DataTemplateSelectors;
-using FendaRex.ChannelSmart.DataViewModels;
-using FendaRex.ChannelSmart.Models;
+using FendaRex.Elnovia.DataTemplateSelectors;
+using FendaRex.Elnovia.DataViewModels;
+using FendaRex.Elnovia.Models;
 using FreshMvvm;
 using Acr.UserDialogs;
 using System.ComponentModel;
@@ -10,7 +10,7 @@ using Microcharts;
 using Xamarin.Essentials;
 using SkiaSharp;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePageHub : ContentPage, INotifyPropertyChanged

@@ -1,6 +1,6 @@
-using FendaRex.ChannelSmart.Models;
-using FendaRex.ChannelSmart.PageModels;
-using FendaRex.ChannelSmart.ViewModels;
+using FendaRex.Elnovia.Models;
+using FendaRex.Elnovia.PageModels;
+using FendaRex.Elnovia.ViewModels;
 using CarouselView.FormsPlugin.Abstractions;
 using Newtonsoft.Json;
 using System.Collections.ObjectModel;
@@ -8,7 +8,7 @@ using System.ComponentModel;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     public partial class HomePageHub : ContentPage
     {

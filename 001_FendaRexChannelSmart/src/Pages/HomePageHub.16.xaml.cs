@@ -3,13 +3,13 @@ using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
-using FendaRex.ChannelSmart.Utils;
-using FendaRex.ChannelSmart.ViewModels;
+using FendaRex.Elnovia.Utils;
+using FendaRex.Elnovia.ViewModels;
 using Microsoft.AppCenter.Analytics;
-using FendaRex.ChannelSmart.Models;
-using FendaRex.ChannelSmart.DataTemplateSelectors;
+using FendaRex.Elnovia.Models;
+using FendaRex.Elnovia.DataTemplateSelectors;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePageHub : ContentPage, INotifyPropertyChanged

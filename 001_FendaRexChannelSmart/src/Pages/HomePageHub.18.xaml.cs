@@ -1,9 +1,9 @@
-using FendaRex.ChannelSmart.ViewModels;
+using FendaRex.Elnovia.ViewModels;
 using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     [XamlFilePath("Pages\\HomePageHub.xaml")]

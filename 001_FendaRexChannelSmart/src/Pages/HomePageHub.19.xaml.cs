@@ -1,12 +1,12 @@
 using System.ComponentModel;
-using FendaRex.ChannelSmart.ViewModels;
+using FendaRex.Elnovia.ViewModels;
 using Com.OneSignal;
 using FreshMvvm;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {	
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class HomePageHub : ContentPage, INotifyPropertyChanged

@@ -1,7 +1,7 @@
-using FendaRex.ChannelSmart.AppSettings;
-using FendaRex.ChannelSmart.Helpers;
-using FendaRex.ChannelSmart.ModelObjects;
-using FendaRex.ChannelSmart.ViewModels;
+using FendaRex.Elnovia.AppSettings;
+using FendaRex.Elnovia.Helpers;
+using FendaRex.Elnovia.ModelObjects;
+using FendaRex.Elnovia.ViewModels;
 using CarouselView.FormsPlugin.Abstractions;
 using FreshMvvm;
 using Microcharts;
@@ -10,7 +10,7 @@ using SkiaSharp;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-namespace FendaRex.ChannelSmart.Pages {
+namespace FendaRex.Elnovia.Pages {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePageHub : ContentPage {
         public HomePageHub() {

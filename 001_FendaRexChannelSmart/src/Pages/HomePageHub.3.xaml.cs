@@ -1,14 +1,14 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using FendaRex.ChannelSmart.PageModels;
-using FendaRex.ChannelSmart.Utilities;
-using FendaRex.ChannelSmart.API;
-using FendaRex.ChannelSmart.Helpers;
-using static FendaRex.ChannelSmart.Helpers.InputMasksInBehavior;
+using FendaRex.Elnovia.PageModels;
+using FendaRex.Elnovia.Utilities;
+using FendaRex.Elnovia.API;
+using FendaRex.Elnovia.Helpers;
+using static FendaRex.Elnovia.Helpers.InputMasksInBehavior;
 using Xamarin.Forms.Internals;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     public partial class HomePageHub : ContentPage
     {

@@ -1,17 +1,17 @@
 using System.ComponentModel;
-using FendaRex.ChannelSmart.AppLinks;
-using FendaRex.ChannelSmart.Assets.TranslateString;
-using FendaRex.ChannelSmart.CustomControl;
-using FendaRex.ChannelSmart.Helpers;
-using FendaRex.ChannelSmart.Helpers.Enum;
-using FendaRex.ChannelSmart.Models.ChartDataModel;
-using FendaRex.ChannelSmart.Models.MasterData;
-using FendaRex.ChannelSmart.Services;
+using FendaRex.Elnovia.AppLinks;
+using FendaRex.Elnovia.Assets.TranslateString;
+using FendaRex.Elnovia.CustomControl;
+using FendaRex.Elnovia.Helpers;
+using FendaRex.Elnovia.Helpers.Enum;
+using FendaRex.Elnovia.Models.ChartDataModel;
+using FendaRex.Elnovia.Models.MasterData;
+using FendaRex.Elnovia.Services;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     public partial class HomePageHub : ContentPage, INotifyPropertyChanged
     {

@@ -1,15 +1,15 @@
 using System.ComponentModel;
-using FendaRex.ChannelSmart.Controls;
-using FendaRex.ChannelSmart.Interfaces;
-using FendaRex.ChannelSmart.Models;
-using FendaRex.ChannelSmart.PageModels;
+using FendaRex.Elnovia.Controls;
+using FendaRex.Elnovia.Interfaces;
+using FendaRex.Elnovia.Models;
+using FendaRex.Elnovia.PageModels;
 using Microcharts.Forms;
 using SkiaSharp;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePageHub : ContentPage, INotifyPropertyChanged

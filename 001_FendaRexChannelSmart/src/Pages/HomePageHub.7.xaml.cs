@@ -1,7 +1,7 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class HomePageHub : ContentPage

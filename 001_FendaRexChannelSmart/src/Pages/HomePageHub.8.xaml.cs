@@ -1,21 +1,21 @@
 using System;
 using System.ComponentModel;
-using FendaRex.ChannelSmart.Helpers;
+using FendaRex.Elnovia.Helpers;
 using Acr.UserDialogs;
 using FreshMvvm;
-using FendaRex.ChannelSmart.DTOs.Head;
-using FendaRex.ChannelSmart.Models;
+using FendaRex.Elnovia.DTOs.Head;
+using FendaRex.Elnovia.Models;
 using Plugin.Connectivity;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
-using FendaRex.ChannelSmart.PopupPages;
+using FendaRex.Elnovia.PopupPages;
 using Plugin.Multilingual;
-using FendaRex.ChannelSmart.Globalization;
+using FendaRex.Elnovia.Globalization;
 using Rg.Plugins.Popup.Enums;
 
 using Xamarin.Essentials;
-using FendaRex.ChannelSmart.Models.Responses;
-using FendaRex.ChannelSmart.Helpers.CacheManager;
+using FendaRex.Elnovia.Models.Responses;
+using FendaRex.Elnovia.Helpers.CacheManager;
 using Newtonsoft.Json;
 
 using Xamarin.Forms;
@@ -24,7 +24,7 @@ using Microcharts.Forms;
 using Microcharts;
 using SkiaSharp;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     /// <summary>
     /// Class that represents a home page hub.

@@ -1,18 +1,18 @@
 using System.ComponentModel;
-using FendaRex.ChannelSmart.Constants;
-using FendaRex.ChannelSmart.Enums;
-using FendaRex.ChannelSmart.ExternalServices.Interfaces;
-using FendaRex.ChannelSmart.Helpers;
-using FendaRex.ChannelSmart.Models.Cache;
-using FendaRex.ChannelSmart.Models.Challenges;
-using FendaRex.ChannelSmart.Models.Navigation;
-using FendaRex.ChannelSmart.Services.Interfaces;
+using FendaRex.Elnovia.Constants;
+using FendaRex.Elnovia.Enums;
+using FendaRex.Elnovia.ExternalServices.Interfaces;
+using FendaRex.Elnovia.Helpers;
+using FendaRex.Elnovia.Models.Cache;
+using FendaRex.Elnovia.Models.Challenges;
+using FendaRex.Elnovia.Models.Navigation;
+using FendaRex.Elnovia.Services.Interfaces;
 using FreshMvvm;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using BarDataEntry = FendaRex.ChannelSmart.Helpers.BarDataEntry;
+using BarDataEntry = FendaRex.Elnovia.Helpers.BarDataEntry;
 
-namespace FendaRex.ChannelSmart.Pages {
+namespace FendaRex.Elnovia.Pages {
 	[XamlCompilation (XamlCompilationOptions.Compile)]
 	public partial class HomePageHub : ContentPage, INotifyPropertyChanged {
 		public HomePageHub () => this.InitializeComponent ();

@@ -1,18 +1,18 @@
 using System;
-using FendaRex.ChannelSmart.Common.Interfaces;
-using FendaRex.ChannelSmart.Common.Models.InBoundEntities;
-using FendaRex.ChannelSmart.Common.Models.Response;
-using FendaRex.ChannelSmart.Common.Services;
-using FendaRex.ChannelSmart.Constants;
-using FendaRex.ChannelSmart.Helpers;
-using FendaRex.ChannelSmart.ViewModels.Pages;
+using FendaRex.Elnovia.Common.Interfaces;
+using FendaRex.Elnovia.Common.Models.InBoundEntities;
+using FendaRex.Elnovia.Common.Models.Response;
+using FendaRex.Elnovia.Common.Services;
+using FendaRex.Elnovia.Constants;
+using FendaRex.Elnovia.Helpers;
+using FendaRex.Elnovia.ViewModels.Pages;
 using FreshMvvm;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePageHub : ContentPage

@@ -3,12 +3,12 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using FendaRex.ChannelSmart.Constants;
-using FendaRex.ChannelSmart.Models;
+using FendaRex.Elnovia.Constants;
+using FendaRex.Elnovia.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-namespace FendaRex.ChannelSmart.Pages {
+namespace FendaRex.Elnovia.Pages {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LeaguePage : ContentPage, INotifyPropertyChanged {
         Component league;

@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using Xamarin.Forms;
 using Acr.UserDialogs;
-using FendaRex.ChannelSmart.DataLayer;
-using FendaRex.ChannelSmart.Constants;
+using FendaRex.Elnovia.DataLayer;
+using FendaRex.Elnovia.Constants;
 using System.Net;
 using Newtonsoft.Json;
-using FendaRex.ChannelSmart.Models;
+using FendaRex.Elnovia.Models;
 using ImageCircle.Forms.Plugin.Abstractions;
 using TouchEffect;
 using System.Linq;
@@ -16,7 +16,7 @@ using Plugin.Connectivity;
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Services;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     public class ManyViewsPage : ContentPage
     {

@@ -1,6 +1,6 @@
-using FendaRex.ChannelSmart.DependencyServices;
+using FendaRex.Elnovia.DependencyServices;
 using Xamarin.Forms;
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     public partial class PhotoContestPage : ContentPage, IShare
     {
@@ -12,7 +12,7 @@ namespace FendaRex.ChannelSmart.Pages
         {
             // Must come first: FindByName searches the name scope that loading the XAML creates,
             // so any lookup made before this line finds nothing.
-            global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(global::FendaRex.ChannelSmart.Pages.PhotoContestPage));
+            global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(global::FendaRex.Elnovia.Pages.PhotoContestPage));
             // FindByName returns null when no element has this name, so each string must exactly
             // match an x:Name in the page's XAML; renaming either side leaves the field null with
             // no error here.
@@ -31,19 +31,19 @@ namespace FendaRex.ChannelSmart.Pages
             this.lblpic1Text = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "lblpic1Text");
             // The cast type must match the element's type in the XAML; a mismatch fails at this
             // lookup, not at compile time.
-            this.drp1 = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::FendaRex.ChannelSmart.CustomPicker>(this, "drp1");
+            this.drp1 = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::FendaRex.Elnovia.CustomPicker>(this, "drp1");
             this.box2 = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.StackLayout>(this, "box2");
             this.lblImg2Text = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "lblImg2Text");
             this.imgSecondImage = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "imgSecondImage");
             this.imgSecondImageShare = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "imgSecondImageShare");
             this.lblpic2Text = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "lblpic2Text");
-            this.drp2 = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::FendaRex.ChannelSmart.CustomPicker>(this, "drp2");
+            this.drp2 = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::FendaRex.Elnovia.CustomPicker>(this, "drp2");
             this.box3 = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.StackLayout>(this, "box3");
             this.lblImg3Text = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "lblImg3Text");
             this.imgThirdImage = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "imgThirdImage");
             this.imgThirdImageShare = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "imgThirdImageShare");
             this.lblpic3Text = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "lblpic3Text");
-            this.drp3 = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::FendaRex.ChannelSmart.CustomPicker>(this, "drp3");
+            this.drp3 = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::FendaRex.Elnovia.CustomPicker>(this, "drp3");
             this.box4 = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.StackLayout>(this, "box4");
             this.lblImg4Text = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "lblImg4Text");
             // "Forth" is how the name is spelled in the XAML, so the lookup string has to keep
@@ -51,7 +51,7 @@ namespace FendaRex.ChannelSmart.Pages
             this.imgForthImage = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "imgForthImage");
             this.imgForthImageShare = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "imgForthImageShare");
             this.lblpic4Text = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "lblpic4Text");
-            this.drp4 = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::FendaRex.ChannelSmart.CustomPicker>(this, "drp4");
+            this.drp4 = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::FendaRex.Elnovia.CustomPicker>(this, "drp4");
         }
     }
 }

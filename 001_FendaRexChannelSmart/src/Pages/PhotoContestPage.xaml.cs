@@ -1,9 +1,9 @@
 using System;
-using FendaRex.ChannelSmart.DependencyServices;
+using FendaRex.Elnovia.DependencyServices;
 using ImageCircle.Forms.Plugin.Abstractions;
 using Xamarin.Forms;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     public partial class PhotoContestPage : ContentPage,IShare
     {

@@ -1,7 +1,7 @@
-using FendaRex.ChannelSmart.Constants;
+using FendaRex.Elnovia.Constants;
 using Xamarin.Forms.Xaml;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SecuritySettingsCreationPage

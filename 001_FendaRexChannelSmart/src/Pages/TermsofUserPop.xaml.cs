@@ -3,14 +3,14 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Net.Http;
 using System.Net;
-using static FendaRex.ChannelSmart.Constants.AppConstants;
-using FendaRex.ChannelSmart.Models;
-using FendaRex.ChannelSmart.ViewModels;
+using static FendaRex.Elnovia.Constants.AppConstants;
+using FendaRex.Elnovia.Models;
+using FendaRex.Elnovia.ViewModels;
 using Rg.Plugins.Popup.Services;
 using Acr.UserDialogs;
 using System;
 
-namespace FendaRex.ChannelSmart.Pages
+namespace FendaRex.Elnovia.Pages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TermsofUserPop : PopupPage

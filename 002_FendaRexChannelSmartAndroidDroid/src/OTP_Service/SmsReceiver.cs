@@ -8,14 +8,14 @@ using Android.Gms.Common.Apis;
 using Android.Gms.Tasks;
 using Android.OS;
 using Android.Runtime;
-using FendaRex.ChannelSmart.OTP_Service;
-using FendaRex.ChannelSmart.Resources;
+using FendaRex.Elnovia.OTP_Service;
+using FendaRex.Elnovia.Resources;
 using Java.Lang;
 using Newtonsoft.Json;
 using Exception = System.Exception;
 
 
-namespace FendaRex.ChannelSmart.Android.Droid.OTP_Service
+namespace FendaRex.Elnovia.Droid.OTP_Service
 {
 	public class ListenToSms : IListenToSmsRetriever
 	{

@@ -1,6 +1,6 @@
 using System.CodeDom;
-using FendaRex.ChannelSmart.Android.Droid;
-using FendaRex.ChannelSmart.Android.Droid.OTP_Service;
+using FendaRex.Elnovia.Droid;
+using FendaRex.Elnovia.Droid.OTP_Service;
 using Android.App;
 using Android.Content;
 using Android.Gms.Auth.Api.Phone;
@@ -10,7 +10,7 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using static Android.Gms.Tasks.Tasks;
 
-namespace FendaRex.ChannelSmart.Android.Droid.Receivers
+namespace FendaRex.Elnovia.Droid.Receivers
 {
 	/// <summary>
 	/// This empty class shares its name with the receiver in the OTP_Service namespace; use the
