@@ -665,5 +665,101 @@ namespace FendaRex.Elnovia {
                 return ResourceManager.GetString("Youarenowactive", resourceCulture);
             }
         }
+        
+        internal static string Alert {
+            get {
+                return ResourceManager.GetString("Alert", resourceCulture);
+            }
+        }
+        
+        internal static string CatchAllAlertButtonText {
+            get {
+                return ResourceManager.GetString("CatchAllAlertButtonText", resourceCulture);
+            }
+        }
+        
+        internal static string CatchAllAlertText {
+            get {
+                return ResourceManager.GetString("CatchAllAlertText", resourceCulture);
+            }
+        }
+        
+        internal static string CatchAllAlertTitle {
+            get {
+                return ResourceManager.GetString("CatchAllAlertTitle", resourceCulture);
+            }
+        }
+        
+        internal static string EmailHasBeenSent {
+            get {
+                return ResourceManager.GetString("EmailHasBeenSent", resourceCulture);
+            }
+        }
+        
+        internal static string EmailNotFound {
+            get {
+                return ResourceManager.GetString("EmailNotFound", resourceCulture);
+            }
+        }
+        
+        internal static string LoginButtonText {
+            get {
+                return ResourceManager.GetString("LoginButtonText", resourceCulture);
+            }
+        }
+        
+        internal static string NotConnectedAlertButtonText {
+            get {
+                return ResourceManager.GetString("NotConnectedAlertButtonText", resourceCulture);
+            }
+        }
+        
+        internal static string NotConnectedAlertText {
+            get {
+                return ResourceManager.GetString("NotConnectedAlertText", resourceCulture);
+            }
+        }
+        
+        internal static string NotConnectedAlertTitle {
+            get {
+                return ResourceManager.GetString("NotConnectedAlertTitle", resourceCulture);
+            }
+        }
+        
+        internal static string OrgcodeValidityMessage {
+            get {
+                return ResourceManager.GetString("OrgcodeValidityMessage", resourceCulture);
+            }
+        }
+        
+        internal static string PleaseEnterAValidEmail {
+            get {
+                return ResourceManager.GetString("PleaseEnterAValidEmail", resourceCulture);
+            }
+        }
+        
+        internal static string PleaseEnterYourEmailAddress {
+            get {
+                return ResourceManager.GetString("PleaseEnterYourEmailAddress", resourceCulture);
+            }
+        }
+        
+        internal static string PleaseWait__ {
+            get {
+                return ResourceManager.GetString("PleaseWait__", resourceCulture);
+            }
+        }
+        
+        internal static string SendEmail {
+            get {
+                return ResourceManager.GetString("SendEmail", resourceCulture);
+            }
+        }
+        
+        internal static string UserNameIsRequired {
+            get {
+                return ResourceManager.GetString("UserNameIsRequired", resourceCulture);
+            }
+        }
     }
 }

@@ -59,7 +59,7 @@ namespace FendaRex.Elnovia.Models
         [JsonProperty("ShowResult")]
         public bool? ShowResult { get; set; }
         [JsonProperty("Items")]
-        public ObservableCollection<Item> Items { get; set; }
+        public List<Item> Items { get; set; }
         /// <summary>
         /// Achieved and Achievement are separate JSON keys; each component type sends one of them,
         /// so code must read the one its component type supplies.
@@ -120,6 +120,89 @@ namespace FendaRex.Elnovia.Models
         public ItemElement[] DataItems { get; set; }
         [JsonProperty("Links")]
         public Link[] Links { get; set; }
+        [JsonProperty("IsToDisplayAvaliableBalance")]
+        public bool IsToDisplayAvaliableBalance { get; set; }
+        [JsonProperty("IsToDisplayRedemeedPoints")]
+        public bool IsToDisplayRedemeedPoints { get; set; }
+        [JsonProperty("avaliableBalanceLabel")]
+        public string AvaliableBalanceLable { get; set; }
+        [JsonProperty("earnedPointsLabel")]
+        public object EarnedPointLable { get; set; }
+        [JsonProperty("redemeedPointsLabel")]
+        public object RedeemedPointsLable { get; set; }
+        [JsonProperty("htmlContent")]
+        public object TempliateContent { get; set; }
+        [JsonProperty("displayContent")]
+        public bool displayContent { get; set; }
+        [JsonProperty("pointsStatement")]
+        public bool pointsStatement { get; set; }
+        [JsonProperty("pointsStatementLink")]
+        public string pointsStatementLink { get; set; }
+        [JsonProperty("IsMinimumQualifier")]
+        public bool IsMinimumQualifier { get; set; }
+        [JsonProperty("IsMinimumQualifierEnabled")]
+        public bool IsMinimumQualifierEnabled { get; set; }
+        [JsonProperty("MinimumQualifier")]
+        public Reward MinimumQualifier { get; set; }
+        [JsonProperty("MinimumQualifierAchived")]
+        public long? MinimumQualifierAchived { get; set; }
+        [JsonProperty("CanSelectTarget")]
+        public bool CanSelectTarget { get; set; }
+        [JsonProperty("GoalSelectedParticipantCount")]
+        public int GoalSelectedParticipantCount { get; set; }
+        [JsonProperty("GoalNotSelectedParticipantCount")]
+        public int GoalNotSelectedParticipantCount { get; set; }
+        [JsonProperty("ManagerEarnedPoints")]
+        public long ManagerEarnedPoints { get; set; }
+        [JsonProperty("ParticipantsGoalSelection")]
+        public List<ManagerViewParticipant> ParticipantsGoalSelection { get; set; }
+        [JsonProperty("ParticipantGoalAchieved")]
+        public List<ManagerViewParticipant> ParticipantGoalAchieved { get; set; }
+        [JsonProperty("ParticipantsAchivedTargetCount")]
+        public int ParticipantsAchivedTargetCount { get; set; }
+        [JsonProperty("ParticipantsNotAchivedTargetCount")]
+        public int ParticipantsNotAchivedTargetCount { get; set; }
+        [JsonProperty("PromotionLastDate")]
+        public string PromotionLastDate { get; set; }
+    }
+
+    public class HubPageData
+    {
+        [JsonProperty("Id")]
+        public string Id { get; set; }
+        [JsonProperty("Components")]
+        public List<Component> Components { get; set; }
+    }
+
+    public class Component
+    {
+        [JsonProperty("Id")]
+        public string Id { get; set; }
+        [JsonProperty("Type")]
+        public string Type { get; set; }
+        [JsonProperty("DisplayOrder")]
+        public long DisplayOrder { get; set; }
+        [JsonProperty("GroupId")]
+        public long? GroupId { get; set; }
+        [JsonProperty("Data")]
+        public ComponentData Data { get; set; }
+    }
+
+    /// <summary>
+    /// A participant row of the manager goal quest view; the members are the view's binding paths.
+    /// </summary>
+    public class ManagerViewParticipant
+    {
+        public string UserName { get; set; }
+        public string DisplayTarget { get; set; }
+        public string DisplayAchived { get; set; }
+        public string DisplayMQTarget { get; set; }
+        public string DisplayMQAchieved { get; set; }
+        public bool IsMinimumQualifierEnabled { get; set; }
+    }
+
+    public class IncludedColumn
+    {
     }
 
     public partial class Article
@@ -298,6 +381,8 @@ namespace FendaRex.Elnovia.Models
         public string RewardDescription { get; set; }
         [JsonProperty("ImageUrl")]
         public string ImageUrl { get; set; }
+        [JsonProperty("Selected")]
+        public bool Selected { get; set; }
     }
     public partial class Target
     {

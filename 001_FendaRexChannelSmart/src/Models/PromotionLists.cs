@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
 namespace FendaRex.Elnovia.Models
@@ -25,5 +26,32 @@ namespace FendaRex.Elnovia.Models
         /// </summary>
         [JsonProperty("order")]
         public int Order { get; set; }
+    }
+
+    public class PromotionImageList
+    {
+        [JsonProperty("promotion")]
+        public PromotionImages Promotion { get; set; }
+    }
+
+    public class PromotionImages
+    {
+        [JsonProperty("isSubmitted")]
+        public bool IsSubmitted { get; set; }
+
+        [JsonProperty("userImageList")]
+        public List<UserImageList> UserImageList { get; set; }
+
+        [JsonProperty("userItemList")]
+        public List<UserItemList> UserItemList { get; set; }
+    }
+
+    public class UserItemList
+    {
+        [JsonProperty("order")]
+        public int Order { get; set; }
+
+        [JsonProperty("itemValue")]
+        public string ItemValue { get; set; }
     }
 }

@@ -7,7 +7,6 @@ using Xamarin.Forms;
 using Plugin.Connectivity;
 using Acr.UserDialogs;
 using FendaRex.Elnovia.Models;
-using FendaRex.Elnovia.Views;
 using FendaRex.Elnovia.Constants;
 using FendaRex.Elnovia.DataLayer;
 using FendaRex.Elnovia.Networking;
@@ -34,8 +33,8 @@ namespace FendaRex.Elnovia.PageModels
         {
             base.Init(initData);
 
-            SendEmailButtonText = AppResources.SendEmail.Translate();
-            EmailPlaceHolder = AppResources.PleaseEnterYourEmailAddress.Translate();
+            SendEmailButtonText = Global.Translate(AppResources.SendEmail);
+            EmailPlaceHolder = Global.Translate(AppResources.PleaseEnterYourEmailAddress);
 
             EmailValidityMessage = string.Empty;
         }
@@ -63,13 +62,13 @@ namespace FendaRex.Elnovia.PageModels
             // string passes this check and is left to the pattern.
             if (Email == null)
             {
-                EmailValidityMessage = AppResources.PleaseEnterAValidEmail.Translate();
+                EmailValidityMessage = Global.Translate(AppResources.PleaseEnterAValidEmail);
                 return;
             }
 
             if (!Regex.IsMatch(Email, AppStrings.General.EmailRegex))
             {
-                EmailValidityMessage = AppResources.PleaseEnterAValidEmail.Translate();
+                EmailValidityMessage = Global.Translate(AppResources.PleaseEnterAValidEmail);
                 return;
             }
 
@@ -79,7 +78,7 @@ namespace FendaRex.Elnovia.PageModels
             UserDialogs.Instance.ShowLoading(AppResources.PleaseWait__, MaskType.Black);
             // The response is built locally with status Unused and no request is made. Because
             // that status is never BadRequest, the flow always ends in the confirmation.
-            var response = new ServiceResponse(HttpStatusCode.Unused, null);
+            var response = new ServiceResponse(HttpStatusCode.Unused, (string)null);
             UserDialogs.Instance.HideLoading();
 
             if (response.StatusCode == HttpStatusCode.BadRequest)

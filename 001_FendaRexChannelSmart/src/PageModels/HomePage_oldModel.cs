@@ -5,8 +5,6 @@ using FreshMvvm;
 using Xamarin.Forms;
 using Plugin.Connectivity;
 using FendaRex.Elnovia.Models;
-using FendaRex.Elnovia.Skins;
-using FendaRex.Elnovia.Views;
 using FendaRex.Elnovia.Constants;
 using FendaRex.Elnovia.DataLayer;
 using FendaRex.Elnovia.Networking;

@@ -4,7 +4,6 @@ using FreshMvvm;
 using FendaRex.Elnovia.Models;
 using FendaRex.Elnovia.DataLayer;
 using FendaRex.Elnovia.Networking;
-using FendaRex.Elnovia.Views;
 using FendaRex.Elnovia.Constants;
 
 namespace FendaRex.Elnovia.PageModels

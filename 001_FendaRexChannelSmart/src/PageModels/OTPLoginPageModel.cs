@@ -80,17 +80,17 @@ namespace FendaRex.Elnovia.PageModels
         {
             Orgcode = "HPSH";
             if (String.IsNullOrWhiteSpace(Username))
-                UsernameValidityMessage = TranslatorExtension.Translate("PleaseEnterAUserName");
+                UsernameValidityMessage = Global.Translate("PleaseEnterAUserName");
             else
                 UsernameValidityMessage = String.Empty;
 
             if (String.IsNullOrWhiteSpace(Password))
-                PasswordValidityMessage = TranslatorExtension.Translate("PleaseEnterAPassword");
+                PasswordValidityMessage = Global.Translate("PleaseEnterAPassword");
             else
                 PasswordValidityMessage = String.Empty;
 
             if (String.IsNullOrWhiteSpace(Orgcode))
-                OrgcodeValidityMessage = TranslatorExtension.Translate("PleaseEnterAOrganizationCode");
+                OrgcodeValidityMessage = Global.Translate("PleaseEnterAOrganizationCode");
             else
                 OrgcodeValidityMessage = String.Empty;
         }
@@ -350,7 +350,7 @@ namespace FendaRex.Elnovia.PageModels
 
         public void HomePage()
         {
-            Application.Current.MainPage = new FendaRex.Elnovia.Pages.LeftDrawerPage("");
+            Application.Current.MainPage = new FendaRex.Elnovia.Pages.LeftDrawerPage();
         }
         private Boolean AreInputsValid()
         {
@@ -412,7 +412,7 @@ namespace FendaRex.Elnovia.PageModels
                             await Xamarin.Essentials.SecureStorage.SetAsync("IsLoggedIn", "True");
                             string bearerToken = String.Empty;
                             Boolean isBearerTokenFetchSuccessful = false;
-                            Uri authUri = new Uri(Constants.AppConstants.Urls.TestServicesRoot + Constants.AppConstants.Urls.AuthServicePath);
+                            Uri authUri = new Uri(Networking.ServicesClient.servicesRoot + Constants.AppConstants.Urls.AuthServicePath);
 
 
                             if (String.IsNullOrEmpty(Data.userBearerToken))

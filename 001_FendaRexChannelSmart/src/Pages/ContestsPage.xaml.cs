@@ -11,7 +11,6 @@ using Newtonsoft.Json;
 using Acr.UserDialogs;
 using System.Diagnostics;
 using Microsoft.AppCenter.Analytics;
-using Microsoft.AppCenter.Crashes;
 
 namespace FendaRex.Elnovia.Pages
 {
@@ -209,7 +208,7 @@ namespace FendaRex.Elnovia.Pages
 
         async void TapGestureRecognizer_Tapped(System.Object sender, System.EventArgs e)
         {
-            MyProfilePage myProfilePage = new MyProfilePage();
+            EditProfilePage myProfilePage = new EditProfilePage();
             await LeftDrawerPage.Current.LaunchMyProfile();
         }
     }

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using FendaRex.Elnovia.Constants;
 using FendaRex.Elnovia.Models;
+using Component = FendaRex.Elnovia.Models.Component;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -5,7 +5,6 @@ using System.Net.Http;
 using System.Net;
 using static FendaRex.Elnovia.Constants.AppConstants;
 using FendaRex.Elnovia.Models;
-using FendaRex.Elnovia.ViewModels;
 using Rg.Plugins.Popup.Services;
 using Acr.UserDialogs;
 using System;

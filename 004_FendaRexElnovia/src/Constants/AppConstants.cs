@@ -62,6 +62,22 @@ namespace FendaRex.Elnovia.Constants
             public static string loginMode = "Activation";
             public static string activateRefID = string.Empty;
             public static string ActivateType = string.Empty;
+            /// <summary>
+            /// Filters written by the ChannelSmart filter popups for the earn history and points
+            /// pages to read; empty means no filter. TransType is "W" (redeemed) or "D" (earned).
+            /// </summary>
+            public static string EarnFromDate = string.Empty;
+            public static string EarnToDate = string.Empty;
+            public static string EarnRange = string.Empty;
+            public static string PointsFromDate = string.Empty;
+            public static string PointsToDate = string.Empty;
+            public static string TransType = string.Empty;
+            public static bool isTnCAccepted = false;
+        }
+
+        public class urlQuavivia
+        {
+            public static string platformSiteUrl = Urls.DomainUrl + "/";
         }
 
         public class Urls
@@ -80,9 +96,9 @@ namespace FendaRex.Elnovia.Constants
             public static string downloadFiles = "/v1.0/claims/invoiceClaimUloadedFiles/{0}";
 
             public static string ClaimStatusServicePath = "/v1.0/claimconfiguration/statuses";
-            public static string InvoiceClaimSubmission = "v1.0/claims/invoiceSubmission";
+            public static string InvoiceClaimSubmission = "/v1.0/claims/invoiceSubmission";
             public static string GetProductMasterDetail = "/v1.0/claims/getProducts/{0}";
-            public static string InvoiceClaimFileUpload = "v1.0/claims/invoiceSubmissionFilesUpload/{0}";
+            public static string InvoiceClaimFileUpload = "/v1.0/claims/invoiceSubmissionFilesUpload/{0}";
             /// <summary>
             /// Six arguments: {3} is the page number and {5} is the status. Sorting is fixed to
             /// couponCode descending.
@@ -98,8 +114,8 @@ namespace FendaRex.Elnovia.Constants
             public static string getActivationWeburl = "/v1.0/accounts/Register/config";
             public static string PowerBiReportURL = "https://qa.channel-platform.example/embeddedReportPage/view/1f31b4b2-7097-4c49-ad9f-ac0d00da597f";
             public static string UpdateSelectedRewardServicePath = "/v1.0/goalquestpages/selectreward";
-            public static string UserCurrentPointSummary = "v1.0/accounts/users/current/points/summary";
-            public static string UserPointSummary = "v1.0/PointsSummary/{0}/{1}/{2}";
+            public static string UserCurrentPointSummary = "/v1.0/accounts/users/current/points/summary";
+            public static string UserPointSummary = "/v1.0/PointsSummary/{0}/{1}/{2}";
             public static string PointsStatementList = "/v1.0/PointsStatement?pageNumber=1&sortAscending=false";
             /// <summary>
             /// Requests up to 10000 items on page 1, so the whole redeemed list comes back in one
@@ -121,10 +137,9 @@ namespace FendaRex.Elnovia.Constants
             public static string PlatformBearerTokenService = TestServicesRoot + "/oauth/token";
             public static string DomainUrl = "https://loyalty-program.example";
             /// <summary>
-            /// Built from TestServicesRoot once, like the token path above. The remaining {0} is
-            /// filled with an instance code.
+            /// {0} is filled with an instance code.
             /// </summary>
-            public static string InstanceInfoServiceTemplate = TestServicesRoot + "/v1.0/appinstance/code/{0}";
+            public static string InstanceInfoServiceTemplate = "/v1.0/appinstance/code/{0}";
             public static string SendDeviceIDSendDeviceIdServicePath = "/v1.0/participant/updatedevice";
             public static string HomeServicePath = "/v1.0/home/hub";
             public static string HubDataServicePath = "/v1.0/hubpages/{0}/culture/{1}";
@@ -268,6 +283,12 @@ namespace FendaRex.Elnovia.Constants
 
             //redeem id hold
             public static string RedeemHoldUser = "/v1.0/participant/IsUserOnHold/{0}";
+
+            // photo contests, earn history and terms of use
+            public static string AllPromotionByPromotionType = "/v1.0/promotion/GetAllPromotionByPromotionType?promotionType=ImageContest";
+            public static string ImageContestPromotionDetails = "/v1.0/promotion/GetImageContestPromotionDetails?promotionId={0}&userId={1}";
+            public static string EarnHistoryReport = "/v1.0/Reports/GetEarnHistoryReport?userId={0}&range={1}&fromDate={2}&toDate={3}";
+            public static string UpdateTncStatus = "/v1.0/participant/updateTncStatus";
         }
 
         public class ApiConstants
@@ -299,6 +320,7 @@ namespace FendaRex.Elnovia.Constants
             public static string ActivationDone = "activation done";
             public static string ClaimFormFiltersUpdated = "claim form filters updated";
             public static string MyAwardsFiltersUpdated = "my awards filters updated";
+            public static string ProfileLanguageUpdated = "profile language updated";
         }
 
         public class ComponentType

@@ -35,6 +35,12 @@ namespace FendaRex.Elnovia.Constants
             public static string CatchAllAlertText = "Sorry there was a problem Please try again later";
             public static string CatchAllAlertButtonText = "OK";
 
+            public static string ServerBusyAlertTitle = "Server Busy";
+            public static string ServerBusyAlertText = "The server is busy. Please try again later";
+            public static string ServerBusyAlertButtonText = "OK";
+
+            public static string EmailRegex = @"^[A-Za-z0-9._%+\-]+@[A-Za-z0-9.\-]+\.[A-Za-z]{2,}$";
+
             public static string NoDataAlertTitle = "No Data";
             public static string NoDataAlertText = "No data to display.";
             public static string NoDataAlertButtonText = "OK";
@@ -78,6 +84,9 @@ namespace FendaRex.Elnovia.Constants
             public static string WrongCredentialsAlertTitle = "Could Not Login";
             public static string WrongCredentialsAlertText = "Please check the credentials you have entered";
             public static string WrongCredentialsAlertButtonText = "OK";
+            public static string WrongOrgCodeAlertTitle = "Could Not Login";
+            public static string WrongOrgCodeAlertText = "Please check the organisation code you have entered";
+            public static string WrongOrgCodeAlertButtonText = "OK";
 
             public static string LockedOutAlertTitle = "Locked Out";
             /// <summary>

@@ -4,7 +4,7 @@ using Xamarin.Forms;
 
 namespace FendaRex.Elnovia.Converters
 {
-    class BooleanToInverseBooleanConverter : IValueConverter
+    public class BooleanToInverseBooleanConverter : IValueConverter
     {
         #region IValueConverter implementation
 

@@ -5,11 +5,11 @@ using Xamarin.Forms;
 namespace FendaRex.Elnovia.Converters
 {
     /// <summary>
-    /// One-way only. Converting back throws.
+    /// The GridLength target: row heights.
     /// </summary>
-    public class ValueToVisibilityConverter : IValueConverter
+    public partial class ValueToVisibilityConverter
     {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        object ConvertToGridLength(object value, Type targetType, object parameter, CultureInfo culture)
         {
             // From here value is a string: null becomes empty and true becomes "True". "False",
             // empty and "-1" give zero height. Anything else, including "True" and "0", gives an
@@ -32,11 +32,6 @@ namespace FendaRex.Elnovia.Converters
                     return new GridLength(0);
             else
                 return new GridLength(0);
-        }
-
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            throw new NotSupportedException("");
         }
     }
 }

@@ -5,12 +5,14 @@ namespace FendaRex.Elnovia.Converters
 {
     /// <summary>
     /// Maps any value to visibility: null hides, a bool passes through, and any other non-null
-    /// value shows.
+    /// value shows. For a GridLength target it gives a row height instead (.2.cs).
     /// </summary>
-    public class ValueToVisibilityConverter : IValueConverter
+    public partial class ValueToVisibilityConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
+            if (targetType == typeof(GridLength))
+                return ConvertToGridLength(value, targetType, parameter, culture);
             if (value == null)
             {
                 return false;

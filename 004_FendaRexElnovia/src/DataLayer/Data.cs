@@ -42,6 +42,8 @@ namespace FendaRex.Elnovia.DataLayer
 
         public static HubPageData HubPageData;
 
+        public static System.Net.CookieContainer CookieJar = new System.Net.CookieContainer();
+
         /// <summary>
         /// Null, whitespace or malformed JSON leaves InstanceInfo null instead of throwing.
         /// Exceptions other than JsonException still propagate.

@@ -37,7 +37,15 @@ namespace FendaRex.Elnovia.DataTemplateSelectors
         /// </summary>
         protected override DataTemplate OnSelectTemplate(object item, BindableObject container)
         {
-            if (item is CmsPageDisplayModel)
+            if (item is PointsSummaryDisplayModel)
+            {
+                return PointsSummaryTemplate;
+            }
+            else if (item is ManagerViewDisplayModel)
+            {
+                return ManagerViewTemplate;
+            }
+            else if (item is CmsPageDisplayModel)
             {
                 return CmsPageTemplate;
             }

@@ -19,4 +19,10 @@ namespace FendaRex.Elnovia.Models
         public string city { get; set; }
         public string zip { get; set; }
     }
+
+    public class ExperienceRedirect
+    {
+        public string url { get; set; }
+        public string postData { get; set; }
+    }
 }

@@ -31,6 +31,7 @@ namespace FendaRex.Elnovia.Models
         public static List<Platformlanguage> AppLanguages { get; set; }
         public static string defaultPlatformLanguage { get; set; }
         public static string ChangedCulture { get; set; }
+        public static string currentCulture { get; set; }
         /// <summary>
         /// Must match the namespace of the embedded resource file and the base name of the resx, or
         /// every lookup misses.

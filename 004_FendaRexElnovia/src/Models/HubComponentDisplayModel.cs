@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using FendaRex.Elnovia.Constants;
@@ -328,5 +329,110 @@ namespace FendaRex.Elnovia.Models
         {
             return "MyAwards Infographic model";
         }
+    }
+
+    public class MyAwardsInfographicData
+    {
+    }
+
+    public class MyAwardsListDisplayModel : MyAwardsDisplayModel
+    {
+        public MyAwardsListData ListData { get; set; }
+        public bool IsMyAwardsPreviousVisible { get; set; }
+        public bool IsMyAwardsNextVisible { get; set; }
+    }
+
+    public class MyAwardsListData
+    {
+        public IList<MyAwardsSale> Items { get; set; }
+    }
+
+    public class MyAwardsSale
+    {
+        public string SaleId { get; set; }
+        public long Points { get; set; }
+        public DateTimeOffset DateOfSale_DateTimeOffset { get; set; }
+        public DateTimeOffset DateOfClaim_DateTimeOffset { get; set; }
+        public string DateOfSale_OnlyDateAsString { get; set; }
+        public string DateOfClaim_OnlyDateAsString { get; set; }
+        public string Description { get; set; }
+        public string Product { get; set; }
+        public long Quantity { get; set; }
+        public double Value { get; set; }
+        public string SellingUser { get; set; }
+    }
+
+    public class ClaimFormDisplayModel : HubComponentDisplayModel
+    {
+        public ClaimFormData Data { get; set; } = new ClaimFormData();
+        public long GroupId { get; set; } = AppConstants.GroupId.Invalid;
+        public bool IsClaimFormsPreviousVisible { get; set; }
+        public bool IsClaimFormsNextVisible { get; set; }
+    }
+
+    public class ClaimFormData
+    {
+        public bool CanClaim { get; set; }
+        public string Instructions { get; set; }
+        public string Name { get; set; }
+        public ObservableCollection<Sale> Items { get; set; }
+        public List<IncludedColumn> IncludedColumns { get; set; }
+    }
+
+    public class Sale
+    {
+        public string SaleId { get; set; }
+        public bool CanBeClaimed { get; set; }
+        public string ClaimStatusName { get; set; }
+        public string ClaimStatusDisplayName { get; set; }
+        public string Description { get; set; }
+        public string Product { get; set; }
+        public long Quantity { get; set; }
+        public double Value { get; set; }
+        public DateTimeOffset SaleDateTimeOffset { get; set; }
+        public string OnlySaleDateAsString { get; set; }
+        public DateTimeOffset ClaimDateTimeOffset { get; set; }
+        public string OnlyClaimDateAsString { get; set; }
+        public string SellingUser { get; set; }
+        public bool IsAvailableForClaiming { get; set; }
+        public bool IsClaimedByAnother { get; set; }
+        public bool IsClaimedBySelf { get; set; }
+        public string ChallengeReason { get; set; }
+    }
+
+    public class LinksDisplayModel : HubComponentDisplayModel
+    {
+        public LinksData Data { get; set; }
+        public long GroupId { get; set; }
+    }
+
+    public class LinksData
+    {
+        public ObservableCollection<LinkItem> Links { get; set; }
+    }
+
+    public class LinkItem
+    {
+        public string DisplayName { get; set; }
+        public string Link { get; set; }
+    }
+
+    public class ManagerViewDisplayModel : HubComponentDisplayModel
+    {
+        public bool IsMinimumQualifierEnabled { get; set; }
+        public int GoalSelectedParticipantCount { get; set; }
+        public int GoalNotSelectedParticipantCount { get; set; }
+        public string GoalSelectionLastDate { get; set; }
+        public List<ManagerViewParticipant> ParticipantGoalAchieved { get; set; }
+        public long ManagerEarnedPoints { get; set; }
+        public List<ManagerViewParticipant> ParticipantsGoalSelection { get; set; }
+        public int ParticipantsAchivedTargetCount { get; set; }
+        public int ParticipantsNotAchivedTargetCount { get; set; }
+        public string PromotionLastDate { get; set; }
+        public bool CanSelectTarget { get; set; }
+        public int HeightForSelectTarget { get; set; }
+        public int HeightForSelectTargetOver { get; set; }
+        public int HeightRequestForMQEnabled { get; set; }
+        public int HeightRequestForMQDisabled { get; set; }
     }
 }

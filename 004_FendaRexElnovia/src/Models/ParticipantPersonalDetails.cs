@@ -161,12 +161,7 @@ namespace FendaRex.Elnovia.Models
         [JsonProperty("orgGST")]
         public string OrgGST { get; set; }
 
-        /// <summary>
-        /// City uses the same JSON key, "residentialCity", as ResidentialCity above. Two members on
-        /// one name is a conflict that Json.NET reports at contract creation, so one of them needs
-        /// a different key or an ignore before this type serializes.
-        /// </summary>
-        [JsonProperty("residentialCity")]
+        [JsonProperty("city")]
         public string City { get; set; }
 
         [JsonProperty("districtId")]

@@ -65,6 +65,7 @@ namespace FendaRex.Elnovia.Models
         public Userbank userBank { get; set; }
         public bool deleted { get; set; }
         public bool isAdmin { get; set; }
+        public string ProfilePicture { get; set; }
     }
 
     public class ActivationWebResponse

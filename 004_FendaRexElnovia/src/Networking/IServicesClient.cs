@@ -274,5 +274,16 @@ namespace FendaRex.Elnovia.Networking
         Task<ServiceResponse> SSOCatalogueRedirect(string bearerToken, bool isExperienceMarketPlace);
 
         Task<ServiceResponse> GetRedeemHoldUser();
+
+        Task<ServiceResponse> GetAllPromotionByPromotionType();
+
+        Task<ServiceResponse> GetImageContestPromotionDetails(PromotionList promotion);
+
+        /// <summary>
+        /// Filtered by AppConstants.Settings.EarnRange, EarnFromDate and EarnToDate.
+        /// </summary>
+        Task<ServiceResponse> EarnhistoryReport();
+
+        Task<ServiceResponse> updateTncStatus();
     }
 }

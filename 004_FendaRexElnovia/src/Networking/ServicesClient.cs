@@ -26,7 +26,7 @@ namespace FendaRex.Elnovia.Networking
     public class ServicesClient : IServicesClient
     {
         HttpClient client;
-        private string servicesRoot;
+        internal static string servicesRoot;
         private string nexusEnvironmentKey = "YOUR_NEXUS_ENVIRONMENT_KEY";
         private string hardcodedUserIdForClaimForm;
         private string hardcodedUserId2ForClaimForm = "dcf99959-4697-4462-819a-a84800a82afa";
@@ -41,15 +41,15 @@ namespace FendaRex.Elnovia.Networking
             // replace 'client' with a new HttpClient that has the default buffer cap and timeout,
             // and every later call uses that replacement.
             client.Timeout = TimeSpan.FromMinutes(2);
-            // The saved ServicesRoot setting wins. Without it the test root is used, which is the
-            // same root most methods below build their URLs from.
+            // The saved ServicesRoot setting wins. Without it the test root is used. The methods
+            // below build their URLs from this root.
             if (App.Current.Properties.ContainsKey(AppConstants.Settings.ServicesRoot))
             {
-                this.servicesRoot = App.Current.Properties[AppConstants.Settings.ServicesRoot] as string;
+                servicesRoot = App.Current.Properties[AppConstants.Settings.ServicesRoot] as string;
             }
             else
             {
-                this.servicesRoot = AppConstants.Urls.TestServicesRoot;
+                servicesRoot = AppConstants.Urls.TestServicesRoot;
             }
         }
 
@@ -91,7 +91,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.AuthServicePath;
+                var fullPath = servicesRoot + AppConstants.Urls.AuthServicePath;
                 Uri uri = new Uri(fullPath);
 
                 var data = new Dictionary<string, string>();
@@ -128,7 +128,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.AuthServicePath;
+                var fullPath = servicesRoot + AppConstants.Urls.AuthServicePath;
                 Uri uri = new Uri(fullPath);
 
                 var data = new Dictionary<string, string>();
@@ -204,7 +204,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.AuthServicePath;
+                var fullPath = servicesRoot + AppConstants.Urls.AuthServicePath;
                 Uri uri = new Uri(fullPath);
 
                 var data = new Dictionary<string, string>();
@@ -237,7 +237,7 @@ namespace FendaRex.Elnovia.Networking
 
             HttpClient ForGetUserAccountDetails = new HttpClient();
 
-            var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.GetAccountDetails;
+            var fullPath = servicesRoot + AppConstants.Urls.GetAccountDetails;
             // Only email ids are URL-encoded, so characters such as '@' and '+' survive in the
             // query. Other login types are inserted as given.
             if (LoginType == "email")
@@ -263,7 +263,7 @@ namespace FendaRex.Elnovia.Networking
             client = new HttpClient();
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, Data.userBearerToken);
 
-            var fullPath = AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.GetFileLibrary, Token.Replace("\"", ""));
+            var fullPath = servicesRoot + string.Format(AppConstants.Urls.GetFileLibrary, Token.Replace("\"", ""));
             client.DefaultRequestHeaders.Add("Nexus-Environment-Key", nexusEnvironmentKey);
 
             Uri uri = new Uri(fullPath);
@@ -282,7 +282,7 @@ namespace FendaRex.Elnovia.Networking
 
             HttpClient ForGetUserAccountDetails = new HttpClient();
 
-            var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.GetMechanicsRPMApprovalStatusByUserName;
+            var fullPath = servicesRoot + AppConstants.Urls.GetMechanicsRPMApprovalStatusByUserName;
 
             fullPath = string.Format(fullPath, username, type);
 
@@ -300,7 +300,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.validateActivateOTP;
+                var fullPath = servicesRoot + AppConstants.Urls.validateActivateOTP;
                 Uri uri = new Uri(fullPath);
 
                 var data = new Dictionary<string, string>();
@@ -331,7 +331,7 @@ namespace FendaRex.Elnovia.Networking
         }
         public async Task<ServiceResponse> GetWebActivationUrl()
         {
-            var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.getActivationWeburl;
+            var fullPath = servicesRoot + AppConstants.Urls.getActivationWeburl;
             Uri uri = new Uri(fullPath);
 
             var forLoginNew = new HttpClient();
@@ -371,7 +371,7 @@ namespace FendaRex.Elnovia.Networking
         /// </summary>
         public async Task<ServiceResponse> SendOTPAsync()
         {
-            var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.SendOTP;
+            var fullPath = servicesRoot + AppConstants.Urls.SendOTP;
             fullPath = string.Format(fullPath);
             Uri uri = new Uri(fullPath);
             HttpClient forLogin = new HttpClient();
@@ -402,7 +402,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.PromotionsList;
+                var fullPath = servicesRoot + AppConstants.Urls.PromotionsList;
 
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await CreateGetRequest(uri, Data.userBearerToken.ToString());
@@ -424,11 +424,11 @@ namespace FendaRex.Elnovia.Networking
             var fullPath = "";
             if (fetchType == "Earned")
             {
-                fullPath = string.Format(AppConstants.Urls.TestServicesRoot + "/v1.0/PointsStatement?itemsPerPage=100&promotion=&sortAscending={0}&sortField={1}", sortAscending, sortField);
+                fullPath = string.Format(servicesRoot + "/v1.0/PointsStatement?itemsPerPage=100&promotion=&sortAscending={0}&sortField={1}", sortAscending, sortField);
             }
             else
             {
-                fullPath = string.Format(AppConstants.Urls.TestServicesRoot + "/v1.0/PointsStatement/Redeemed/Points?promotion=&sortAscending={0}&sortField={1}", sortAscending, sortField);
+                fullPath = string.Format(servicesRoot + "/v1.0/PointsStatement/Redeemed/Points?promotion=&sortAscending={0}&sortField={1}", sortAscending, sortField);
             }
 
             Uri uri = new Uri(fullPath);
@@ -468,11 +468,11 @@ namespace FendaRex.Elnovia.Networking
 
             if (fetchType == "Earned")
             {
-                fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.PointsStatementList;
+                fullPath = servicesRoot + AppConstants.Urls.PointsStatementList;
             }
             else
             {
-                fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.redeemedStatementList;
+                fullPath = servicesRoot + AppConstants.Urls.redeemedStatementList;
             }
 
             fullPath = fullPath + "&fromDate=" + dtFrom;
@@ -514,7 +514,7 @@ namespace FendaRex.Elnovia.Networking
         /// </summary>
         public async Task<ServiceResponse> GetUserPointsSummary(string bearerToken, string guid, string userCulture, string platformCulture)
         {
-            var fullPath = string.Format(AppConstants.Urls.TestServicesRoot + AppConstants.Urls.UserPointSummary, guid, userCulture, platformCulture);
+            var fullPath = string.Format(servicesRoot + AppConstants.Urls.UserPointSummary, guid, userCulture, platformCulture);
 
             Uri uri = new Uri(fullPath);
             HttpResponseMessage response = await CreateGetRequest(uri, Data.userBearerToken.ToString());
@@ -527,7 +527,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.UserCurrentPointSummary;
+                var fullPath = servicesRoot + AppConstants.Urls.UserCurrentPointSummary;
 
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await CreateGetRequest(uri, bearerToken);
@@ -541,14 +541,13 @@ namespace FendaRex.Elnovia.Networking
         }
 
         /// <summary>
-        /// Uses an absolute template rather than the services root. The token set here stays on the
-        /// shared client for later calls.
+        /// The token set here stays on the shared client for later calls.
         /// </summary>
         public async Task<ServiceResponse> GetInstanceInfoAsync(string bearerToken, string orgCode)
         {
             try
             {
-                var fullPath = string.Format(AppConstants.Urls.InstanceInfoServiceTemplate, orgCode);
+                var fullPath = servicesRoot + string.Format(AppConstants.Urls.InstanceInfoServiceTemplate, orgCode);
 
                 Uri uri = new Uri(fullPath);
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, bearerToken);
@@ -568,7 +567,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.ValidateServicePath;
+                var fullPath = servicesRoot + AppConstants.Urls.ValidateServicePath;
                 Uri uri = new Uri(fullPath);
 
                 var data = new Dictionary<string, string>();
@@ -595,7 +594,7 @@ namespace FendaRex.Elnovia.Networking
             try
             {
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, bearerToken);
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.ProfileInfoServicePath;
+                var fullPath = servicesRoot + AppConstants.Urls.ProfileInfoServicePath;
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await client.GetAsync(uri);
                 string responseContent = await response.Content.ReadAsStringAsync();
@@ -626,7 +625,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.ActivateServicePath;
+                var fullPath = servicesRoot + AppConstants.Urls.ActivateServicePath;
                 Uri uri = new Uri(fullPath);
 
                 var data = new Dictionary<string, string>();
@@ -696,7 +695,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.ResetPasswordServicePath;
+                var fullPath = servicesRoot + AppConstants.Urls.ResetPasswordServicePath;
                 Uri uri = new Uri(fullPath);
 
                 var data = new Dictionary<string, string>();
@@ -723,7 +722,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.ChangePasswordServicePath;
+                var fullPath = servicesRoot + AppConstants.Urls.ChangePasswordServicePath;
                 Uri uri = new Uri(fullPath);
 
                 var data = new Dictionary<string, string>();
@@ -755,7 +754,7 @@ namespace FendaRex.Elnovia.Networking
             {
 
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, bearerToken);
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.ChangeSecurityQuestionServicePath;
+                var fullPath = servicesRoot + AppConstants.Urls.ChangeSecurityQuestionServicePath;
 
                 Uri uri = new Uri(fullPath);
 
@@ -782,7 +781,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.LanguageServicePath;
+                var fullPath = servicesRoot + AppConstants.Urls.LanguageServicePath;
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await client.GetAsync(uri);
                 string responseContent = await response.Content.ReadAsStringAsync();
@@ -805,7 +804,7 @@ namespace FendaRex.Elnovia.Networking
             {
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, bearerToken);
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, bearerToken);
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.ProfileInfoServicePath;
+                var fullPath = servicesRoot + AppConstants.Urls.ProfileInfoServicePath;
                 Uri uri = new Uri(fullPath);
 
                 var data = new Dictionary<string, string>();
@@ -837,7 +836,7 @@ namespace FendaRex.Elnovia.Networking
             try
             {
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, bearerToken);
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.MenuPlatformServicePath;
+                var fullPath = servicesRoot + AppConstants.Urls.MenuPlatformServicePath;
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await client.GetAsync(uri);
                 string responseContent = await response.Content.ReadAsStringAsync();
@@ -864,7 +863,7 @@ namespace FendaRex.Elnovia.Networking
 
                 // The "Any" status shown in the UI is sent as an empty status. Dates use
                 // millisecond precision with literal T and Z.
-                var fullPath = AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.ClaimFormFilterServiceTemplate,
+                var fullPath = servicesRoot + string.Format(AppConstants.Urls.ClaimFormFilterServiceTemplate,
                     claimId,
                     itemsPerPage.ToString(),
                     hardcodedUserIdForClaimForm,
@@ -896,7 +895,7 @@ namespace FendaRex.Elnovia.Networking
             {
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, Data.userBearerToken);
 
-                var fullPath = AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.MyAwardsFilterServiceTemplate,
+                var fullPath = servicesRoot + string.Format(AppConstants.Urls.MyAwardsFilterServiceTemplate,
                     id,
                     prefs.ClaimEndDate.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"),
                     prefs.ClaimStartDate.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"),
@@ -923,7 +922,7 @@ namespace FendaRex.Elnovia.Networking
             {
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, Data.userBearerToken);
 
-                var fullPath = AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.ClaimConfigServiceTemplate, claimConfigId);
+                var fullPath = servicesRoot + string.Format(AppConstants.Urls.ClaimConfigServiceTemplate, claimConfigId);
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await client.GetAsync(uri);
                 string responseContent = await response.Content.ReadAsStringAsync();
@@ -992,7 +991,7 @@ namespace FendaRex.Elnovia.Networking
             {
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, Data.userBearerToken);
                 string culture = Models.Global.userdata.culture;
-                var fullPath = AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.MessageArticleDetailServiceTemplate, messagePageId, articleId, culture);
+                var fullPath = servicesRoot + string.Format(AppConstants.Urls.MessageArticleDetailServiceTemplate, messagePageId, articleId, culture);
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await client.GetAsync(uri);
                 string responseContent = await response.Content.ReadAsStringAsync();
@@ -1011,7 +1010,7 @@ namespace FendaRex.Elnovia.Networking
             {
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, Data.userBearerToken);
                 string culture = Models.Global.userdata.culture;
-                var fullPath = AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.MenuMessageArticleDetailServiceTemplate, messagePageId, culture);
+                var fullPath = servicesRoot + string.Format(AppConstants.Urls.MenuMessageArticleDetailServiceTemplate, messagePageId, culture);
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await client.GetAsync(uri);
                 string responseContent = await response.Content.ReadAsStringAsync();
@@ -1030,7 +1029,7 @@ namespace FendaRex.Elnovia.Networking
             {
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, Data.userBearerToken);
                 string culture = Models.Global.userdata.culture;
-                var fullPath = AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.ContentPageServiceTemplate, pageGuid.ToString(), culture);
+                var fullPath = servicesRoot + string.Format(AppConstants.Urls.ContentPageServiceTemplate, pageGuid.ToString(), culture);
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await client.GetAsync(uri);
                 string responseContent = await response.Content.ReadAsStringAsync();
@@ -1052,7 +1051,7 @@ namespace FendaRex.Elnovia.Networking
             try
             {
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, Data.userBearerToken);
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.SelectedRewardServiceTemplate;
+                var fullPath = servicesRoot + AppConstants.Urls.SelectedRewardServiceTemplate;
                 Uri uri = new Uri(fullPath);
 
                 var data = new Dictionary<string, string>();
@@ -1082,7 +1081,7 @@ namespace FendaRex.Elnovia.Networking
             try
             {
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, Data.userBearerToken);
-                var fullPath = AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.PerformanceServicePath, Models.Global.userdata.id);
+                var fullPath = servicesRoot + string.Format(AppConstants.Urls.PerformanceServicePath, Models.Global.userdata.id);
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await client.GetAsync(uri);
                 string responseContent = await response.Content.ReadAsStringAsync();
@@ -1100,7 +1099,7 @@ namespace FendaRex.Elnovia.Networking
             try
             {
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, Data.userBearerToken);
-                var fullPath = AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.MyProfileExtention, Username);
+                var fullPath = servicesRoot + string.Format(AppConstants.Urls.MyProfileExtention, Username);
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await client.GetAsync(uri);
                 string responseContent = await response.Content.ReadAsStringAsync();
@@ -1117,7 +1116,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.SendDeviceIDSendDeviceIdServicePath;
+                var fullPath = servicesRoot + AppConstants.Urls.SendDeviceIDSendDeviceIdServicePath;
                 Uri uri = new Uri(fullPath);
 
                 var data = new Dictionary<string, string>();
@@ -1143,7 +1142,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.JobRoleServicePath;
+                var fullPath = servicesRoot + AppConstants.Urls.JobRoleServicePath;
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await client.GetAsync(uri);
                 string responseContent = await response.Content.ReadAsStringAsync();
@@ -1160,7 +1159,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.JobRoleForRegisterServicePath;
+                var fullPath = servicesRoot + AppConstants.Urls.JobRoleForRegisterServicePath;
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await client.GetAsync(uri);
                 string responseContent = await response.Content.ReadAsStringAsync();
@@ -1177,7 +1176,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.CountryDialCode;
+                var fullPath = servicesRoot + AppConstants.Urls.CountryDialCode;
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await client.GetAsync(uri);
                 string responseContent = await response.Content.ReadAsStringAsync();
@@ -1194,7 +1193,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.CountriesServicePath;
+                var fullPath = servicesRoot + AppConstants.Urls.CountriesServicePath;
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await client.GetAsync(uri);
                 string responseContent = await response.Content.ReadAsStringAsync();
@@ -1223,17 +1222,17 @@ namespace FendaRex.Elnovia.Networking
                     if(Models.Global.userdata.primaryJobRoleDescription == AppConstants.UserRole.MSR)
                     {
                         client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, Data.userBearerToken);
-                        fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.GetStateByMsrIdServicePath + CountryID + "&MsrId=" + Models.Global.userdata.id;
+                        fullPath = servicesRoot + AppConstants.Urls.GetStateByMsrIdServicePath + CountryID + "&MsrId=" + Models.Global.userdata.id;
                     }
                     else
                     {
-                        fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.StatesByCountryServicePath + CountryID;
+                        fullPath = servicesRoot + AppConstants.Urls.StatesByCountryServicePath + CountryID;
                     }
                     
                 }
                 else if (StateGroupType == "Region")
                 {
-                    fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.StatesByRegionServicePath + CountryID;
+                    fullPath = servicesRoot + AppConstants.Urls.StatesByRegionServicePath + CountryID;
                 }
 
                 Uri uri = new Uri(fullPath);
@@ -1251,7 +1250,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.DistrictByStateServicePath, StateID);
+                var fullPath = servicesRoot + string.Format(AppConstants.Urls.DistrictByStateServicePath, StateID);
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await client.GetAsync(uri);
                 string responseContent = await response.Content.ReadAsStringAsync();
@@ -1268,7 +1267,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.CitiesByDistrictServicePath, DistrictID);
+                var fullPath = servicesRoot + string.Format(AppConstants.Urls.CitiesByDistrictServicePath, DistrictID);
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await client.GetAsync(uri);
                 string responseContent = await response.Content.ReadAsStringAsync();
@@ -1285,7 +1284,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.GetDistributerDetailsByRegionIdEarn, RpmId, RegionId, StateId,Models.Global.userdata.id);
+                var fullPath = servicesRoot + string.Format(AppConstants.Urls.GetDistributerDetailsByRegionIdEarn, RpmId, RegionId, StateId,Models.Global.userdata.id);
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await client.GetAsync(uri);
                 string responseContent = await response.Content.ReadAsStringAsync();
@@ -1302,7 +1301,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.GetAllRPMListServicePath;
+                var fullPath = servicesRoot + AppConstants.Urls.GetAllRPMListServicePath;
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await client.GetAsync(uri);
                 string responseContent = await response.Content.ReadAsStringAsync();
@@ -1319,7 +1318,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.GetMSRDetailsBySubdistributorCode + SubDistributorId;
+                var fullPath = servicesRoot + AppConstants.Urls.GetMSRDetailsBySubdistributorCode + SubDistributorId;
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await client.GetAsync(uri);
                 string responseContent = await response.Content.ReadAsStringAsync();
@@ -1336,7 +1335,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.GetSubdistributerDetailsByDistributorCode + DistributorId;
+                var fullPath = servicesRoot + AppConstants.Urls.GetSubdistributerDetailsByDistributorCode + DistributorId;
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await client.GetAsync(uri);
                 string responseContent = await response.Content.ReadAsStringAsync();
@@ -1353,7 +1352,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.GetSubDistributorRPMEarn + Models.Global.userdata.id;
+                var fullPath = servicesRoot + AppConstants.Urls.GetSubDistributorRPMEarn + Models.Global.userdata.id;
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await client.GetAsync(uri);
                 string responseContent = await response.Content.ReadAsStringAsync();
@@ -1370,7 +1369,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.GetDistributorRPMEarn +
+                var fullPath = servicesRoot + AppConstants.Urls.GetDistributorRPMEarn +
                    Models.Global.userdata.id;
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await client.GetAsync(uri);
@@ -1389,7 +1388,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.GetAllRegionbyRpmIdEarn + RPMId;
+                var fullPath = servicesRoot + AppConstants.Urls.GetAllRegionbyRpmIdEarn + RPMId;
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await client.GetAsync(uri);
                 string responseContent = await response.Content.ReadAsStringAsync();
@@ -1406,7 +1405,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.GetMSRRPMEarnServicePath
+                var fullPath = servicesRoot + AppConstants.Urls.GetMSRRPMEarnServicePath
                     + Models.Global.userdata.id;
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await client.GetAsync(uri);
@@ -1425,7 +1424,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.RegionsByCountryservicePath + Models.Global.userdata.id;
+                var fullPath = servicesRoot + AppConstants.Urls.RegionsByCountryservicePath + Models.Global.userdata.id;
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await client.GetAsync(uri);
                 string responseContent = await response.Content.ReadAsStringAsync();
@@ -1439,7 +1438,7 @@ namespace FendaRex.Elnovia.Networking
         }
 
         /// <summary>
-        /// The four values are placed in the query without URL encoding, so an email containing '+'
+        /// The values are placed in the query without URL encoding, so an email containing '+'
         /// reaches the server as a space.
         /// </summary>
         public async Task<ServiceResponse> CheckUniqueDataAsync(string EmailID, string Username, string OrgID, string PANNo)
@@ -1447,7 +1446,7 @@ namespace FendaRex.Elnovia.Networking
             try
             {
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, Data.userBearerToken);
-                var fullPath = AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.CheckUniqueDataServicePath, EmailID, Username, OrgID, PANNo);
+                var fullPath = servicesRoot + string.Format(AppConstants.Urls.CheckUniqueDataServicePath, EmailID, Username, PANNo);
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await client.GetAsync(uri);
                 string responseContent = await response.Content.ReadAsStringAsync();
@@ -1466,7 +1465,7 @@ namespace FendaRex.Elnovia.Networking
             try
             {
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, Data.userBearerToken);
-                var fullPath = AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.CheckUniqueDataEditProfileServicePath, EmailID, MobileNumber, Models.Global.userdata.id);
+                var fullPath = servicesRoot + string.Format(AppConstants.Urls.CheckUniqueDataEditProfileServicePath, EmailID, MobileNumber, Models.Global.userdata.id);
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await client.GetAsync(uri);
                 string responseContent = await response.Content.ReadAsStringAsync();
@@ -1484,7 +1483,7 @@ namespace FendaRex.Elnovia.Networking
             try
             {
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, Data.userBearerToken);
-                var fullPath = AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.CheckUniqueMobileNumberServicePath, MobileNumber);
+                var fullPath = servicesRoot + string.Format(AppConstants.Urls.CheckUniqueMobileNumberServicePath, MobileNumber);
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await client.GetAsync(uri);
                 string responseContent = await response.Content.ReadAsStringAsync();
@@ -1506,7 +1505,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                 var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.RegistrationServicePath;
+                 var fullPath = servicesRoot + AppConstants.Urls.RegistrationServicePath;
 
                 Uri uri = new Uri(fullPath);
 
@@ -1587,12 +1586,12 @@ namespace FendaRex.Elnovia.Networking
                 var fullPath = "";
                 if (Models.Global.userdata.primaryJobRoleDescription == AppConstants.UserRole.Retailer || Models.Global.userdata.primaryJobRoleDescription== AppConstants.UserRole.Mechanic)
                 {
-                    fullPath = AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.AccountSummaryReportServicePath,filterSettings.userId);
+                    fullPath = servicesRoot + string.Format(AppConstants.Urls.AccountSummaryReportServicePath,filterSettings.userId);
 
                 }
                 else
                 {
-                    fullPath = AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.CumulativeAccountSummaryReportServicePath, filterSettings.userId);
+                    fullPath = servicesRoot + string.Format(AppConstants.Urls.CumulativeAccountSummaryReportServicePath, filterSettings.userId);
                 }
 
                 Uri uri = new Uri(fullPath);
@@ -1618,7 +1617,7 @@ namespace FendaRex.Elnovia.Networking
                 // The country code is fixed as "IND". Dates are formatted dd/MM/yyyy and then
                 // encoded; for example, 5 March 2024 becomes "05%2F03%2F2024". The end date is
                 // placed before the start date, and the user id comes last.
-                var fullPath = AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.NewEarnHistoryReportServicePath,
+                var fullPath = servicesRoot + string.Format(AppConstants.Urls.NewEarnHistoryReportServicePath,
                  "IND",
                  filterSettings.Distributor,
                  filterSettings.MSR,
@@ -1651,7 +1650,7 @@ namespace FendaRex.Elnovia.Networking
             try
             {
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, Data.userBearerToken);
-                var fullPath = AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.GetParticipantDetailsServicePath, Models.Global.userdata.id);
+                var fullPath = servicesRoot + string.Format(AppConstants.Urls.GetParticipantDetailsServicePath, Models.Global.userdata.id);
 
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await client.GetAsync(uri);
@@ -1670,7 +1669,7 @@ namespace FendaRex.Elnovia.Networking
             try
             {
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, Data.userBearerToken);
-                var fullPath = AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.GetProfilePictureServicePath, Models.Global.userdata.id);
+                var fullPath = servicesRoot + string.Format(AppConstants.Urls.GetProfilePictureServicePath, Models.Global.userdata.id);
 
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await client.GetAsync(uri);
@@ -1689,7 +1688,7 @@ namespace FendaRex.Elnovia.Networking
             try
             {
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, bearerToken);
-                var fullPath = AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.UpdateProfilePictureServicePath);
+                var fullPath = servicesRoot + string.Format(AppConstants.Urls.UpdateProfilePictureServicePath);
 
                 Uri uri = new Uri(fullPath);
                 // A null image is sent as an empty file part instead of failing.
@@ -1718,7 +1717,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.AllOrganisationsServicePath;
+                var fullPath = servicesRoot + AppConstants.Urls.AllOrganisationsServicePath;
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await client.GetAsync(uri);
                 string responseContent = await response.Content.ReadAsStringAsync();
@@ -1739,7 +1738,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.HomeServicePath;
+                var fullPath = servicesRoot + AppConstants.Urls.HomeServicePath;
                 Uri uri = new Uri(fullPath);
 
                 HttpResponseMessage response = await CreateGetRequest(uri, bearerToken);
@@ -1747,8 +1746,8 @@ namespace FendaRex.Elnovia.Networking
 
                 if (response.IsSuccessStatusCode)
                 {
-                    HomePageData hub = JsonConvert.DeserializeObject<HomePageData>(responseContent);
-                    fullPath = AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.HubDataServicePath, hub.Id, culture);
+                    HubPageData hub = JsonConvert.DeserializeObject<HubPageData>(responseContent);
+                    fullPath = servicesRoot + string.Format(AppConstants.Urls.HubDataServicePath, hub.Id, culture);
                     uri = new Uri(fullPath);
                     response = await CreateGetRequest(uri, bearerToken);
                     responseContent = await response.Content.ReadAsStringAsync();
@@ -1767,7 +1766,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.HubDataServicePath, menuId, culture);
+                var fullPath = servicesRoot + string.Format(AppConstants.Urls.HubDataServicePath, menuId, culture);
                 Uri uri = new Uri(fullPath);
 
                 HttpResponseMessage response = await CreateGetRequest(uri, bearerToken);
@@ -1786,7 +1785,7 @@ namespace FendaRex.Elnovia.Networking
             try
             {
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, bearerToken);
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.UpdateSelectedRewardServicePath;
+                var fullPath = servicesRoot + AppConstants.Urls.UpdateSelectedRewardServicePath;
                 Uri uri = new Uri(fullPath);
 
                 var data = new Dictionary<string, string>();
@@ -1811,7 +1810,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.GoalquestpagesServicePath, GoalQuestId);
+                var fullPath = servicesRoot + string.Format(AppConstants.Urls.GoalquestpagesServicePath, GoalQuestId);
                 Uri uri = new Uri(fullPath);
 
                 HttpResponseMessage response = await CreateGetRequest(uri, Data.userBearerToken);
@@ -1840,11 +1839,11 @@ namespace FendaRex.Elnovia.Networking
 
                 if (Doctype == "PAN")
                 {
-                    fullPath = AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.UpdatePANProofServicePath);
+                    fullPath = servicesRoot + string.Format(AppConstants.Urls.UpdatePANProofServicePath);
                 }
                 else if (Doctype == "GST")
                 {
-                    fullPath = AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.UpdateGSTProofServicePath);
+                    fullPath = servicesRoot + string.Format(AppConstants.Urls.UpdateGSTProofServicePath);
                 }
 
                 Uri uri = new Uri(fullPath);
@@ -1870,7 +1869,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.UpdatePANNameServicePath;
+                var fullPath = servicesRoot + AppConstants.Urls.UpdatePANNameServicePath;
                 Uri uri = new Uri(fullPath);
 
                 var data = new Dictionary<string, string>();
@@ -1896,7 +1895,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.UpdateOrgGSTServicePath;
+                var fullPath = servicesRoot + AppConstants.Urls.UpdateOrgGSTServicePath;
                 Uri uri = new Uri(fullPath);
 
                 var data = new Dictionary<string, string>();
@@ -1929,7 +1928,7 @@ namespace FendaRex.Elnovia.Networking
             try
             {
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, Data.userBearerToken);
-                var fullPath = AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.SubmitClaimCounpons, Models.Global.userdata.mobileNumber, couponslist, "");
+                var fullPath = servicesRoot + string.Format(AppConstants.Urls.SubmitClaimCounpons, Models.Global.userdata.mobileNumber, couponslist, "");
                 Uri uri = new Uri(fullPath);
 
                 var data = new Dictionary<string, string>();
@@ -1959,7 +1958,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.UserCurrentPointsServicePath;
+                var fullPath = servicesRoot + AppConstants.Urls.UserCurrentPointsServicePath;
 
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await CreateGetRequest(uri, bearerToken);
@@ -1980,7 +1979,7 @@ namespace FendaRex.Elnovia.Networking
             try
             {
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, bearerToken);
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.RedeemPointsTemplate;
+                var fullPath = servicesRoot + AppConstants.Urls.RedeemPointsTemplate;
                 Uri uri = new Uri(fullPath);
 
                 HttpResponseMessage response = await client.GetAsync(uri);
@@ -2005,7 +2004,7 @@ namespace FendaRex.Elnovia.Networking
                 var CheckData = await CheckIfPlayerIDExists(userID);
                 if ((CheckData.Content == null) || (CheckData.Content == "null"))
                 {
-                    var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.SendDeviceIdServicePath;
+                    var fullPath = servicesRoot + AppConstants.Urls.SendDeviceIdServicePath;
                     Uri uri = new Uri(fullPath);
 
                     var data = new Dictionary<string, string>();
@@ -2037,7 +2036,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.updatePlayerID;
+                var fullPath = servicesRoot + AppConstants.Urls.updatePlayerID;
                 Uri uri = new Uri(fullPath);
 
                 var data = new Dictionary<string, string>();
@@ -2063,7 +2062,7 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.checkPlayerID;
+                var fullPath = servicesRoot + AppConstants.Urls.checkPlayerID;
                 fullPath = string.Format(fullPath, userID);
                 Uri uri = new Uri(fullPath);
 
@@ -2407,12 +2406,12 @@ namespace FendaRex.Elnovia.Networking
                 string fullPath = string.Empty;
                 if (!isExperienceMarketPlace)
                 {
-                    fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.RedeemPointsTemplate;
+                    fullPath = servicesRoot + AppConstants.Urls.RedeemPointsTemplate;
 
                 }
                 else
                 {
-                    fullPath = AppConstants.Urls.TestServicesRoot + AppConstants.Urls.experienceCatalogueSSO;
+                    fullPath = servicesRoot + AppConstants.Urls.experienceCatalogueSSO;
                 }
                 Uri uri = new Uri(fullPath);
 
@@ -2431,12 +2430,80 @@ namespace FendaRex.Elnovia.Networking
         {
             try
             {
-                var fullPath = AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.RedeemHoldUser, Models.Global.userdata.id);
+                var fullPath = servicesRoot + string.Format(AppConstants.Urls.RedeemHoldUser, Models.Global.userdata.id);
 
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await client.GetAsync(uri);
                 string responseContent = await response.Content.ReadAsStringAsync();
 
+                return new ServiceResponse(response.StatusCode, responseContent);
+            }
+            catch (Exception ex)
+            {
+                return null;
+            }
+        }
+
+        public async Task<ServiceResponse> GetAllPromotionByPromotionType()
+        {
+            try
+            {
+                var fullPath = servicesRoot + AppConstants.Urls.AllPromotionByPromotionType;
+                Uri uri = new Uri(fullPath);
+                HttpResponseMessage response = await CreateGetRequest(uri, Data.userBearerToken);
+                string responseContent = await response.Content.ReadAsStringAsync();
+                return new ServiceResponse(response.StatusCode, responseContent);
+            }
+            catch (Exception ex)
+            {
+                return null;
+            }
+        }
+
+        public async Task<ServiceResponse> GetImageContestPromotionDetails(PromotionList promotion)
+        {
+            try
+            {
+                var fullPath = servicesRoot + string.Format(AppConstants.Urls.ImageContestPromotionDetails, promotion.Id, Models.Global.userdata.id);
+                Uri uri = new Uri(fullPath);
+                HttpResponseMessage response = await CreateGetRequest(uri, Data.userBearerToken);
+                string responseContent = await response.Content.ReadAsStringAsync();
+                return new ServiceResponse(response.StatusCode, responseContent);
+            }
+            catch (Exception ex)
+            {
+                return null;
+            }
+        }
+
+        public async Task<ServiceResponse> EarnhistoryReport()
+        {
+            try
+            {
+                var fullPath = servicesRoot + string.Format(AppConstants.Urls.EarnHistoryReport, Models.Global.userdata.id,
+                    Uri.EscapeDataString(AppConstants.Settings.EarnRange ?? ""), Uri.EscapeDataString(AppConstants.Settings.EarnFromDate ?? ""), Uri.EscapeDataString(AppConstants.Settings.EarnToDate ?? ""));
+                Uri uri = new Uri(fullPath);
+                HttpResponseMessage response = await CreateGetRequest(uri, Data.userBearerToken);
+                string responseContent = await response.Content.ReadAsStringAsync();
+                return new ServiceResponse(response.StatusCode, responseContent);
+            }
+            catch (Exception ex)
+            {
+                return null;
+            }
+        }
+
+        public async Task<ServiceResponse> updateTncStatus()
+        {
+            try
+            {
+                var fullPath = servicesRoot + AppConstants.Urls.UpdateTncStatus;
+                Uri uri = new Uri(fullPath);
+                var data = new Dictionary<string, string>();
+                data.Add("userId", Models.Global.userdata.id);
+                HttpContent content = new FormUrlEncodedContent(data);
+                HttpResponseMessage response = await CreatePostRequest(uri, content, Data.userBearerToken);
+                string responseContent = await response.Content.ReadAsStringAsync();
                 return new ServiceResponse(response.StatusCode, responseContent);
             }
             catch (Exception ex)

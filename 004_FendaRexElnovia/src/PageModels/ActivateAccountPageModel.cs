@@ -16,11 +16,8 @@ using Acr.UserDialogs;
 using System.Text.RegularExpressions;
 using Plugin.Multilingual;
 using Com.OneSignal;
-using FendaRex.Elnovia.Service;
-using FendaRex.Elnovia.Exceptions;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
-using FendaRex.Elnovia.Extensions;
 
 namespace FendaRex.Elnovia.PageModels
 {

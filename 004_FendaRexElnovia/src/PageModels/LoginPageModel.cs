@@ -4,7 +4,6 @@ using FreshMvvm;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 using FendaRex.Elnovia.Models;
-using FendaRex.Elnovia.Services;
 using FendaRex.Elnovia.Helpers;
 using FendaRex.Elnovia.Constants;
 using FendaRex.Elnovia.DataLayer;

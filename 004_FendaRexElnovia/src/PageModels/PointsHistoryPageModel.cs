@@ -2,8 +2,6 @@ using FreshMvvm;
 using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;
 using Newtonsoft.Json;
-using FendaRex.Elnovia.Views;
-using FendaRex.Elnovia.Services;
 using FendaRex.Elnovia.Models;
 using Rg.Plugins.Popup.Services;
 using FendaRex.Elnovia.DataLayer;

@@ -1,6 +1,5 @@
 using FendaRex.Elnovia.Constants;
 using FendaRex.Elnovia.DataLayer;
-using FendaRex.Elnovia.DataLayer.Dal;
 using FendaRex.Elnovia.Models;
 using FendaRex.Elnovia.Networking;
 using FendaRex.Elnovia.Pages;

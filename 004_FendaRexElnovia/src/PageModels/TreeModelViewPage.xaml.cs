@@ -9,7 +9,7 @@ using FendaRex.Elnovia.Models;
 using FendaRex.Elnovia.Networking;
 using FendaRex.Elnovia.Pages;
 using FendaRex.Elnovia.PageModels;
-using FendaRex.Elnovia.Pages.TreeView;
+using static FendaRex.Elnovia.Pages.TreeView;
 using Newtonsoft.Json;
 using Plugin.Multilingual;
 using FreshMvvm;

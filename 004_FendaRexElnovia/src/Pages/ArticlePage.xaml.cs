@@ -4,12 +4,9 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
-using FendaRex.Elnovia.Components;
 using FendaRex.Elnovia.Constants;
 using FendaRex.Elnovia.DataLayer;
 using FendaRex.Elnovia.Models;
-using FendaRex.Elnovia.Models.HttpRequestModels;
-using FendaRex.Elnovia.Models.HttpResponseModels;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.WindowsSpecific;
@@ -57,7 +54,7 @@ namespace FendaRex.Elnovia.Pages
 
                         httpClient.DefaultRequestHeaders.Authorization =
                             new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, Data.userBearerToken);
-                        var teaserImageUri = new Uri(AppConstants.Urls.TestServicesRoot + string.Format(AppConstants.Urls.MenuArticleImageServiceTemplate) + item.teaserImage);
+                        var teaserImageUri = new Uri(Networking.ServicesClient.servicesRoot + string.Format(AppConstants.Urls.MenuArticleImageServiceTemplate) + item.teaserImage);
                         var teaserImageStream = await httpClient.GetStreamAsync(teaserImageUri);
                         var teaserImageClone = teaserImageStream;
 
@@ -93,7 +90,7 @@ namespace FendaRex.Elnovia.Pages
         /// </summary>
         void ArticleListView_ItemSelected(System.Object sender, Xamarin.Forms.SelectedItemChangedEventArgs e)
         {
-            ((ListView)sender).SelectedItem = null;
+            ((Xamarin.Forms.ListView)sender).SelectedItem = null;
         }
 
         void ArticleListView_ItemTapped(System.Object sender, System.EventArgs e)

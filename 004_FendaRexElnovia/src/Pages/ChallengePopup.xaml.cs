@@ -1,7 +1,5 @@
 using FendaRex.Elnovia.Helpers;
 using FendaRex.Elnovia.Models;
-using FendaRex.Elnovia.ViewModels;
-using FendaRex.Elnovia.Views;
 using System;
 using System.Net;
 using Xamarin.Forms;

@@ -7,6 +7,13 @@ namespace FendaRex.Elnovia.Pages
 {
     public partial class ClaimFormPage : ContentPage, INotifyPropertyChanged
     {
+        private Grid ProgressUI;
+        private Grid ErrorUI;
+        private Grid DataUI;
+        private ListView SalesListView;
+        private Grid indicatorLayout;
+        private ActivityIndicator indicator;
+
         /// <summary>
         /// Children added later to a grid draw on top, so DataUI covers ErrorUI and ProgressUI.
         /// </summary>
@@ -225,6 +232,52 @@ namespace FendaRex.Elnovia.Pages
             rootGrid.Children.Add(DataUI);
 
             Content = rootGrid;
+        }
+
+        private sealed class SalesItemTemplateLoader
+        {
+            internal object[] parentValues;
+
+            internal ClaimFormPage root;
+
+            /// <summary>
+            /// One sale row: date, product, quantity and claim status, then the claim, challenge
+            /// (with its reason) and cancel controls, each shown by the sale's flag and wired to the
+            /// page's handlers.
+            /// </summary>
+            internal object LoadDataTemplate()
+            {
+                var row = new StackLayout { Padding = new Thickness(10, 5) };
+                var details = new StackLayout { Orientation = StackOrientation.Horizontal };
+                foreach (var path in new[] { "OnlySaleDateAsString", "Product", "Quantity", "ClaimStatusDisplayName" })
+                {
+                    var label = new Label { HorizontalOptions = LayoutOptions.FillAndExpand };
+                    label.SetBinding(Label.TextProperty, path);
+                    details.Children.Add(label);
+                }
+                row.Children.Add(details);
+
+                var claimButton = new Button { Text = "Claim" };
+                claimButton.SetBinding(VisualElement.IsVisibleProperty, "IsAvailableForClaiming");
+                claimButton.Clicked += root.ClaimSaleButtonClicked;
+                row.Children.Add(claimButton);
+
+                var reasonEntry = new Entry { Placeholder = Constants.AppStrings.ClaimForm.ChallengeReasonPrompt };
+                reasonEntry.SetBinding(Entry.TextProperty, "ChallengeReason");
+                reasonEntry.SetBinding(VisualElement.IsVisibleProperty, "IsClaimedByAnother");
+                row.Children.Add(reasonEntry);
+                var challengeButton = new Button { Text = "Challenge" };
+                challengeButton.SetBinding(VisualElement.IsVisibleProperty, "IsClaimedByAnother");
+                challengeButton.Clicked += root.ChallengeSaleButtonClicked;
+                row.Children.Add(challengeButton);
+
+                var cancelButton = new Button { Text = "Cancel" };
+                cancelButton.SetBinding(VisualElement.IsVisibleProperty, "IsClaimedBySelf");
+                cancelButton.Clicked += root.CancelSaleButtonClicked;
+                row.Children.Add(cancelButton);
+
+                return new ViewCell { View = row };
+            }
         }
     }
 }

@@ -10,12 +10,11 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Collections.ObjectModel;
 using FendaRex.Elnovia.Constants;
-using FendaRex.Elnovia.Constants.AppStrings;
+using static FendaRex.Elnovia.Constants.AppStrings;
 using FendaRex.Elnovia.Models;
 using FendaRex.Elnovia.DataLayer;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using FendaRex.Elnovia.CustomControls;
 using Plugin.Connectivity;
 
 namespace FendaRex.Elnovia.Pages

@@ -15,6 +15,30 @@ namespace FendaRex.Elnovia.Pages
 {
     public partial class EditProfilePage : ContentPage
     {
+        private ServicesClient servicesClient = new ServicesClient();
+        private Participant participant;
+        private string bearerToken = string.Empty;
+        private LanguageResponse languageResponse;
+        private byte[] imgByteData, panByteData, gstByteData;
+        private bool isProfilePictureUpdated, isPANProofUploaded, isGSTProofUploaded;
+        private string userCountry, userState, userDistrict, userCity;
+
+        public EditProfilePage()
+        {
+            InitializeComponent();
+            GenderPicker.ItemsSource = AppStrings.General.Gender;
+            MaritalStatusPicker.ItemsSource = AppStrings.General.MaritalStatus;
+            if (string.IsNullOrEmpty(Data.userBearerToken))
+            {
+                GetBearrerTokenAsync();
+            }
+            else
+            {
+                bearerToken = Data.userBearerToken;
+            }
+            LoadAsync();
+        }
+
         /// <summary>
         /// Fetches an access token and stores it both in bearerToken and in Data.bearerToken. A
         /// null response, a non-OK status, malformed JSON or a token type other than bearer leaves

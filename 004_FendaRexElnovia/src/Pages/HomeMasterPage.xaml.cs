@@ -14,7 +14,6 @@ using Xamarin.Forms.Xaml;
 using FendaRex.Elnovia.Constants;
 using FendaRex.Elnovia.Effect;
 using FendaRex.Elnovia.Helpers;
-using FendaRex.Elnovia.Resx;
 
 namespace FendaRex.Elnovia.Pages
 {

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using FendaRex.Elnovia.Constants;
-using FendaRex.Elnovia.Pages.TermsConditionsPopups;
 using Microcharts;
 using Microcharts.Forms;
 using Newtonsoft.Json;

@@ -3,18 +3,19 @@ using Plugin.Connectivity;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Xamarin.Forms.Xaml;
 
 namespace FendaRex.Elnovia.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
+    //[XamlCompilation(XamlCompilationOptions.Compile)] one is on HomePage.5
     public partial class HomePage : ContentPage
     {
+#if false // repeat: HomePage.xaml.cs has the one constructor
         public HomePage()
         {
             InitializeComponent();
         }
+#endif
 
         private DataTemplate CreateTargetAchievementTemplate()
         {

@@ -8,18 +8,21 @@ using Xamarin.Forms.Xaml;
 
 namespace FendaRex.Elnovia.Pages
 {    
-    [XamlCompilation(XamlCompilationOptions.Compile)]
+    //[XamlCompilation(XamlCompilationOptions.Compile)] one is on HomePage.5
     public partial class HomePage : ContentPage, INotifyPropertyChanged
     {
+#if false // repeat: HomePage.xaml.cs has the one constructor, and its Init sets the Title
         public HomePage()
         {
             InitializeComponent();
             // An empty title keeps the navigation bar free of page text.
             Title = "";
         }        
+#endif
 
         #region MyAwards
 
+#if false // HomePage.2.xaml.cs has these three handlers with their bodies (sour() exists nowhere)
         /// <summary>
         /// My Awards component tapped
         /// </summary>          
@@ -45,6 +48,7 @@ namespace FendaRex.Elnovia.Pages
         {
             this.sour();         
         }
+#endif
 
         /// <summary>
         /// Clear selection

@@ -10,9 +10,10 @@ using Plugin.Multilingual;
 
 namespace FendaRex.Elnovia.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
+    //[XamlCompilation(XamlCompilationOptions.Compile)] one is on HomePage.5
     public partial class HomePage : ContentPage, INotifyPropertyChanged
     {
+#if false // repeat: HomePage.xaml.cs has the one constructor (InitializeComponent, BindingContext = this)
 		public HomePage ()
 		{
 			this.InitializeComponent ();
@@ -20,6 +21,7 @@ namespace FendaRex.Elnovia.Pages
             // of HomePage.
             BindingContext = this;
         }
+#endif
 
         // Row of the sales list: product, date of sale and points, each centred in its column.
         private DataTemplate CreateSaleItemTemplate()

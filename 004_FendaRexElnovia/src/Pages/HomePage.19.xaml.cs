@@ -11,6 +11,8 @@ namespace FendaRex.Elnovia.Pages
   {
     private sealed partial class ClaimFormsCellTemplate
     {
+      internal HomePage root;
+
       /// <summary>
       /// Builds one cell of the home page's card list: a framed three-column grid with the
       /// claim-form content in the middle and the previous/next arrows in the 20-unit side columns.
@@ -176,6 +178,38 @@ namespace FendaRex.Elnovia.Pages
           return value;
         }
         return Application.Current.Resources[key];
+      }
+    }
+
+    /// <summary>
+    /// One sale row of the claim-form card, in the card header's columns (Date, Product,
+    /// Quantity at 1.5 : 2 : 1).
+    /// </summary>
+    private sealed partial class SalesItemCellTemplate
+    {
+      internal HomePage root;
+
+      internal object LoadDataTemplate()
+      {
+        var grid = new Grid();
+        grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1.5d, GridUnitType.Star) });
+        grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(2d, GridUnitType.Star) });
+        grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1d, GridUnitType.Star) });
+        grid.Children.Add(CreateValueLabel("OnlySaleDateAsString"), 0, 0);
+        grid.Children.Add(CreateValueLabel("Product"), 1, 0);
+        grid.Children.Add(CreateValueLabel("Quantity"), 2, 0);
+        return new ViewCell { View = grid };
+      }
+
+      private static Label CreateValueLabel(string path)
+      {
+        var label = new Label
+        {
+          HorizontalOptions = LayoutOptions.Center,
+          VerticalOptions = LayoutOptions.Center
+        };
+        label.SetBinding(Label.TextProperty, path);
+        return label;
       }
     }
   }

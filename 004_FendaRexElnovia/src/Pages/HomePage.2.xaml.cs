@@ -1,7 +1,4 @@
-using FendaRex.Elnovia.Interfaces;
 using FendaRex.Elnovia.Models;
-using FendaRex.Elnovia.Resources;
-using FendaRex.Elnovia.ViewModels;
 using Microcharts.Forms;
 using System;
 using System.Collections.ObjectModel;
@@ -47,7 +44,7 @@ namespace FendaRex.Elnovia.Pages
         /// The chart is assigned in code when the binding context arrives. A context of another
         /// type leaves the previous chart in place.
         /// </summary>
-        private void ChartView_BindingContextChanged(object sender, EventArgs e)
+        private void ChartView_BindingContextChanged_0(object sender, EventArgs e)
         {
             ChartView chartView = sender as ChartView;
             if (chartView != null)

@@ -1,27 +1,23 @@
 using ImageCircle.Forms.Plugin.Abstractions;
 using FendaRex.Elnovia.Helpers;
 using FendaRex.Elnovia.Models;
-using FendaRex.Elnovia.Controls;
 using Xamarin.Forms.Xaml;
 using System.ComponentModel;
 using ToolbarItem = Xamarin.Forms.ToolbarItem;
 using Xamarin.Forms;
 using FreshMvvm;
-using FendaRex.Elnovia.CustomControls;
 using Newtonsoft.Json;
 using Microcharts;
-using FendaRex.Elnovia.Pages.PopUp;
 using Rg.Plugins.Popup;
 using Rg.Plugins.Popup.Services;
 using Device = Xamarin.Forms.Device;
 using Xamarin.Essentials;
 
-using FendaRex.Elnovia.Pages.DataTemplate;
 
 
 namespace FendaRex.Elnovia.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
+    //[XamlCompilation(XamlCompilationOptions.Compile)] one is on HomePage.5
     public partial class HomePage : ContentPage
     {
         /// <summary>

@@ -154,7 +154,7 @@ namespace FendaRex.Elnovia.Pages
         }
         private void ProfileDetailsTapGestureRecognizer_Tapped(System.Object sender, System.EventArgs e)
         {
-            Navigation.PushAsync(new MyProfilePage());
+            Navigation.PushAsync(new EditProfilePage());
         }
 
         void CMSWebView_Navigating(System.Object sender, Xamarin.Forms.WebNavigatingEventArgs e)
@@ -170,7 +170,7 @@ namespace FendaRex.Elnovia.Pages
         /// Clearing the selection lets the same row be tapped again. The ListView then raises
         /// ItemSelected once more with a null item.
         /// </summary>
-        private void ClearListItemSelection(object sender, SelectedItemChangedEventArgs e)
+        private void ClearListItemSelection_4(object sender, SelectedItemChangedEventArgs e)
         {
             (sender as ListView).SelectedItem = null;
         }

@@ -1,8 +1,6 @@
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using FendaRex.Elnovia.DAL.Interfaces;
 using FendaRex.Elnovia.Helpers;
-using FendaRex.Elnovia.Services;
 using CarouselView.FormsPlugin.Abstractions;
 using FreshMvvm;
 using Plugin.Connectivity;
@@ -126,6 +124,27 @@ namespace FendaRex.Elnovia.Pages
 
                 return cell;
             });
+        }
+
+        /// <summary>
+        /// One carousel page: the article's teaser image, title and teaser text; a tap opens the
+        /// article.
+        /// </summary>
+        private object CreateArticleItemView()
+        {
+            var teaserImage = new Image { HeightRequest = 120d, Aspect = Aspect.AspectFill };
+            teaserImage.SetBinding(Image.SourceProperty, "TeaserImage");
+            var titleLabel = new Label { Style = GetResourceStyle("messagePageHubComponentTitleLabelStyle") };
+            titleLabel.SetBinding(Label.TextProperty, "Title");
+            titleLabel.SetBinding(IsVisibleProperty, "ShowTitle");
+            var teaserLabel = new Label { Style = GetResourceStyle("messagePageHubComponentTeaserLabelStyle") };
+            teaserLabel.SetBinding(Label.TextProperty, "TeaserText");
+            teaserLabel.SetBinding(IsVisibleProperty, "ShowTeaserText");
+            var layout = new StackLayout { Children = { teaserImage, titleLabel, teaserLabel } };
+            var tap = new TapGestureRecognizer();
+            tap.Tapped += MessageArticle_Tapped;
+            layout.GestureRecognizers.Add(tap);
+            return layout;
         }
 
         private Style GetResourceStyle(string key)

@@ -1,6 +1,8 @@
 using FendaRex.Elnovia.Helpers;
+#if false // foreign: consultant grid (GAPS 3.3)
 using FendaRex.Elnovia.Services;
 using FendaRex.Elnovia.ViewModels;
+#endif
 using CarouselView.FormsPlugin.Abstractions;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
@@ -8,9 +10,10 @@ using Xamarin.Forms.Xaml;
 
 namespace FendaRex.Elnovia.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
+    //[XamlCompilation(XamlCompilationOptions.Compile)] one is on HomePage.5
     public partial class HomePage : ContentPage
     {
+#if false // foreign: consultant grid (ConfigurationService, TableGrid, HomeViewModel; GAPS 3.3); HomePage.xaml.cs has the one constructor
         public HomePage()
         {
             InitializeComponent();
@@ -31,6 +34,7 @@ namespace FendaRex.Elnovia.Pages
                 Grid.SetColumn(TableGrid, 1);
             }
         }
+#endif
 
         /// <summary>
         /// Looks up the key in the page's resources first, then in the application's resources, and

@@ -78,6 +78,11 @@ namespace FendaRex.Elnovia.Pages
 			});
 		}
 
+		/// <summary>
+		/// The league card's participant row (HomePage.7) is the ranking row above.
+		/// </summary>
+		private object CreateLeagueParticipantCell() => CreateRankingItemTemplate().CreateContent();
+
 		private DataTemplate CreatePerformanceChartTemplate()
 		{
 			return new DataTemplate(() =>

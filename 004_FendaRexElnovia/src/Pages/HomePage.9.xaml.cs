@@ -1,6 +1,5 @@
 using FendaRex.Elnovia.Models;
 using FendaRex.Elnovia.PageModels;
-using FendaRex.Elnovia.Resources;
 using Com.OneSignal;
 using FreshMvvm;
 using Rg.Plugins.Popup.Extensions;
@@ -20,6 +19,7 @@ namespace FendaRex.Elnovia.Pages
         /// </summary>
         private void ChartView_BindingContextChanged(object sender, EventArgs e)
         {
+            ChartView_BindingContextChanged_0(sender, e);
         }
     }
 }

@@ -15,7 +15,6 @@ using FendaRex.Elnovia.Models;
 using FendaRex.Elnovia.Networking;
 using FendaRex.Elnovia.PageModels;
 using System.Globalization;
-using FendaRex.Elnovia.Controls;
 using Plugin.Connectivity;
 using Com.OneSignal;
 using Plugin.Media;
@@ -28,7 +27,7 @@ namespace FendaRex.Elnovia.Pages
     public partial class HomePage : ContentPage, INotifyPropertyChanged
     {
         #region Home Page
-        public HomePageModel PageModel;
+        public HomePage_oldModel PageModel;
         #endregion Home Page
 
         #region Local Properties
@@ -77,6 +76,27 @@ namespace FendaRex.Elnovia.Pages
             try
             {
                 InitializeComponent();
+                // The hub tiles use the templates built in the numbered pieces and in HomePage.xaml.
+                Resources["GoalQuestRowTemplate"] = CreateTargetLevelTemplate();
+                Resources["ManagerSelectionRowTemplate"] = CreateUserRowTemplate();
+                Resources["ManagerSelectionMQRowTemplate"] = CreateTargetRowTemplate();
+                Resources["ManagerAchievementRowTemplate"] = CreateTargetAchievementTemplate();
+                Resources["ManagerAchievementMQRowTemplate"] = new DataTemplate(new TemplateLoaders.QualifierRowTemplate().LoadDataTemplate);
+                ComponentListView.ItemTemplate = new DataTemplateSelectors.HubComponentTemplateSelector
+                {
+                    PointsSummaryTemplate = new DataTemplate(CreatePointsSummaryCell),
+                    ManagerViewTemplate = (DataTemplate)Resources["ManagerViewTemplate"],
+                    CmsPageTemplate = CreateCmsContentTemplate(),
+                    MessagePageTemplate = CreateMessageContentTemplate(),
+                    LeagueTemplate = new DataTemplate(CreateLeagueCell),
+                    MyPerformanceInfographicTemplate = CreatePerformanceChartTemplate(),
+                    MyPerformancePieChartTemplate = (DataTemplate)Resources["LoadDataTemplate"],
+                    GoalQuestTemplate = (DataTemplate)Resources["GoalQuestTemplate"],
+                    MyAwardsInfographicTemplate = (DataTemplate)Resources["MyAwardsInfographicTemplate"],
+                    MyAwardsListTemplate = CreateMyAwardsTemplate(CreateSaleItemTemplate()),
+                    ClaimFormTemplate = new DataTemplate(new ClaimFormsCellTemplate { root = this }.LoadDataTemplate),
+                    LinksTemplate = (DataTemplate)Resources["LinksTemplate"]
+                };
                 Init();
                 this.BindingContext = this;
 

@@ -1,13 +1,11 @@
 using Xamarin.Forms;
 using CarouselView.FormsPlugin.Abstractions;
 using Xamarin.Essentials;
-using FendaRex.Elnovia.ViewModels;
 
 using Xamarin.Forms.Xaml;
 
 namespace FendaRex.Elnovia.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HubPage : ContentPage
     {
         private DataTemplate CreateTargetLevelTemplate()

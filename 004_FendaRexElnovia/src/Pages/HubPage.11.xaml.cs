@@ -1,10 +1,5 @@
 using System;
 using FendaRex.Elnovia.Helpers;
-using FendaRex.Elnovia.Model;
-using FendaRex.Elnovia.Repository;
-using FendaRex.Elnovia.Services;
-using FendaRex.Elnovia.UILogic;
-using FendaRex.Elnovia.Utilities;
 using FreshMvvm;
 using Microcharts;
 using Microcharts.Forms;
@@ -16,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace FendaRex.Elnovia.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HubPage : ContentPage
     {
         private HubPageModel pageModel;
@@ -24,9 +18,10 @@ namespace FendaRex.Elnovia.Pages
         public HubPage()
         {
             InitializeComponent();
+            NavigationPage.SetHasNavigationBar((Page)this, false);
+            AssignComponentTemplates();
 
             this.pageModel = FreshIOC.Container.Resolve<HubPageModel>();
-            this.BindingContext = this.pageModel;
         }
 
         protected override void OnAppearing()
@@ -38,7 +33,7 @@ namespace FendaRex.Elnovia.Pages
         /// Shared handler for item selection; it clears the selection of the named lists when any
         /// one of them fires.
         /// </summary>
-        public async void ClearListItemSelection(object sender, SelectedItemChangedEventArgs e)
+        public async void ClearGoalQuestListsSelection(object sender, SelectedItemChangedEventArgs e)
         {
             lstGQselectionList.SelectedItem = null;
             lstGQselectionList2.SelectedItem = null;

@@ -3,14 +3,8 @@ using Xamarin.Forms.Xaml;
 
 namespace FendaRex.Elnovia.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HubPage : ContentPage
     {
-        public HubPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the row template for a list: participant name on the left, displayed target on
         /// the right. The factory runs once per realised row, so each ViewCell gets its own Grid

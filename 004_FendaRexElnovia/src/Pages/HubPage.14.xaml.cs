@@ -6,11 +6,6 @@ namespace FendaRex.Elnovia.Pages
 {
     public partial class HubPage : ContentPage
     {
-        public HubPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the ViewCell used for each participant row: five equal star-width columns holding
         /// name, target, achievement, minimum-qualifier target and minimum-qualifier achievement.

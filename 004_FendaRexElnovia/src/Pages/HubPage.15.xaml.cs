@@ -1,5 +1,4 @@
 using FendaRex.Elnovia.Helpers;
-using FendaRex.Elnovia.ViewModels;
 using Microcharts;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -1,15 +1,11 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using FendaRex.Elnovia.Other;
 using FendaRex.Elnovia.Models;
 using FendaRex.Elnovia.PageModels;
 using Xamarin.Essentials;
 using FendaRex.Elnovia.Helpers;
 using Newtonsoft.Json;
-using FendaRex.Elnovia.Styles;
 using Acr.UserDialogs;
-using FendaRex.Elnovia.CustomViews;
-using FendaRex.Elnovia.ViewModels;
 using Microcharts;
 using Microcharts.Forms;
 using SkiaSharp;

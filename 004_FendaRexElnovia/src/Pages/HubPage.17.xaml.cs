@@ -204,7 +204,7 @@ namespace FendaRex.Elnovia.Pages
         /// neither place, and the casts at the call sites throw if the stored value is of a
         /// different type.
         /// </summary>
-        private object FindStaticResource(string key)
+        private object FindStaticResourceOrThrow(string key)
         {
             if (Resources != null && Resources.TryGetValue(key, out var value))
                 return value;

@@ -7,14 +7,8 @@ using Xamarin.Forms.Xaml;
 
 namespace FendaRex.Elnovia.Pages
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class HubPage : ContentPage
 	{
-		public HubPage()
-		{
-			InitializeComponent();
-		}
-
 		// Row layout for a sale: product, sale date and points.
 		private static DataTemplate CreateSaleRowTemplate()
 		{

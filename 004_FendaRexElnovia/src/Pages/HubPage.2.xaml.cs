@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using FendaRex.Elnovia.Constants;
 using FendaRex.Elnovia.DataLayer;
-using FendaRex.Elnovia.Localization;
 using Microcharts;
 using Newtonsoft.Json;
 using Plugin.Multilingual;

@@ -1,31 +1,18 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using FendaRex.Elnovia.Services.Logging;
-using FendaRex.Elnovia.Services.Data;
-using FendaRex.Elnovia.Services.CachedData;
 using FreshMvvm;
 using FendaRex.Elnovia.PageModels;
-using FendaRex.Elnovia.Domain.General;
-using FendaRex.Elnovia.Services.Navigation;
-using FendaRex.Elnovia.Pages.Modals;
 
 namespace FendaRex.Elnovia.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HubPage : ContentPage
     {
-        public HubPage()
-        {
-            InitializeComponent();
-            NavigationPage.SetHasNavigationBar((Page)this, false);
-        }
-
         /// <summary>
         /// Setting SelectedItem to null raises ItemSelected again with a null item; this handler
         /// only clears, so the second call does nothing more.
         /// </summary>
-        void ClearListItemSelection(Object sendier, Xamarin.Forms.SelectedItemChangedEventArgs args)
+        void ClearParticipantListSelection(Object sendier, Xamarin.Forms.SelectedItemChangedEventArgs args)
         {
             var list = (ListView)sendier;
             list.SelectedItem = null;

@@ -1,8 +1,5 @@
 using Xamarin.Forms;
-using FendaRex.Elnovia.Properties;
-using FendaRex.Elnovia.Service.Interface;
 using Plugin.Multilingual;
-using FendaRex.Elnovia.Models.Dashboard;
 using Xamarin.Essentials;
 using Microcharts.Forms;
 

@@ -4,10 +4,8 @@ using System.ComponentModel;
 using System.Net;
 using System.Threading.Tasks;
 using FendaRex.Elnovia.Constants;
-using FendaRex.Elnovia.Controls;
 using FendaRex.Elnovia.DataLayer;
 using FendaRex.Elnovia.Models;
-using FendaRex.Elnovia.Models.Configuration;
 using FendaRex.Elnovia.Networking;
 using Microcharts;
 using Newtonsoft.Json;
@@ -58,9 +56,8 @@ namespace FendaRex.Elnovia.Pages
         ClaimFormDisplayModel ClaimModel = new ClaimFormDisplayModel();
         MyAwardsListDisplayModel MyAwardsModel = new MyAwardsListDisplayModel();
 
-        public HubPage(string HubId, MenuItem _menu)
+        public HubPage(string HubId, MenuItem _menu) : this()
         {
-            InitializeComponent();
             menu = _menu;
 
             var current = Models.Global.userdata.culture;

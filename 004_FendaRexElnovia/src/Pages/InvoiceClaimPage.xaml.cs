@@ -15,7 +15,7 @@ using Plugin.Permissions.Abstractions;
 using Plugin.FilePicker;
 using Plugin.FilePicker.Abstractions;
 using Xamarin.Forms.Xaml;
-using FendaRex.Elnovia.Models.InvoiceClaimModel;
+using static FendaRex.Elnovia.Models.InvoiceClaimModel;
 using FendaRex.Elnovia.PageModels;
 using ImageCircle.Forms.Plugin.Abstractions;
 using static FendaRex.Elnovia.Models.InvoiceSubmissionRequest;

@@ -6,12 +6,8 @@ using FendaRex.Elnovia.Models;
 using System.Threading.Tasks;
 using FendaRex.Elnovia.Pages;
 using Xamarin.Essentials;
-using FendaRex.Elnovia.CustomControl;
-using FendaRex.Elnovia.Interface;
-using FendaRex.Elnovia.PickerView;
 using FendaRex.Elnovia.PageModels;
 using FendaRex.Elnovia.Networking;
-using FendaRex.Elnovia.Services;
 using Newtonsoft.Json;
 using MenuItem = FendaRex.Elnovia.Models.MenuItem;
 
@@ -94,7 +90,7 @@ namespace FendaRex.Elnovia.Pages
 		public async Task LaunchMyProfile()
 		{
 			this.IsPresented = false;
-			var pageI = new NavigationPage(new MyProfilePage())
+			var pageI = new NavigationPage(new EditProfilePage())
 			{
 				BarBackgroundColor = Color.FromHex("#0a0a5f"),
 				BarTextColor = Color.White
@@ -322,6 +318,17 @@ namespace FendaRex.Elnovia.Pages
             Detail = pageI;
         }
 
+        public async Task LaunchContestSubmissionPage(PromotionList promotion, bool IsDeeplink)
+        {
+            this.IsPresented = false;
+            var pageI = new NavigationPage(new PhotoContestPage(promotion, IsDeeplink))
+            {
+                BarBackgroundColor = Color.FromHex("#000000"),
+                BarTextColor = Color.White
+            };
+            this.Detail = pageI;
+        }
+
         /// <summary>
         /// Rebuilds the detail pane for a named target, e.g. after a notification. An empty or null
         /// target does nothing beyond closing the drawer. For most targets the menu is rebuilt as
@@ -382,7 +389,7 @@ namespace FendaRex.Elnovia.Pages
 						this.Detail = pageI;
 						break;
 					case "MyProfilePage":
-						pageI = new NavigationPage(new MyProfilePage())
+						pageI = new NavigationPage(new EditProfilePage())
 						{
 							BarBackgroundColor = Color.FromHex("#000000"),
 							BarTextColor = Color.White

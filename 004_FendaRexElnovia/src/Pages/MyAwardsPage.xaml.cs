@@ -30,24 +30,6 @@ namespace FendaRex.Elnovia.Pages
         private bool _isDataFetchInProgress;
         private bool _showDataFetchMessage;
 
-        [System.CodeDom.Compiler.GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private Grid ProgressUI;
-
-        [System.CodeDom.Compiler.GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private Grid ErrorUI;
-
-        [System.CodeDom.Compiler.GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private Grid DataUI;
-
-        [System.CodeDom.Compiler.GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private ListView SalesListView;
-
-        [System.CodeDom.Compiler.GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private Grid indicatorLayout;
-
-        [System.CodeDom.Compiler.GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private ActivityIndicator indicator;
-
         public MyAwardsPage(string _guid, MyAwardsListDisplayModel _myAwardsListModel)
         {
             InitializeComponent();

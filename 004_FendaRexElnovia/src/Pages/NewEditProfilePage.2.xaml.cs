@@ -5,7 +5,9 @@ using Newtonsoft.Json;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+#if FOREIGN // MemberVM profile code of another app: out of the build
 using FendaRex.Elnovia.Common;
+#endif
 using System.Threading.Tasks;
 using FreshMvvm;
 using FendaRex.Elnovia.PageModels;
@@ -18,9 +20,9 @@ using ImageCircle.Forms.Plugin.Abstractions;
 
 namespace FendaRex.Elnovia.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NewEditProfilePage : ContentPage
     {
+#if FOREIGN // MemberVM profile code of another app: out of the build
         #region MemberDeclarations
 
         /// <summary>
@@ -78,6 +80,7 @@ namespace FendaRex.Elnovia.Pages
         /// </summary>
         MemberVM _pageModel;
         #endregion
+#endif
 
         #region Controls
         Grid ProfileDetailsGrid;
@@ -124,6 +127,7 @@ namespace FendaRex.Elnovia.Pages
         ActivityIndicator indicator;
         #endregion
 
+#if FOREIGN // MemberVM profile code of another app: out of the build
         #region Constructor
 
         public NewEditProfilePage(MemberVM pagemodel)
@@ -163,6 +167,7 @@ namespace FendaRex.Elnovia.Pages
             }
         }
         #endregion
+#endif
 
         #region Layout
         /// <summary>
@@ -172,7 +177,7 @@ namespace FendaRex.Elnovia.Pages
         void InitializeComponent()
         {
             SetValue(Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.UseSafeAreaProperty, true);
-            BackgroundColor = StaticResource.GetStyleResource<Color>("sectionDivider");
+            BackgroundColor = (Color)Application.Current.Resources["sectionDivider"];
             base.Title = "Edit Profile";
 
             ProfilePicImage = new CircleImage
@@ -193,9 +198,9 @@ namespace FendaRex.Elnovia.Pages
                 BackgroundColor = Color.Black,
                 Margin = new Thickness(0)
             };
-            AddProfilePicButton.SetValue(Icon.ResourceIdProperty, "FendaRex.Elnovia.Images.icon_camera.svg");
+            AddProfilePicButton.SetValue(Helpers.Icon.ResourceIdProperty, "FendaRex.Elnovia.Images.icon_camera.svg");
             AddProfilePicButton.SetValue(Frame.CornerRadiusProperty, 25f);
-            AddProfilePicButton.SetValue(Layout.PaddingProperty, new Thickness(8));
+            AddProfilePicButton.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(8));
             AbsoluteLayout.SetLayoutBounds(AddProfilePicButton, new Rectangle(0.7, 1, 45, 45));
             AbsoluteLayout.SetLayoutFlags(AddProfilePicButton, AbsoluteLayoutFlags.PositionProportional);
 
@@ -206,7 +211,7 @@ namespace FendaRex.Elnovia.Pages
             var profilePicStack = new StackLayout
             {
                 VerticalOptions = LayoutOptions.Fill,
-                BackgroundColor = StaticResource.GetStyleResource<Color>("sectionDivider"),
+                BackgroundColor = (Color)Application.Current.Resources["sectionDivider"],
                 Margin = new Thickness(0),
                 Padding = new Thickness(20),
                 HorizontalOptions = LayoutOptions.Fill
@@ -226,30 +231,30 @@ namespace FendaRex.Elnovia.Pages
             detailsStack.Children.Add(UserNameValueLabel);
             detailsStack.Children.Add(CreateDivider());
 
-            FirstNameLabel = new Span { Style = StaticResource.GetStyleResource<Style>("promptLabelStyle") };
+            FirstNameLabel = new Span { Style = (Style)Application.Current.Resources["promptLabelStyle"] };
             detailsStack.Children.Add(CreateRequiredLabel(FirstNameLabel));
-            FirstNameEntry = CreateEntry("FirstName", FirstNameEntry_TextChanged);
+            FirstNameEntry = CreateEntry("FirstName", null);
             detailsStack.Children.Add(FirstNameEntry);
             FirstNameValidityLabel = CreateValidityLabel("FirstNameValidityMessage");
             detailsStack.Children.Add(FirstNameValidityLabel);
 
-            LastNameLabel = new Span { Style = StaticResource.GetStyleResource<Style>("promptLabelStyle") };
+            LastNameLabel = new Span { Style = (Style)Application.Current.Resources["promptLabelStyle"] };
             detailsStack.Children.Add(CreateRequiredLabel(LastNameLabel));
             LastNameEntry = CreateEntry("LastName", LastNameEntry_TextChanged);
             detailsStack.Children.Add(LastNameEntry);
             LastNameValidityLabel = CreateValidityLabel("LastNameValidityMessage");
             detailsStack.Children.Add(LastNameValidityLabel);
 
-            EmailIdLabel = new Span { Style = StaticResource.GetStyleResource<Style>("promptLabelStyle") };
+            EmailIdLabel = new Span { Style = (Style)Application.Current.Resources["promptLabelStyle"] };
             detailsStack.Children.Add(CreateRequiredLabel(EmailIdLabel));
-            EmailIdEntry = CreateEntry("EmailID", EmailIdEntry_TextChanged);
+            EmailIdEntry = CreateEntry("EmailID", null);
             detailsStack.Children.Add(EmailIdEntry);
             EmailIdValidityLabel = CreateValidityLabel("EmailIDValidityMessage");
             detailsStack.Children.Add(EmailIdValidityLabel);
 
-            MobileNumberLabel = new Span { Style = StaticResource.GetStyleResource<Style>("promptLabelStyle") };
+            MobileNumberLabel = new Span { Style = (Style)Application.Current.Resources["promptLabelStyle"] };
             detailsStack.Children.Add(CreateRequiredLabel(MobileNumberLabel));
-            MobileNumberEntry = CreateEntry("MobileNumber", MobileNumberEntry_TextChanged);
+            MobileNumberEntry = CreateEntry("MobileNumber", null);
             MobileNumberEntry.IsEnabled = false;
             detailsStack.Children.Add(MobileNumberEntry);
             MobileNumberValidityLabel = CreateValidityLabel("MobileNumberValidityMessage");
@@ -332,7 +337,7 @@ namespace FendaRex.Elnovia.Pages
                 VerticalOptions = LayoutOptions.StartAndExpand,
                 Margin = new Thickness(5),
                 Spacing = 0,
-                BackgroundColor = StaticResource.GetStyleResource<Color>("sectionDivider")
+                BackgroundColor = (Color)Application.Current.Resources["sectionDivider"]
             };
             stkUserDetails.Children.Add(detailsStack);
             stkUserDetails.Children.Add(UpdateButton);
@@ -439,7 +444,7 @@ namespace FendaRex.Elnovia.Pages
 
         static Label CreateLabel(string styleKey)
         {
-            return new Label { Style = StaticResource.GetStyleResource<Style>(styleKey) };
+            return new Label { Style = (Style)Application.Current.Resources[styleKey] };
         }
 
         static Label CreateValidityLabel(string bindingPath)
@@ -458,7 +463,7 @@ namespace FendaRex.Elnovia.Pages
             formattedString.Spans.Add(promptSpan);
             formattedString.Spans.Add(new Span
             {
-                Style = StaticResource.GetStyleResource<Style>("validityErrorLabelStyle"),
+                Style = (Style)Application.Current.Resources["validityErrorLabelStyle"],
                 Text = "*"
             });
             return new Label
@@ -475,7 +480,7 @@ namespace FendaRex.Elnovia.Pages
         /// </summary>
         static Entry CreateEntry(string bindingPath, EventHandler<TextChangedEventArgs> textChanged)
         {
-            var entry = new Entry { Style = StaticResource.GetStyleResource<Style>("entryFontFamily") };
+            var entry = new Entry { Style = (Style)Application.Current.Resources["entryFontFamily"] };
             entry.SetBinding(Entry.TextProperty, bindingPath);
             entry.TextChanged += textChanged;
             return entry;
@@ -494,6 +499,7 @@ namespace FendaRex.Elnovia.Pages
             };
         }
         #endregion
+#if FOREIGN // MemberVM profile code of another app: out of the build
 
         #region CustomMethods
         public async Task GetMemberDetailsFromAPIAndBindUI()
@@ -1284,5 +1290,6 @@ namespace FendaRex.Elnovia.Pages
             TelephoneValueLabel.Style = StaticResource.GetStyleResource<Style>("entryFontFamilyDark");
         }
         #endregion
+#endif
     }
 }

@@ -3,7 +3,6 @@ using FendaRex.Elnovia.Models;
 using FendaRex.Elnovia.Networking;
 using FendaRex.Elnovia.Util;
 using FendaRex.Elnovia.Constants;
-using FendaRex.Elnovia.CustomViews;
 using FreshMvvm;
 using Newtonsoft.Json;
 using Plugin.Media;
@@ -20,7 +19,6 @@ using Xamarin.Forms.Xaml;
 using Acr.UserDialogs;
 using FendaRex.Elnovia.Helpers;
 using ImageCircle.Forms.Plugin.Abstractions;
-using FendaRex.Elnovia.Pages.Base;
 
 namespace FendaRex.Elnovia.Pages
 {

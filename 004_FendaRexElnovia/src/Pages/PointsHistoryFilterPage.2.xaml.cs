@@ -59,7 +59,7 @@ namespace FendaRex.Elnovia.Pages
                 // For each cascade level, a picked item wins; with no pick, the value carried in
                 // the matching str field is kept, so a level loaded from saved filters survives
                 // Update without being reselected.
-                string SelectedRegion = RegionPicker.SelectedItem == null ? strRegion : (RegionPicker.SelectedItem as Region).RegionID.ToString();
+                string SelectedRegion = RegionPicker.SelectedItem == null ? strRegion : (RegionPicker.SelectedItem as Models.Region).RegionID.ToString();
                 string SelectedState = StatePicker.SelectedItem == null ? strState : (StatePicker.SelectedItem as State).StateID.ToString();
                 string SelectedMemberRole = MemberRolePicker.SelectedItem == null ? string.Empty : (MemberRolePicker.SelectedItem as JobRole).Id.ToString();
                 string SelectedRPM = RPMPicker.SelectedItem == null ? strRPM : (RPMPicker.SelectedItem as RPMList).Id.ToString();
@@ -227,14 +227,14 @@ namespace FendaRex.Elnovia.Pages
                     {
                         if (responseRegion.StatusCode.Equals(HttpStatusCode.OK))
                         {
-                            List<Region> ListRegion = JsonConvert.DeserializeObject<List<Region>>(responseRegion.Content);
+                            List<Models.Region> ListRegion = JsonConvert.DeserializeObject<List<Models.Region>>(responseRegion.Content);
 
                             RegionPicker.ItemsSource = ListRegion;
                             // After loading regions, the saved region from prefs is reselected so
                             // a restored filter shows its previous choice; the first match wins.
                             if (!string.IsNullOrEmpty(prefs.Region))
                             {
-                                foreach (Region item in RegionPicker.ItemsSource)
+                                foreach (Models.Region item in RegionPicker.ItemsSource)
                                 {
                                     // Equals compares RegionID with the saved string; a match
                                     // needs RegionID to be a string equal to it, as a boxed number

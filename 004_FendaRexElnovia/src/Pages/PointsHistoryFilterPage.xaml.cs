@@ -279,7 +279,7 @@ namespace FendaRex.Elnovia.Pages
             {
                 if (serviceResponse.StatusCode.Equals(HttpStatusCode.OK))
                 {
-                    var RegionList = JsonConvert.DeserializeObject<List<Region>>(serviceResponse.Content);
+                    var RegionList = JsonConvert.DeserializeObject<List<Models.Region>>(serviceResponse.Content);
                     RegionPicker.ItemsSource = RegionList;
                     return 1;
                 }
@@ -515,7 +515,7 @@ namespace FendaRex.Elnovia.Pages
                     StatePicker.SelectedIndex = -1;
                 }
 
-                var selectedRegion = (sender as Picker).SelectedItem as Region;
+                var selectedRegion = (sender as Picker).SelectedItem as Models.Region;
 
                 if (selectedRegion != null)
                 {
@@ -585,7 +585,7 @@ namespace FendaRex.Elnovia.Pages
                 }
 
                 var selectedState = (sender as Picker).SelectedItem as State;
-                var selectedRegion = RegionPicker.SelectedItem == null ? string.Empty : (RegionPicker.SelectedItem as Region).RegionID.ToString();
+                var selectedRegion = RegionPicker.SelectedItem == null ? string.Empty : (RegionPicker.SelectedItem as Models.Region).RegionID.ToString();
                 var selectedRPM = RPMPicker.SelectedItem == null ? string.Empty : (RPMPicker.SelectedItem as RPMList).Id.ToString();
                 ServiceResponse serviceResponse = await App.servicesClient.GetDistributerDetailsByRegionIdEarn(selectedRPM, selectedRegion, selectedState.StateID);
                 if (serviceResponse != null)

@@ -1,14 +1,15 @@
 using System;
 using FendaRex.Elnovia.Converters;
+#if FOREIGN // ForwardUI popups of another app: out of the build
 using FendaRex.Elnovia.PopupModel;
 using FendaRex.Elnovia.PopUps;
+#endif
 using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace FendaRex.Elnovia.Pages
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class PointsHistoryPage : ContentPage
 	{
         StackLayout PointHeaderLayout;
@@ -26,12 +27,7 @@ namespace FendaRex.Elnovia.Pages
         ListView PointDetailsList;
         Grid indicatorLayout;
         ActivityIndicator indicator;
-
-        public PointsHistoryPage ()
-		{
-			InitializeComponent ();
-        }
-        LocationsViewModel viewModel;
+        Label norecordid;
 
         /// <summary>
         /// Builds the whole page in code. The indicator grid gets no row, so it sits in row 0 over
@@ -239,12 +235,16 @@ namespace FendaRex.Elnovia.Pages
                 SeparatorVisibility = SeparatorVisibility.None,
                 SelectionMode = ListViewSelectionMode.None,
                 IsGroupingEnabled = true,
-                GroupHeaderTemplate = new DataTemplate(LoadGroupHeaderTemplate),
-                ItemTemplate = new DataTemplate(LoadHistoryItemTemplate)
+                GroupHeaderTemplate = new DataTemplate(CreatePointsHistoryCell),
+                ItemTemplate = new DataTemplate(new PointsHistoryItemTemplate().LoadDataTemplate)
             };
             PointDetailsList.SetBinding(ListView.ItemsSourceProperty, "groupedEarnedHistory");
             Grid.SetRow(PointDetailsList, 1);
             rootGrid.Children.Add(PointDetailsList);
+
+            norecordid = new Label { Text = "No Record Found", IsVisible = false, HorizontalOptions = LayoutOptions.Center };
+            Grid.SetRow(norecordid, 1);
+            rootGrid.Children.Add(norecordid);
 
             indicatorLayout = new Grid
             {
@@ -262,6 +262,8 @@ namespace FendaRex.Elnovia.Pages
 
             Content = rootGrid;
         }
+#if FOREIGN // ForwardUI popups of another app: out of the build
+        LocationsViewModel viewModel;
 
         /// <summary>
         /// Both the collapsed header and the details panel route taps here.
@@ -301,6 +303,7 @@ namespace FendaRex.Elnovia.Pages
         {
             FilterLocationsPopup();
         }
+#endif
 
 
     }

@@ -5,18 +5,8 @@ using Xamarin.Forms.Xaml;
 
 namespace FendaRex.Elnovia.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PointsHistoryPage : ContentPage
     {
-        public PointsHistoryPage()
-        {
-            this.Title = "Reward History";
-            InitializeComponent();
-            // Runs after InitializeComponent so controls exist; loads once per page instance, not
-            // on each appearance.
-            loadPointEarnHistory();
-        }
-         
         async void loadPointEarnHistory()
         {            
             try

@@ -1,28 +1,34 @@
 using System;
 using System.Threading.Tasks;
 using FendaRex.Elnovia.Models;
-using FendaRex.Elnovia.ViewModels;
+using FendaRex.Elnovia.PageModels;
 using FreshMvvm;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace FendaRex.Elnovia.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PointsHistoryPage : ContentPage
     {
-        public PointsHistoryViewModel ViewModel { get; set; }
+        public PointsHistoryPageModel ViewModel { get; set; }
         public PointsHistoryPage()
         {
             // The view model is resolved and bound before InitializeComponent, so the XAML
             // bindings resolve against it from the start.
-            BindingContext = ViewModel = FreshIOC.Container.Resolve<PointsHistoryViewModel>();
+            BindingContext = ViewModel = FreshIOC.Container.Resolve<PointsHistoryPageModel>();
 
             InitializeComponent();
+            this.Title = "Reward History";
+            // This call is not awaited, so the page shows while the totals load. Failures are
+            // caught inside the method.
+            LoadPointsAsync();
+            // Runs after InitializeComponent so controls exist; loads once per page instance, not
+            // on each appearance.
+            loadPointEarnHistory();
 
-            // Only a "NOITEMFOUND" message sent by a PointsHistoryViewModel reaches this handler.
+            // Only a "NOITEMFOUND" message sent by a PointsHistoryPageModel reaches this handler.
             // Whatever the notice's state was before, it is visible when the handler ends.
-            MessagingCenter.Subscribe<PointsHistoryViewModel>(this, "NOITEMFOUND", obj =>
+            MessagingCenter.Subscribe<PointsHistoryPageModel>(this, "NOITEMFOUND", obj =>
             {
                 norecordid.IsVisible = false;
                 norecordid.IsVisible = true;
@@ -37,7 +43,7 @@ namespace FendaRex.Elnovia.Pages
         {
             if (ViewModel != null)
             {
-                (ViewModel as PointsHistoryViewModel).Init(null);
+                (ViewModel as PointsHistoryPageModel).Init(null);
             }
         }
 

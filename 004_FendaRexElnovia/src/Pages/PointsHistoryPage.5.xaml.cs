@@ -5,7 +5,6 @@ using FendaRex.Elnovia.Helpers;
 
 namespace FendaRex.Elnovia.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PointsHistoryPage : ContentPage
     {
         private sealed partial class PointsHistoryItemTemplate

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace FendaRex.Elnovia.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PointsHistoryPage : ContentPage
     {
         /// <summary>

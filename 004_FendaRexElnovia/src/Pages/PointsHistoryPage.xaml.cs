@@ -25,24 +25,14 @@ namespace FendaRex.Elnovia.Pages
         private EarnHistoryFilterSettings filterSettings = null;
         private EarnHistoryNew earnHistoryApiResponse = null;
 
-        public PointsHistoryPage()
-        {
-            InitializeComponent();
-            // This call is not awaited, so the page shows while the totals load. Failures are
-            // caught inside the method.
-            LoadPointsAsync();
-        }
-
-        public PointsHistoryPage(string TotalPoints)
+        public PointsHistoryPage(string TotalPoints) : this()
         {
             try
             {
-                InitializeComponent();
                 // Both labels show the total passed in by the caller before the server summary
                 // arrives.
                 TotalPointsValueLabel.Text = TotalPoints;
                 TotalPointsDtlValueLabel.Text = TotalPoints;
-                LoadPointsAsync();
             }
             catch (Exception ex)
             {

@@ -2,7 +2,6 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using FendaRex.Elnovia.Models;
-using FendaRex.Elnovia.FrameworkClass;
 using FendaRex.Elnovia.Constants;
 using System.Threading.Tasks;
 using FendaRex.Elnovia.DataLayer;

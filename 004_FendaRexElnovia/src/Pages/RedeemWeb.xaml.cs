@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using FendaRex.Elnovia.Constants;
 using FendaRex.Elnovia.DataLayer;
-using FendaRex.Elnovia.FrameworkClass;
 using FendaRex.Elnovia.Models;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Extensions;

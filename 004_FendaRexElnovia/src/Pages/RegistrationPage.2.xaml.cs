@@ -23,6 +23,21 @@ namespace FendaRex.Elnovia.Pages
 {
     public partial class RegistrationPage : ContentPage
     {
+        public RegistrationPageModel pageModel;
+        private ServicesClient servicesClient = new ServicesClient();
+        private bool CheckBoxClickedStatus;
+        private bool IsLoadFromUnsubmittedDataCity, IsLoadFromUnsubmittedDataDistrict, IsLoadFromUnsubmittedDataShopCity, IsLoadFromUnsubmittedDataShopDistrict;
+
+        /// <summary>
+        /// The page model is taken before the controls get the new context, so the handlers that
+        /// the first binding values raise already find it.
+        /// </summary>
+        protected override void OnBindingContextChanged()
+        {
+            pageModel = BindingContext as RegistrationPageModel;
+            base.OnBindingContextChanged();
+        }
+
         #region Events
         /// <summary>
         /// Only clears the error and enables the proof icon; clearing the text does not disable the
@@ -44,20 +59,20 @@ namespace FendaRex.Elnovia.Pages
                 string DocumentType = eventArgs.Parameter.ToString();
                 // Camera permission is checked first and a denial ends the flow before storage is
                 // asked for, so a user who refuses the camera cannot pick from the library either.
-                if (await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Camera) != PermissionStatus.Granted)
+                if (await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Camera) != Plugin.Permissions.Abstractions.PermissionStatus.Granted)
                 {
-                    if ((await CrossPermissions.Current.RequestPermissionsAsync(Permission.Camera))[Permission.Camera] != PermissionStatus.Granted)
+                    if ((await CrossPermissions.Current.RequestPermissionsAsync(Permission.Camera))[Permission.Camera] != Plugin.Permissions.Abstractions.PermissionStatus.Granted)
                     {
                         await DisplayAlert("Permissions Denied", "Unable to take photos.", "OK");
                         return;
                     }
                 }
-                if (await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Storage) != PermissionStatus.Granted)
+                if (await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Storage) != Plugin.Permissions.Abstractions.PermissionStatus.Granted)
                 {
                     // The settings screen is opened before the storage request, so the user leaves
                     // the app while the runtime prompt is still pending.
                     CrossPermissions.Current.OpenAppSettings();
-                    if ((await CrossPermissions.Current.RequestPermissionsAsync(Permission.Storage))[Permission.Storage] != PermissionStatus.Granted)
+                    if ((await CrossPermissions.Current.RequestPermissionsAsync(Permission.Storage))[Permission.Storage] != Plugin.Permissions.Abstractions.PermissionStatus.Granted)
                     {
                         await DisplayAlert("Permissions Denied", "Unable to store files.", "OK");
                         return;
@@ -426,18 +441,18 @@ namespace FendaRex.Elnovia.Pages
         {
             try
             {
-                if (await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Camera) != PermissionStatus.Granted)
+                if (await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Camera) != Plugin.Permissions.Abstractions.PermissionStatus.Granted)
                 {
-                    if ((await CrossPermissions.Current.RequestPermissionsAsync(Permission.Camera))[Permission.Camera] != PermissionStatus.Granted)
+                    if ((await CrossPermissions.Current.RequestPermissionsAsync(Permission.Camera))[Permission.Camera] != Plugin.Permissions.Abstractions.PermissionStatus.Granted)
                     {
                         await DisplayAlert("Permissions Denied", "Unable to take photos.", "OK");
                         return;
                     }
                 }
-                if (await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Storage) != PermissionStatus.Granted)
+                if (await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Storage) != Plugin.Permissions.Abstractions.PermissionStatus.Granted)
                 {
                     CrossPermissions.Current.OpenAppSettings();
-                    if ((await CrossPermissions.Current.RequestPermissionsAsync(Permission.Storage))[Permission.Storage] != PermissionStatus.Granted)
+                    if ((await CrossPermissions.Current.RequestPermissionsAsync(Permission.Storage))[Permission.Storage] != Plugin.Permissions.Abstractions.PermissionStatus.Granted)
                     {
                         await DisplayAlert("Permissions Denied", "Unable to store photos.", "OK");
                         return;

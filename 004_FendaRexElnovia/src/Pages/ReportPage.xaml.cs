@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using FendaRex.Elnovia.Helpers.Interface;
 using FendaRex.Elnovia.Models;
 using Microcharts;
 using SkiaSharp;

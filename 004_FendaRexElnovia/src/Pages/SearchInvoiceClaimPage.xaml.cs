@@ -2,11 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using FendaRex.Elnovia.Constants;
-using FendaRex.Elnovia.Controls;
-using FendaRex.Elnovia.CustomerControls;
 using FendaRex.Elnovia.Helpers;
-using FendaRex.Elnovia.Model;
-using FendaRex.Elnovia.Renderer;
 
 using FreshMvvm;
 

@@ -25,7 +25,7 @@ namespace FendaRex.Elnovia.Pages
         public SecuritySettingsPage()
         {
             InitializeComponent();
-            SecurityQuestionPicker.ItemsSource = Constants.SecuritySettingsCreation.Questions;
+            SecurityQuestionPicker.ItemsSource = Constants.AppStrings.SecuritySettingsCreation.Questions;
         }
 
         protected override void OnAppearing()

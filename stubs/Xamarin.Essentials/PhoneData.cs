@@ -1,0 +1,35 @@
+// Stand-in for the NuGet package Xamarin.Essentials, written from the program's callers.
+// The phone's data folder: PHONE_DATA_DIR if set, else ./phone-data. Each store is one JSON file of string keys and values.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
+
+namespace Xamarin.Essentials
+{
+    class JsonStore
+    {
+        readonly string file;
+
+        public JsonStore(string fileName)
+        {
+            string folder = Environment.GetEnvironmentVariable("PHONE_DATA_DIR");
+            if (string.IsNullOrEmpty(folder))
+                folder = Path.Combine(Directory.GetCurrentDirectory(), "phone-data");
+            Directory.CreateDirectory(folder);
+            file = Path.Combine(folder, fileName);
+        }
+
+        public Dictionary<string, string> Read()
+        {
+            if (!File.Exists(file))
+                return new Dictionary<string, string>();
+            return JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(file)) ?? new Dictionary<string, string>();
+        }
+
+        public void Write(Dictionary<string, string> values)
+        {
+            File.WriteAllText(file, JsonConvert.SerializeObject(values, Formatting.Indented));
+        }
+    }
+}
