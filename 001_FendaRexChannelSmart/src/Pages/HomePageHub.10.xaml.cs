@@ -1,15 +1,12 @@
 using System.ComponentModel;
 using Acr.UserDialogs;
 using FendaRex.Elnovia.Helpers;
-using FendaRex.Elnovia.Interfaces;
 using FendaRex.Elnovia.Models;
 using Newtonsoft.Json;
 using Plugin.Connectivity;
 using Plugin.Multilingual;
-using TouchEffect;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Xamarin.Plugin.Firebase.RemoteConfig.Abstractions;
 
 namespace FendaRex.Elnovia.Pages
 {

@@ -3,25 +3,14 @@ using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
-using FendaRex.Elnovia.Utils;
-using FendaRex.Elnovia.ViewModels;
 using Microsoft.AppCenter.Analytics;
 using FendaRex.Elnovia.Models;
 using FendaRex.Elnovia.DataTemplateSelectors;
 
 namespace FendaRex.Elnovia.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePageHub : ContentPage, INotifyPropertyChanged
     {        
-        public HomePageHub()
-        {
-            InitializeComponent();
-            // The page binds to itself, so paths used by bindings on the page itself resolve
-            // against members of this class.
-            BindingContext = this;
-        }
-
         private ViewCell CreateClaimFormsComponentCell()
         {
             var salesList = new ListView(ListViewCachingStrategy.RecycleElement)
@@ -33,8 +22,8 @@ namespace FendaRex.Elnovia.Pages
                 SeparatorVisibility = SeparatorVisibility.None,
                 WidthRequest = 960,
                 StyleId = "SalesList",
-                HeaderTemplate = new DataTemplate(CreateClaimFormsHeaderView),
-                ItemTemplate = new DataTemplate(CreateClaimFormsItemCell)
+                HeaderTemplate = new DataTemplate(CreateClaimHeaderRow),
+                ItemTemplate = CreateSalesClaimRowTemplate()
             };
             // These paths resolve against the cell's binding context, not the page, so each cell
             // needs an object with a Data property exposing Items and Header.

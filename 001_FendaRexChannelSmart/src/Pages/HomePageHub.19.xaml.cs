@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using FendaRex.Elnovia.ViewModels;
 using Com.OneSignal;
 using FreshMvvm;
 using Newtonsoft.Json;
@@ -8,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace FendaRex.Elnovia.Pages
 {	
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class HomePageHub : ContentPage, INotifyPropertyChanged
     {
         /// <summary>

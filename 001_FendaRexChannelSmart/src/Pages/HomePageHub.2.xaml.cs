@@ -1,7 +1,4 @@
-using FendaRex.Elnovia.AppSettings;
 using FendaRex.Elnovia.Helpers;
-using FendaRex.Elnovia.ModelObjects;
-using FendaRex.Elnovia.ViewModels;
 using CarouselView.FormsPlugin.Abstractions;
 using FreshMvvm;
 using Microcharts;
@@ -11,12 +8,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace FendaRex.Elnovia.Pages {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePageHub : ContentPage {
-        public HomePageHub() {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the cell for a web content card. Each cell gets its own HtmlWebViewSource, and
         /// its Html is bound to the item's Body, so every card renders its own markup.

@@ -2,10 +2,7 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using FendaRex.Elnovia.PageModels;
-using FendaRex.Elnovia.Utilities;
-using FendaRex.Elnovia.API;
 using FendaRex.Elnovia.Helpers;
-using static FendaRex.Elnovia.Helpers.InputMasksInBehavior;
 using Xamarin.Forms.Internals;
 
 namespace FendaRex.Elnovia.Pages

@@ -1,6 +1,4 @@
 using System.ComponentModel;
-using FendaRex.Elnovia.Controls;
-using FendaRex.Elnovia.Interfaces;
 using FendaRex.Elnovia.Models;
 using FendaRex.Elnovia.PageModels;
 using Microcharts.Forms;
@@ -11,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace FendaRex.Elnovia.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePageHub : ContentPage, INotifyPropertyChanged
     {
         private DataTemplate CreatePerformanceInfographicTemplate()

@@ -22,7 +22,6 @@ namespace FendaRex.Elnovia.Pages
             selector.MessagePageTemplate = new DataTemplate(new MessageComponentTemplate { parentValues = new object[0], root = this }.LoadDataTemplate);
             selector.LeagueTemplate = new DataTemplate(CreateLeagueCell);
             selector.MyPerformanceInfographicTemplate = CreatePerformanceChartTemplate();
-            selector.MyAwardsInfographicTemplate = new DataTemplate(LoadDataTemplate);
             selector.MyAwardsListTemplate = new DataTemplate(LoadMyAwardsTemplate);
             selector.ManagerViewTemplate = new DataTemplate(LoadManagerViewTemplate);
             selector.LinksTemplate = new DataTemplate(CreateLinksComponentCell);
