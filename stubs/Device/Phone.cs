@@ -459,7 +459,10 @@ namespace PhoneDevice
             List<Page> pages = ShownPages(app);
             NavigationPage navigation = pages.OfType<NavigationPage>().LastOrDefault();
             if (navigation != null && navigation.StackDepth > 1)
-                note += ", back to " + navigation.Navigation.NavigationStack[navigation.StackDepth - 2].Title;
+            {
+                Page previous = navigation.Navigation.NavigationStack[navigation.StackDepth - 2];
+                note += ", back to " + (string.IsNullOrEmpty(previous.Title) ? previous.GetType().Name : previous.Title);
+            }
             if (pages.Any(p => p.IsBusy))
                 note += ", busy";
             FlyoutPage flyout = FlyoutOnScreen(app);

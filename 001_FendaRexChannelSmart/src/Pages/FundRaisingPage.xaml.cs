@@ -6,8 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
-using FendaRex.Elnovia.Constants.AppConstants;
-using FendaRex.Elnovia.CustomControls;
+using static FendaRex.Elnovia.Constants.AppConstants;
 using FendaRex.Elnovia.DataLayer;
 using FendaRex.Elnovia.DependencyServices;
 using FendaRex.Elnovia.Helpers;
@@ -16,6 +15,7 @@ using FendaRex.Elnovia.PageModels;
 using Microsoft.AppCenter.Analytics;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Plugin.Media;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -591,6 +591,90 @@ namespace FendaRex.Elnovia.Pages
             catch (Exception)
             {
             }
+        }
+
+        /// <summary>
+        /// The title bar's avatar shows the member's profile picture when the server has one.
+        /// </summary>
+        private async void ProfileImageFetch()
+        {
+            try
+            {
+                var response = await App.servicesClient.GetProfilePictureAsync();
+                if (response != null && response.StatusCode == HttpStatusCode.OK)
+                {
+                    var picture = JsonConvert.DeserializeObject<ProfilePictureApiResponse>(response.Content);
+                    if (!string.IsNullOrEmpty(picture?.ProfilePicturePath))
+                        circlProfile.Source = ImageFromBase64(picture.ProfilePicturePath);
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        void FirstImageTap_Tapped(object sender, EventArgs e) => PhotoSlotTapped(imgFirstImage, imgFirstImageShare);
+
+        void SecondImageTap_Tapped(object sender, EventArgs e) => PhotoSlotTapped(imgSecondImage, imgSecondImageShare);
+
+        void ThirdImageTap_Tapped(object sender, EventArgs e) => PhotoSlotTapped(imgThirdImage, imgThirdImageShare);
+
+        void ForthImageTap_Tapped(object sender, EventArgs e) => PhotoSlotTapped(imgForthImage, imgForthImageShare);
+
+        /// <summary>
+        /// Upload or delete: a slot still showing the upload placeholder (ClassId "1") takes a
+        /// photo from the library; a slot with a photo drops it after a confirm, as the page's hint
+        /// says. A submitted contest is locked, like its pickers. Nothing here reaches the server:
+        /// no ServicesClient call sends or deletes contest photos.
+        /// </summary>
+        async void PhotoSlotTapped(Image image, Image share)
+        {
+            if (!btnVisibility)
+                return;
+            if (image.ClassId == "1")
+            {
+                var file = await CrossMedia.Current.PickPhotoAsync();
+                if (file == null)
+                    return;
+                image.Source = ImageSource.FromFile(file.Path);
+                image.ClassId = file.Path;
+                image.HeightRequest = 250;
+                image.WidthRequest = 250;
+                share.IsVisible = true;
+            }
+            else if (await DisplayAlert(ContestName, "Delete this photo?", "Yes", "No"))
+            {
+                image.Source = "upload.png";
+                image.ClassId = "1";
+                image.HeightRequest = 70;
+                image.WidthRequest = 70;
+                share.IsVisible = false;
+            }
+        }
+
+        void drp1_SelectedIndexChanged(object sender, EventArgs e) => Drp1SelectedItem = drp1.SelectedItem as string;
+
+        void drp2_SelectedIndexChanged(object sender, EventArgs e) => Drp2SelectedItem = drp2.SelectedItem as string;
+
+        void drp3_SelectedIndexChanged(object sender, EventArgs e) => Drp3SelectedItem = drp3.SelectedItem as string;
+
+        void drp4_SelectedIndexChanged(object sender, EventArgs e) => Drp4SelectedItem = drp4.SelectedItem as string;
+
+        /// <summary>
+        /// GAP: the share icon has no share service to call (IShare is a marker and the program
+        /// calls no share API), so the tap does nothing.
+        /// </summary>
+        void ShareTapGestureRecognizer_Tapped(object sender, EventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// GAP: "Submit Photos" has no call to send an entry with (ServicesClient and the API only
+        /// read contests: GetAllPromotionByPromotionType, GetImageContestPromotionDetails), so the
+        /// tap does nothing.
+        /// </summary>
+        void Button_Clicked(object sender, EventArgs e)
+        {
         }
 
         public static ImageSource ImageFromBase64(string base64picture)

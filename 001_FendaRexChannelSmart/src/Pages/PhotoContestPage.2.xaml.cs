@@ -4,6 +4,37 @@ namespace FendaRex.Elnovia.Pages
 {
     public partial class PhotoContestPage : ContentPage, IShare
     {
+        // The page's named controls: set by the code-built InitializeComponent (PhotoContestPage.xaml.cs).
+        private global::ImageCircle.Forms.Plugin.Abstractions.CircleImage circlProfile;
+        private global::Xamarin.Forms.Image imgContestImage;
+        private global::Xamarin.Forms.Label lblNoOfImage;
+        private global::Xamarin.Forms.Label lblUserInformation;
+        private global::Xamarin.Forms.StackLayout GrdImage;
+        private global::Xamarin.Forms.StackLayout box1;
+        private global::Xamarin.Forms.Label lblImg1Text;
+        private global::Xamarin.Forms.Image imgFirstImage;
+        private global::Xamarin.Forms.Image imgFirstImageShare;
+        private global::Xamarin.Forms.Label lblpic1Text;
+        private global::FendaRex.Elnovia.CustomPicker drp1;
+        private global::Xamarin.Forms.StackLayout box2;
+        private global::Xamarin.Forms.Label lblImg2Text;
+        private global::Xamarin.Forms.Image imgSecondImage;
+        private global::Xamarin.Forms.Image imgSecondImageShare;
+        private global::Xamarin.Forms.Label lblpic2Text;
+        private global::FendaRex.Elnovia.CustomPicker drp2;
+        private global::Xamarin.Forms.StackLayout box3;
+        private global::Xamarin.Forms.Label lblImg3Text;
+        private global::Xamarin.Forms.Image imgThirdImage;
+        private global::Xamarin.Forms.Image imgThirdImageShare;
+        private global::Xamarin.Forms.Label lblpic3Text;
+        private global::FendaRex.Elnovia.CustomPicker drp3;
+        private global::Xamarin.Forms.StackLayout box4;
+        private global::Xamarin.Forms.Label lblImg4Text;
+        private global::Xamarin.Forms.Image imgForthImage;
+        private global::Xamarin.Forms.Image imgForthImageShare;
+        private global::Xamarin.Forms.Label lblpic4Text;
+        private global::FendaRex.Elnovia.CustomPicker drp4;
+
         /// <summary>
         /// Loads the page's XAML at runtime and binds each named element to its field, so every
         /// field below is set only after this method has run.

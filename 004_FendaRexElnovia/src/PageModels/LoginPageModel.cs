@@ -308,6 +308,11 @@ namespace FendaRex.Elnovia.PageModels
             CoreMethods.PushPageModel<ForgotPasswordPageModel>();
         }
 
+        public Command ForgotUserNameCommand
+        {
+            get { return new Command(() => CoreMethods.PushPageModel<ForgotUserNamePageModel>()); }
+        }
+
 
         public Command ActivateAccountCommand
         {

@@ -539,6 +539,14 @@ namespace FendaRex.Elnovia.PageModels
                         LeftDrawerPage.Current.LaunchInvoiceClaimPage(workflowTemplateId);
                     }
                 }
+                else if (menu.MenuType.Equals(AppConstants.MenuType.ClaimForm))
+                {
+                    string claimConfigId = Util.StringUtil.ExtractGuid(menu.Url);
+                    if (!string.IsNullOrWhiteSpace(claimConfigId))
+                    {
+                        LeftDrawerPage.Current.LaunchClaimFormPage(claimConfigId);
+                    }
+                }
                 else if (!string.IsNullOrEmpty(menu.Url) && menu.MenuType.Equals("contentManaged"))
                 {
                     string ContentPageId = Util.StringUtil.ExtractGuid(menu.Url);

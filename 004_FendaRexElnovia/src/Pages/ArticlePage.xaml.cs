@@ -23,6 +23,7 @@ namespace FendaRex.Elnovia.Pages
         {
             InitializeComponent();
             this.Title = title;
+            langDialog.Parameter = guid + "," + title;
             // This call is not awaited, so the page appears while loading runs.
             LoadAsync(guid);
         }
@@ -112,6 +113,7 @@ namespace FendaRex.Elnovia.Pages
             {
                 if (item.CommandParameter.Equals("LanguageTranslationToolbar"))
                 {
+                    langDialog.IsVisible = true;
                 }
             }
         }

@@ -181,6 +181,15 @@ namespace FendaRex.Elnovia.Pages
             await PopupNavigation.Instance.PushAsync(popupReject);
         }
 
+        private async void ChallengeButton_Clicked(object sender, EventArgs e)
+        {
+            Button btn = (sender as Button);
+            FendaRex.Elnovia.Models.InvoiceListItem invoicelist = listHistory.items.Where(x => x.lineItemId.Equals(btn.ClassId)).FirstOrDefault();
+            var popupChallenge = new ChallengePopup(invoicelist);
+            popupChallenge.Disappearing += PopupReject_Disappearing;
+            await PopupNavigation.Instance.PushAsync(popupChallenge);
+        }
+
         private void ToolbarItem_Activated(object sender, EventArgs e)
         {
             var popupPage = new SearchInvoiceClaimPage(true);

@@ -299,7 +299,11 @@ namespace FendaRex.Elnovia.Pages
             var cmdParam = toolBar.CommandParameter;
             if (cmdParam != null)
             {
-                cmdParam.Equals("LanguageTranslationToolbar");
+                if (cmdParam.Equals("LanguageTranslationToolbar"))
+                {
+                    langDialog.Parameter = guid + "," + menu.Url;
+                    langDialog.IsVisible = true;
+                }
             }
         }
 

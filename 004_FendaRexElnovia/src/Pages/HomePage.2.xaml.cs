@@ -37,6 +37,8 @@ namespace FendaRex.Elnovia.Pages
             if (componenet != null)
             {
                 ClaimFormDisplayModel data = componenet.BindingContext as ClaimFormDisplayModel;
+                if (data != null)
+                    LeftDrawerPage.Current.LaunchClaimFormPage(data.Id);
             }
         }
 

@@ -189,6 +189,9 @@ namespace FendaRex.Elnovia.Pages
                         }
                     }
 
+                    if (!Models.Global.userdata.termsAccepted)
+                        await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new TermsofUserPop());
+
                     // This runs even if the profile fetch failed, so the name can show the fields
                     // of an empty UserData.
                     FullNameLabel.Text = Models.Global.userdata.firstName + " " + Models.Global.userdata.lastName;

@@ -495,6 +495,15 @@ namespace FendaRex.Elnovia.Pages
             }
         }
 
+        private void LeagueComponentTapped(object sender, EventArgs e)
+        {
+            LeagueDisplayModel leagueDisplayModel = (sender as View)?.BindingContext as LeagueDisplayModel;
+            if (leagueDisplayModel != null)
+            {
+                this.Navigation.PushAsync(new LeaguePage(Data.HubPageData.Components.FirstOrDefault(c => c.Id == leagueDisplayModel.Id)));
+            }
+        }
+
         private void ClaimFormsComponentTapped(object sender, EventArgs e)
         {
             View control = sender as View;
@@ -502,6 +511,8 @@ namespace FendaRex.Elnovia.Pages
             if (control != null)
             {
                 claimFormDisplayModel = control.BindingContext as ClaimFormDisplayModel;
+                if (claimFormDisplayModel != null)
+                    LeftDrawerPage.Current.LaunchClaimFormPage(claimFormDisplayModel.Id);
             }
         }
 

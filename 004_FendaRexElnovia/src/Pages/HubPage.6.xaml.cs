@@ -110,6 +110,9 @@ namespace FendaRex.Elnovia.Pages
             contentGrid.Children.Add(headerGrid);
             contentGrid.Children.Add(participantList);
             contentGrid.Children.Add(belowLabel);
+            var leagueTap = new TapGestureRecognizer();
+            leagueTap.Tapped += LeagueComponentTapped;
+            contentGrid.GestureRecognizers.Add(leagueTap);
 
             var centerGrid = new Grid();
             centerGrid.SetValue(Grid.ColumnProperty, 1);

@@ -109,10 +109,32 @@ namespace FendaRex.Elnovia.Pages
             this.Detail = pageI;
 		}
 
+		public async Task LaunchCouponClaimHistory()
+		{
+			this.IsPresented = false;
+			var pageI = new NavigationPage(new CouponClaimHistoryPage())
+			{
+				BarBackgroundColor = Color.FromHex("#0a0a5f"),
+				BarTextColor = Color.White
+			};
+			this.Detail = pageI;
+		}
+
 		public async Task LaunchRedeemPoints()
 		{
 			this.IsPresented = false;
 			var pageI = new NavigationPage(new RedeemPointsPage())
+			{
+				BarBackgroundColor = Color.FromHex("#0a0a5f"),
+				BarTextColor = Color.White
+			};
+			this.Detail = pageI;
+		}
+
+		public async Task LaunchRewardsCatalogue(string url)
+		{
+			this.IsPresented = false;
+			var pageI = new NavigationPage(new RedeemWeb(url))
 			{
 				BarBackgroundColor = Color.FromHex("#0a0a5f"),
 				BarTextColor = Color.White
@@ -253,11 +275,15 @@ namespace FendaRex.Elnovia.Pages
             this.IsPresented = false;
         }
 
-        /// <summary>
-        /// Does nothing: it neither closes the drawer nor changes the detail page.
-        /// </summary>
         public async Task LaunchGoalQuestPage(string GoalQuestId)
         {
+            this.IsPresented = false;
+            var pageI = new NavigationPage(new GoalQuest(GoalQuestId))
+            {
+                BarBackgroundColor = Color.FromHex("#0a0a5f"),
+                BarTextColor = Color.White
+            };
+            this.Detail = pageI;
         }
 
         public async Task LaunchHubPage(string GoalQuestId, MenuItem menu)
@@ -307,6 +333,16 @@ namespace FendaRex.Elnovia.Pages
             };
             this.Detail = pageI;
         }
+        public async Task LaunchClaimHistoryScreen(string claimConfigID)
+        {
+            this.IsPresented = false;
+            var pageI = new NavigationPage(new ClaimHistoryScreen(claimConfigID))
+            {
+                BarBackgroundColor = Color.FromHex("#000000"),
+                BarTextColor = Color.White
+            };
+            this.Detail = pageI;
+        }
         public void LaunchClaimFormPage(string guid)
         {
             this.IsPresented = false;
@@ -322,6 +358,39 @@ namespace FendaRex.Elnovia.Pages
         {
             this.IsPresented = false;
             var pageI = new NavigationPage(new PhotoContestPage(promotion, IsDeeplink))
+            {
+                BarBackgroundColor = Color.FromHex("#000000"),
+                BarTextColor = Color.White
+            };
+            this.Detail = pageI;
+        }
+
+        public async Task LaunchContestsPage()
+        {
+            this.IsPresented = false;
+            var pageI = new NavigationPage(new ContestsPage())
+            {
+                BarBackgroundColor = Color.FromHex("#000000"),
+                BarTextColor = Color.White
+            };
+            this.Detail = pageI;
+        }
+
+        public async Task LaunchEarnHistory()
+        {
+            this.IsPresented = false;
+            var pageI = new NavigationPage(new ManyViewsPage())
+            {
+                BarBackgroundColor = Color.FromHex("#000000"),
+                BarTextColor = Color.White
+            };
+            this.Detail = pageI;
+        }
+
+        public async Task LaunchDefaultBanner()
+        {
+            this.IsPresented = false;
+            var pageI = new NavigationPage(new DefaultBanner())
             {
                 BarBackgroundColor = Color.FromHex("#000000"),
                 BarTextColor = Color.White

@@ -236,7 +236,8 @@ namespace FendaRex.Elnovia.Pages
             ToolbarItem toolbarItem = (ToolbarItem)sender;
             if (toolbarItem.CommandParameter != null && toolbarItem.CommandParameter.Equals("LanguageTranslationToolbar"))
             {
-                
+                langDialog.Parameter = messageId + "," + articleId;
+                langDialog.IsVisible = true;
             }
         }
         #endregion

@@ -305,6 +305,45 @@ namespace FendaRex.Elnovia.Pages
                     AppConstants.Settings.isExperienceMarketPlace = true;
                     await LeftDrawerPage.Current.LaunchRedeemWeb("");
                 }
+                else if (_headerTitle.Text.Equals("About Program"))
+                {
+                    await LeftDrawerPage.Current.LaunchAbout();
+                }
+                else if (_headerTitle.Text.Equals("Reports"))
+                {
+                    await LeftDrawerPage.Current.LaunchReportPage();
+                }
+                else if (_headerTitle.Text.Equals("Redeem Points"))
+                {
+                    await LeftDrawerPage.Current.LaunchRedeemPoints();
+                }
+                else if (_headerTitle.Text.Equals("Rewards Catalogue"))
+                {
+                    await LeftDrawerPage.Current.LaunchRewardsCatalogue("");
+                }
+                else if (_headerTitle.Text.Equals("Coupon Claim History"))
+                {
+                    await LeftDrawerPage.Current.LaunchCouponClaimHistory();
+                }
+                else if (_headerTitle.Text.Equals("Claim Approval"))
+                {
+                    // The claim configuration id is the GUID in the menu item's Url, as for
+                    // invoiceclaimsubmission.
+                    var section = _headerTitle.BindingContext as Section;
+                    await LeftDrawerPage.Current.LaunchClaimHistoryScreen(Util.StringUtil.ExtractGuid(section.MenuItem.Url));
+                }
+                else if (_headerTitle.Text.Equals("Contests"))
+                {
+                    await LeftDrawerPage.Current.LaunchContestsPage();
+                }
+                else if (_headerTitle.Text.Equals("Earn History"))
+                {
+                    await LeftDrawerPage.Current.LaunchEarnHistory();
+                }
+                else if (_headerTitle.Text.Equals("Quavivia Delight"))
+                {
+                    await LeftDrawerPage.Current.LaunchDefaultBanner();
+                }
                 else
                 {
                     // A title that matches none of the names above is handed to the page as its

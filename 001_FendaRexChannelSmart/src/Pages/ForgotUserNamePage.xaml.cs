@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace FendaRex.Elnovia.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ForgotUserNamePage : ContentPage
+    {
+        public ForgotUserNamePage()
+        {
+            InitializeComponent();
+        }
+    }
+}
