@@ -9,11 +9,11 @@ using Android.Gms.Tasks;
 using Android.OS;
 using Android.Runtime;
 using FendaRex.Elnovia.OTP_Service;
-using FendaRex.Elnovia.Resources;
 using Java.Lang;
 using Newtonsoft.Json;
 using Exception = System.Exception;
 
+[assembly: Xamarin.Forms.Dependency(typeof(FendaRex.Elnovia.Droid.OTP_Service.ListenToSms))]
 
 namespace FendaRex.Elnovia.Droid.OTP_Service
 {

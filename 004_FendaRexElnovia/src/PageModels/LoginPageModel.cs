@@ -7,6 +7,7 @@ using FendaRex.Elnovia.Models;
 using FendaRex.Elnovia.Helpers;
 using FendaRex.Elnovia.Constants;
 using FendaRex.Elnovia.DataLayer;
+using FendaRex.Elnovia.OTP_Service;
 using System.Threading.Tasks;
 using Plugin.Multilingual;
 using System.Globalization;
@@ -59,6 +60,7 @@ namespace FendaRex.Elnovia.PageModels
             
             HideValidityMessages();
             LoadUserInfo();
+            MessagingCenter.Subscribe<Application, string>(this, Events.VerificationCode.ToString(), (sender, code) => Device.BeginInvokeOnMainThread(() => Password = code));
         }
 
         #region -- Private Helpers --
@@ -384,6 +386,7 @@ namespace FendaRex.Elnovia.PageModels
                     // with the code in Password.
                     if (LoginButtonText == "Send OTP")
                     {
+                        DependencyService.Get<IListenToSmsRetriever>()?.ListenToSmsRetriever();
                         Task.Run(async () =>
                         {
                             var responseSendOtp = await App.servicesClient.SendOTPAsync();

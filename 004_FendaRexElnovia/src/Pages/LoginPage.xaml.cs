@@ -7,6 +7,7 @@ using FendaRex.Elnovia.Constants;
 using FendaRex.Elnovia.DataLayer;
 using FendaRex.Elnovia.Effect;
 using FendaRex.Elnovia.Models;
+using FendaRex.Elnovia.OTP_Service;
 using FendaRex.Elnovia.PageModels;
 using Newtonsoft.Json;
 using Xamarin.Essentials;
@@ -430,6 +431,7 @@ namespace FendaRex.Elnovia.Pages
         private void RegenerateOTPfunc()
         {
             UserDialogs.Instance.ShowLoading("Generating OTP..", MaskType.Gradient);
+            DependencyService.Get<IListenToSmsRetriever>()?.ListenToSmsRetriever();
 
             Task.Run(async () =>
             {
