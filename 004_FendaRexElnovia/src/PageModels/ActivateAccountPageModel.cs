@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using FendaRex.Elnovia.Constants;
 using FendaRex.Elnovia.DataLayer;
 using FendaRex.Elnovia.Models;
+using FendaRex.Elnovia.OTP_Service;
 using FendaRex.Elnovia.Pages;
 using FendaRex.Elnovia.Util;
 
@@ -94,6 +95,7 @@ namespace FendaRex.Elnovia.PageModels
             // known. The flag stays false until the language request completes with OK, and any
             // exception thrown inside it is not observed here.
             setOTPVisibility();
+            MessagingCenter.Subscribe<Application, string>(this, Events.VerificationCode.ToString(), (sender, code) => Device.BeginInvokeOnMainThread(() => Actcode = code));
         }
         #endregion
         #region props
@@ -861,6 +863,7 @@ namespace FendaRex.Elnovia.PageModels
             }
 
             UserDialogs.Instance.ShowLoading("Generating OTP..", MaskType.Clear);
+            DependencyService.Get<IListenToSmsRetriever>()?.ListenToSmsRetriever();
             await Task.Run(async () =>
             {
                 // The shared login mode is set before the send call, which takes no arguments of
@@ -968,6 +971,7 @@ namespace FendaRex.Elnovia.PageModels
                     }
 
                     UserDialogs.Instance.ShowLoading("Generating OTP..", MaskType.Clear);
+                    DependencyService.Get<IListenToSmsRetriever>()?.ListenToSmsRetriever();
                     await Task.Run(async () =>
                     {
                         AppConstants.Settings.loginMode = "Activation";
