@@ -212,7 +212,7 @@ namespace FendaRex.Elnovia.Pages
             form.Children.Add(MaritalStatusPromptLabel = new Label { Text = AppStrings.Registration.MaritalStatusPrompt });
             form.Children.Add(MaritalStatusPicker = new Picker());
 
-            DOALayout = new StackLayout();
+            DOALayout = new StackLayout { IsVisible = false };
             DOALayout.Children.Add(DOAPromptLabel = new Label { Text = AppStrings.Registration.DOAPrompt });
             DOALayout.Children.Add(DOAEntry = new DatePicker());
             form.Children.Add(DOALayout);
@@ -345,6 +345,7 @@ namespace FendaRex.Elnovia.Pages
             rulesItem.Activated += search_Activated;
             ToolbarItems.Add(rulesItem);
             Appearing += async (sender, e) => { await LoadJobRolesAsync(); await LoadCountriesAsync(); };
+            SetBinding(TitleProperty, "PageTitle");
 
             ProfilePicImage.GestureRecognizers.Add(Tap(UploadProfileProof_Tapped));
             ProfileImageValidityMessage.SetBinding(Label.TextProperty, "ProfileImageValidityMessage");

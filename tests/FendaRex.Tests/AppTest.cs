@@ -1,0 +1,110 @@
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using PhoneDevice;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace FendaRex.Tests
+{
+    /// <summary>The loyalty API stand-in (stubs/LoyaltyApi), started on a free loopback port for one test class.</summary>
+    public sealed class ApiServer : IDisposable
+    {
+        readonly Process process;
+        readonly List<string> log = new List<string>();
+
+        public ApiServer()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            Root = "http://127.0.0.1:" + port;
+            string repo = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(repo, "FendaRex.sln")))
+                repo = Path.GetDirectoryName(repo.TrimEnd('/'));
+            string configuration = AppContext.BaseDirectory.Contains("/Release/") ? "Release" : "Debug";
+            var start = new ProcessStartInfo("dotnet", $"run --no-build -c {configuration} --project \"{Path.Combine(repo, "stubs", "LoyaltyApi")}\" -- --urls {Root}")
+            {
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false,
+            };
+            process = Process.Start(start);
+            process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (log) log.Add(e.Data); };
+            process.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (log) log.Add(e.Data); };
+            process.BeginOutputReadLine();
+            process.BeginErrorReadLine();
+            using var http = new HttpClient();
+            for (int i = 0; i < 600; i++)
+            {
+                try
+                {
+                    http.GetAsync(Root + "/").Wait();
+                    return;
+                }
+                catch
+                {
+                    Thread.Sleep(100);
+                }
+            }
+            throw new InvalidOperationException("the API stand-in did not start:\n" + string.Join("\n", log));
+        }
+
+        public string Root { get; }
+
+        /// <summary>The last SMS the server printed, as the phone would receive it.</summary>
+        public string LastSms()
+        {
+            lock (log)
+                return log.LastOrDefault(l => l.Contains("SMS to "))?.Split(": ", 2)[1];
+        }
+
+        public void Dispose()
+        {
+            try { process.Kill(true); } catch { }
+        }
+    }
+
+    /// <summary>A test of the program as a user drives it: the app starts through MainActivity on the phone stand-in.</summary>
+    public abstract class AppTest : IClassFixture<ApiServer>, IDisposable
+    {
+        protected readonly ApiServer Api;
+        protected Phone Phone;
+        protected string Screen;
+
+        protected AppTest(ApiServer api)
+        {
+            Api = api;
+        }
+
+        protected string Start()
+        {
+            string data = Path.Combine(Path.GetTempPath(), "fendarex-phone-" + Guid.NewGuid().ToString("N"));
+            Phone = new Phone(data, new Dictionary<string, string>
+            {
+                ["ServicesRoot"] = Api.Root,
+                ["InstanceInfo"] = "{\"apiInstanceURL\":\"" + Api.Root + "\"}",
+            });
+            return Screen = Phone.Start();
+        }
+
+        protected string Run(string command) => Screen = Phone.Run(command);
+
+        /// <summary>Starts the app and signs in with a username and password, as on the login page.</summary>
+        protected string LogIn(string username, string password = "Test@1234")
+        {
+            Start();
+            Run("tap SIGN IN");
+            Run("type UsernameEntry " + username);
+            Run("type PasswordEntry " + password);
+            return Run("tap LoginButton");
+        }
+
+        public void Dispose()
+        {
+            Phone?.Dispose();
+        }
+    }
+}
