@@ -345,7 +345,7 @@ namespace FendaRex.Elnovia.Pages
             rulesItem.Activated += search_Activated;
             ToolbarItems.Add(rulesItem);
             Appearing += async (sender, e) => { await LoadJobRolesAsync(); await LoadCountriesAsync(); };
-            SetBinding(TitleProperty, "PageTitle");
+            this.SetBinding(TitleProperty, "PageTitle");
 
             ProfilePicImage.GestureRecognizers.Add(Tap(UploadProfileProof_Tapped));
             ProfileImageValidityMessage.SetBinding(Label.TextProperty, "ProfileImageValidityMessage");
