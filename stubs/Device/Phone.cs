@@ -330,8 +330,19 @@ namespace PhoneDevice
                 return true;
             }
             DateTime lastActivity = MainLoop.Main.LastWork > lastHttp ? MainLoop.Main.LastWork : lastHttp;
-            return MainLoop.Main.PendingOperations > 0 && now - lastActivity < Patience;
+            return (MainLoop.Main.PendingOperations > 0 || Spinning()) && now - lastActivity < Patience;
         }
+
+        // A running busy indicator: work started on the thread pool (Task.Run) may not have made its HTTP call yet.
+        static bool Spinning()
+        {
+            Application app = Application.Current;
+            return app?.MainPage != null && ShownPages(app).Any(p => p.IsBusy || Running(p));
+        }
+
+        static bool Running(Element element) =>
+            element is ActivityIndicator busy ? busy.IsRunning && busy.IsVisible
+                : ((IElementController)element).LogicalChildren.Any(c => !(c is Page) && Running(c));
 
         // ---- pages on screen ----
 

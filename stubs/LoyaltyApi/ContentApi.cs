@@ -62,7 +62,7 @@ public static class ContentApi
             return S.Json(new JsonObject { ["accountId"] = c.Me().Str("accountId"), ["beginningBalance"] = 0, ["endingBalance"] = S.Balance(id),
                 ["pendingBalance"] = 0, ["totalAdjusted"] = 0, ["totalEarned"] = S.Earned(id), ["totalRedeemed"] = S.Redeemed(id) });
         });
-        Get("/v1.0/PointsSummary/{pageId}/{userCulture}/{platformCulture}", c =>
+        Get("/v1.0/PointsSummary/{pageId}/{userCulture}/{platformCulture?}", c =>
             S.Json((S.Find("pointsSummaryPages", "id", c.P("pageId")) ?? throw S.Message(404, "Points summary page not found.")).DeepClone()));
         Get("/v1.0/PointsStatement", c => Statement(c, false));
         Get("/v1.0/PointsStatement/Redeemed/Points", c => Statement(c, true));

@@ -92,6 +92,14 @@ namespace FendaRex.Tests
 
         protected string Run(string command) => Screen = Phone.Run(command);
 
+        /// <summary>Lets the phone run until the screen shows the text (work the app starts without awaiting it).</summary>
+        protected string WaitFor(string text)
+        {
+            for (int i = 0; i < 40 && !Screen.Contains(text); i++)
+                Run("wait 500");
+            return Screen;
+        }
+
         /// <summary>Starts the app and signs in with a username and password, as on the login page.</summary>
         protected string LogIn(string username, string password = "Test@1234")
         {

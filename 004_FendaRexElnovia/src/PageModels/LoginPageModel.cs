@@ -49,6 +49,7 @@ namespace FendaRex.Elnovia.PageModels
         public override void Init(object initData)
         {
             base.Init(initData);
+            ((Pages.LoginPage)CurrentPage).pageModel = this;
 
             PageTitle = AppStrings.Login.PageTitle;
             ForgotPasswordButtonText = AppStrings.Login.ForgotPasswordButtonText;
