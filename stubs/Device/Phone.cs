@@ -510,6 +510,38 @@ namespace PhoneDevice
                 else if (focused == element)
                     Unfocus();
             };
+            if (element is WebView web)
+            {
+                web.PropertyChanged += (sender, args) => { if (args.PropertyName == WebView.SourceProperty.PropertyName) Load(web); };
+                Load(web);
+            }
+        }
+
+        // What the platform's web view does with a web address (local HTML raises no navigation events on Android):
+        // it reports the navigation, loads the page (only this machine's servers can be reached) and reports the result.
+        void Load(WebView web)
+        {
+            if (!(web.Source is UrlWebViewSource source) || string.IsNullOrEmpty(source.Url))
+                return;
+            MainLoop.Main.Post(async _ =>
+            {
+                var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, source, source.Url);
+                Guard(() => ((IWebViewController)web).SendNavigating(navigating));
+                if (navigating.Cancel)
+                    return;
+                var result = WebNavigationResult.Failure;
+                if (Uri.TryCreate(source.Url, UriKind.Absolute, out Uri uri) && uri.IsLoopback)
+                {
+                    try
+                    {
+                        using (var http = new System.Net.Http.HttpClient())
+                            if ((await http.GetAsync(uri)).IsSuccessStatusCode)
+                                result = WebNavigationResult.Success;
+                    }
+                    catch (System.Net.Http.HttpRequestException) { }
+                }
+                Guard(() => ((IWebViewController)web).SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, source, source.Url, result)));
+            }, null);
         }
 
         void Focus(VisualElement element)

@@ -89,8 +89,8 @@ namespace PhoneDevice
             if (toolbar.Count > 0)
             {
                 foreach (ToolbarItem item in toolbar)
-                    Targets.Add(new Target { Element = item, Name = NameOf(item), Text = item.Text });
-                Lines.Add("[toolbar] " + string.Join(" | ", toolbar.Select(t => (string.IsNullOrEmpty(t.Text) ? NameOf(t) ?? "(icon)" : t.Text) + (t.IsEnabled ? "" : " (disabled)"))));
+                    Targets.Add(new Target { Element = item, Name = NameOf(item), Text = string.IsNullOrEmpty(item.Text) ? SourceText(item.IconImageSource) : item.Text });
+                Lines.Add("[toolbar] " + string.Join(" | ", toolbar.Select(t => (string.IsNullOrEmpty(t.Text) ? NameOf(t) ?? SourceText(t.IconImageSource) ?? "(icon)" : t.Text) + (t.IsEnabled ? "" : " (disabled)"))));
             }
             foreach (Element child in Children(Page))
                 Visit(child, Lines, null, "");
@@ -432,6 +432,12 @@ namespace PhoneDevice
                 ? Enumerable.Range(0, templated.Count).Sum(g => templated.GetGroup(g).Count)
                 : templated.Count;
             ListOnScreen list = NewList(listView, lines, indent, "list", count);
+            // A list given no height shows no rows, and a renderer realizes no cells for it.
+            if (listView.HeightRequest == 0)
+            {
+                lines[lines.Count - 1] += " (height 0)";
+                return;
+            }
             bool recycle = (listView.CachingStrategy & ListViewCachingStrategy.RecycleElement) != 0;
             List<KeyValuePair<object, Cell>> kept = RecycledCells.GetOrCreateValue(listView);
             var keep = new List<KeyValuePair<object, Cell>>();

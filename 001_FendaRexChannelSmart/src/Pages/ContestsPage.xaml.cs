@@ -208,7 +208,7 @@ namespace FendaRex.Elnovia.Pages
 
         async void TapGestureRecognizer_Tapped(System.Object sender, System.EventArgs e)
         {
-            EditProfilePage myProfilePage = new EditProfilePage();
+            NewEditProfilePage myProfilePage = new NewEditProfilePage(false);
             await LeftDrawerPage.Current.LaunchMyProfile();
         }
     }

@@ -154,7 +154,7 @@ namespace FendaRex.Elnovia.Pages
         }
         private void ProfileDetailsTapGestureRecognizer_Tapped(System.Object sender, System.EventArgs e)
         {
-            Navigation.PushAsync(new EditProfilePage());
+            Navigation.PushAsync(new NewEditProfilePage(false));
         }
 
         void CMSWebView_Navigating(System.Object sender, Xamarin.Forms.WebNavigatingEventArgs e)

@@ -90,7 +90,7 @@ namespace FendaRex.Elnovia.Pages
 		public async Task LaunchMyProfile()
 		{
 			this.IsPresented = false;
-			var pageI = new NavigationPage(new EditProfilePage())
+			var pageI = new NavigationPage(new NewEditProfilePage(false))
 			{
 				BarBackgroundColor = Color.FromHex("#0a0a5f"),
 				BarTextColor = Color.White
@@ -458,7 +458,7 @@ namespace FendaRex.Elnovia.Pages
 						this.Detail = pageI;
 						break;
 					case "MyProfilePage":
-						pageI = new NavigationPage(new EditProfilePage())
+						pageI = new NavigationPage(new NewEditProfilePage(false))
 						{
 							BarBackgroundColor = Color.FromHex("#000000"),
 							BarTextColor = Color.White
