@@ -92,6 +92,8 @@ namespace PhoneDevice
                     Targets.Add(new Target { Element = item, Name = NameOf(item), Text = string.IsNullOrEmpty(item.Text) ? SourceText(item.IconImageSource) : item.Text });
                 Lines.Add("[toolbar] " + string.Join(" | ", toolbar.Select(t => (string.IsNullOrEmpty(t.Text) ? NameOf(t) ?? SourceText(t.IconImageSource) ?? "(icon)" : t.Text) + (t.IsEnabled ? "" : " (disabled)"))));
             }
+            if (NavigationPage.GetTitleView(Page) is View titleView)
+                Visit(titleView, Lines, null, "[title] ");
             foreach (Element child in Children(Page))
                 Visit(child, Lines, null, "");
         }
@@ -178,6 +180,15 @@ namespace PhoneDevice
             if (label.FormattedText != null)
                 return string.Concat(label.FormattedText.Spans.Select(s => s.Text));
             return label.Text;
+        }
+
+        // The label just before an unnamed input in its layout: the field's caption, as a user reads it.
+        static string LabelBefore(View input)
+        {
+            if (!(input.Parent is Layout<View> layout))
+                return null;
+            int at = layout.Children.IndexOf(input);
+            return at > 0 && layout.Children[at - 1] is Label label ? OneLine(LabelText(label)) : null;
         }
 
         static string SourceText(ImageSource source)
@@ -285,7 +296,7 @@ namespace PhoneDevice
                     return;
                 case Entry entry:
                 {
-                    Add(entry, entry.Placeholder, row);
+                    Add(entry, entry.Placeholder ?? LabelBefore(entry), row);
                     string text = entry.IsPassword ? new string('*', (entry.Text ?? "").Length) : entry.Text;
                     lines.Add(indent + Tag("entry", entry, entry.Placeholder) + " " + OneLine(text) + Disabled(entry) + (entry.IsFocused ? " (focused)" : ""));
                     return;
@@ -308,7 +319,7 @@ namespace PhoneDevice
                     return;
                 case Picker picker:
                 {
-                    Add(picker, picker.Title, row);
+                    Add(picker, picker.Title ?? LabelBefore(picker), row);
                     var options = picker.Items.Take(MaxOptions).ToList();
                     string more = picker.Items.Count > MaxOptions ? " / ... (" + picker.Items.Count + " in all)" : "";
                     string selected = picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : "";
@@ -316,7 +327,7 @@ namespace PhoneDevice
                     return;
                 }
                 case DatePicker date:
-                    Add(date, null, row);
+                    Add(date, LabelBefore(date), row);
                     lines.Add(indent + Tag("date", date) + " " + date.Date.ToString(string.IsNullOrEmpty(date.Format) || date.Format == "d" ? "yyyy-MM-dd" : date.Format) + Disabled(date));
                     return;
                 case TimePicker time:

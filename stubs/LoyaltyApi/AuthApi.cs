@@ -64,6 +64,15 @@ public static class AuthApi
             return S.Json(new JsonObject { ["message"] = "Password changed." });
         });
 
+        // Password reset: mails a reset link to a user that exists; the answer is the same either way
+        // (the app's alert says "if your username has been found").
+        Post("/v1.0/accounts/emaillink", c =>
+        {
+            if (S.FindLogin("username", c.F("username")) is { } u)
+                Console.WriteLine($"Email to {u.Str("email")}: Reset your password at {c.Base()}/accounts/resetpassword?token={S.RandomToken()}");
+            return S.Json(new JsonObject { ["message"] = "Reset link sent." });
+        });
+
         Post("/v1.0/accounts/users/current/changesecurityquestion", c =>
         {
             var u = c.Me();

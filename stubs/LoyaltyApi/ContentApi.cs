@@ -256,7 +256,7 @@ public static class ContentApi
         var rows = S.Members(u).Where(m =>
         {
             var ch = S.MemberChain(m);
-            return Is(c.Q("MemberRole"), m, "role") && Is(c.Q("MSR"), ch?.Msr, "msrId", "msrCode", "msrName")
+            return (Is(c.Q("MemberRole"), m, "role") || Is(c.Q("MemberRole"), S.Find("jobRoles", "description", m.Str("role")), "id")) && Is(c.Q("MSR"), ch?.Msr, "msrId", "msrCode", "msrName")
                 && Is(c.Q("SubDistributor"), ch?.Sub, "subDistributorId", "subdistributorCode", "subdistributorName")
                 && Is(c.Q("Distributor"), ch?.Dist, "distributorId", "distributorCode", "distributorName")
                 && Is(c.Q("RPM"), ch?.Dist, "rpmId") && Is(c.Q("Region"), ch?.Region, "id", "regionName")

@@ -35,16 +35,14 @@ app.Use(async (c, next) =>
         if (c.Request.HasFormContentType) await c.Request.ReadFormAsync();
         else if (c.Request.ContentType?.Contains("json") == true)
             c.Items["body"] = await JsonNode.ParseAsync(c.Request.Body);
-        // A bearer token, when one is sent, must be one this server issued; the token grant
-        // itself is exempt so a stale header on the shared client cannot block a new sign-in.
+        // A bearer token this server issued names the user; an unknown one (a stale header left on
+        // the shared client) names nobody, so only the calls that need a user answer 401 (c.Me()),
+        // while sign-in, activation and the other anonymous calls go through.
         var auth = c.Request.Headers.Authorization.ToString().Trim();
         var sp = auth.IndexOf(' ');
         if (sp > 0 && auth[..sp].Equals("bearer", StringComparison.OrdinalIgnoreCase)
-            && !c.Request.Path.Value.EndsWith("/oauth/token", StringComparison.OrdinalIgnoreCase))
-        {
-            if (!S.Tokens.TryGetValue(auth[(sp + 1)..].Trim(), out var userId)) throw S.Message(401, "Authorization has been denied for this request.");
+            && S.Tokens.TryGetValue(auth[(sp + 1)..].Trim(), out var userId))
             c.Items["user"] = S.Find("users", "id", userId);
-        }
         await next(c);
     }
     catch (ApiError e)

@@ -1,16 +1,186 @@
+using System.Globalization;
+using System.Text.RegularExpressions;
+using FendaRex.Elnovia.Constants;
 using Xunit;
 
 namespace FendaRex.Tests
 {
     public class ChannelSmartTests : AppTest
     {
-        public ChannelSmartTests(ApiServer api) : base(api) { }
+        public ChannelSmartTests(ApiServer api) : base(api)
+        {
+            // The filters are the app's statics, which outlive one phone in this process; a new app starts without them.
+            AppConstants.Settings.EarnRange = AppConstants.Settings.EarnFromDate = AppConstants.Settings.EarnToDate = string.Empty;
+            AppConstants.Settings.TransType = string.Empty;
+        }
 
-        [Fact]
-        public void Probe()
+        static string Day(int daysAgo) => DateTime.Today.AddDays(-daysAgo).ToString("yyyy-MM-dd");
+
+        static string FirstOfMonth(int daysAgo) => DateTime.Today.AddDays(-daysAgo).ToString("yyyy-MM-01");
+
+        static string Month(int daysAgo) => DateTime.Today.AddDays(-daysAgo).ToString("MMMM yyyy", CultureInfo.InvariantCulture);
+
+        string OpenEarnHistoryFilter()
         {
             LogIn("retailer1");
-            System.IO.File.WriteAllText("/tmp/tcs/probe.txt", Screen + "\n----\n" + Run("menu"));
+            // A phone set to India, as the program's users' are: the filter sends its dates in the phone's short format.
+            Phone.OnMain(() => CultureInfo.CurrentCulture = new CultureInfo("en-IN"));
+            Run("menu");
+            Run("tap Earn History");
+            return Run("tap Search.png");
+        }
+
+        // L5
+        [Fact]
+        public void ContestsListsTheOpenContests()
+        {
+            LogIn("retailer1");
+            Run("menu");
+            Assert.Contains("Available Contests For You", Run("tap Contests"));
+            Assert.Contains("Best Workshop Photo | Contests will end by", Screen);
+            Assert.Contains("Festive Display Contest | Contests will end by", Screen);
+            Assert.Contains("(NewEditProfilePage", Run("tap circlProfile"));
+            Run("menu");
+            Run("tap Contests");
+            Assert.Contains("(HomePage", Run("back"));
+        }
+
+        // L6
+        [Fact]
+        public void PhotoContestTakesPhotosIntoItsSlots()
+        {
+            string photo = Path.Combine(Path.GetTempPath(), "fendarex-contest-" + Guid.NewGuid().ToString("N") + ".jpg");
+            File.WriteAllBytes(photo, new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
+            LogIn("retailer1");
+            Run("menu");
+            Run("tap Contests");
+            Run("select lstPromotion Festive Display Contest");
+            Assert.Contains("(PhotoContestPage", Screen);
+            Assert.Contains("You can upload 2 image(s) to this contest.", Screen);
+            Assert.Contains("2 more image(s) to upload", Screen);
+            Assert.Contains("Front view", Screen);
+            Assert.Contains("Inside view", Screen);
+            Assert.Contains("[picker drp1|Category]", Screen);
+            Assert.DoesNotContain("[picker drp2", Screen);
+            Assert.Contains("[picker drp1|Category] Showroom", Run("pick drp1 Showroom"));
+            Run("tap imgFirstImage");
+            Assert.Contains("[image imgFirstImage] " + photo, Run(photo));
+            Assert.Contains("[tap imgFirstImageShare]", Screen);
+            Run("tap imgFirstImage");
+            Assert.Contains("Delete this photo?", Screen);
+            Assert.Contains("[image imgFirstImage] upload.png", Run("Yes"));
+            Assert.DoesNotContain("imgFirstImageShare", Screen);
+            Assert.Contains("[button] Submit Photos", Screen);
+            File.Delete(photo);
+        }
+
+        // L6: a contest the user has submitted shows the saved choices and photo, locked
+        [Fact]
+        public void SubmittedContestShowsTheEntryLocked()
+        {
+            LogIn("retailer1");
+            Run("menu");
+            Run("tap Contests");
+            Run("select lstPromotion Best Workshop Photo");
+            Assert.Contains("You can upload 4 image(s) to this contest.", Screen);
+            Assert.Contains("3 more image(s) to upload", Screen);
+            Assert.Contains("[picker drp1|Category] Workshop  (options: Workshop / Showroom / Display shelf) (disabled)", Screen);
+            Assert.Contains("[picker drp2|City] Pune", Screen);
+            Assert.Contains("[tap imgFirstImageShare]", Screen);
+            Assert.DoesNotContain("Submit Photos", Screen);
+            Run("tap imgFirstImage");
+            Assert.DoesNotContain("Delete this photo?", Screen);
+        }
+
+        // L7
+        [Fact]
+        public void EarnHistoryListsMonthlyRowsThatExpand()
+        {
+            LogIn("retailer1");
+            Run("menu");
+            Assert.Contains("(ManyViewsPage", Run("tap Earn History"));
+            Assert.Contains(Month(150) + " | 1 transaction(s) | 500", Screen);
+            Assert.Contains(Month(20) + " | ", Screen);
+            Assert.DoesNotContain("Welcome Bonus", Screen);
+            Assert.Contains("[0] Welcome Bonus | 1 | 500", Run("tap " + Month(150)));
+            Assert.Contains("(HomePage", Run("back"));
+        }
+
+        // L8
+        [Fact]
+        public void EarnHistoryFilterReloadsTheListForTheRange()
+        {
+            Assert.Contains("(EarnHistoryFilter", OpenEarnHistoryFilter());
+            Run("pick pckrType Date Range");
+            Run("tap Select From Date");
+            Run("pick dtPickerFrom " + FirstOfMonth(20));
+            Run("tap Select To Date");
+            Run("pick dtPickerTo " + Day(19));
+            Run("tap Search");
+            Assert.Contains("(ManyViewsPage", Screen);
+            Assert.Contains(Month(20) + " | ", Screen);
+            Assert.Single(Regex.Matches(Screen, "transaction\\(s\\)"));
+            Assert.Equal("Date Range", AppConstants.Settings.EarnRange);
+        }
+
+        // L8: a range needs both dates, the from-date first; a range with nothing earned says so
+        [Fact]
+        public void EarnHistoryFilterChecksTheDateRange()
+        {
+            OpenEarnHistoryFilter();
+            Run("pick pckrType Date Range");
+            Run("tap Select From Date");
+            Assert.Contains("[toast] Please pick proper date range", Run("tap Search"));
+            Run("pick dtPickerFrom " + Day(21));
+            Run("tap Select To Date");
+            Run("pick dtPickerTo " + Day(22));
+            Assert.Contains("[toast] Date range is invalid, please refine", Run("tap Search"));
+            Assert.Contains("(EarnHistoryFilter", Screen);
+            Run("pick dtPickerFrom " + Day(140));
+            Run("pick dtPickerTo " + Day(130));
+            Assert.Contains("[toast] No Data Available!Refine your search from filter", Run("tap Search"));
+            Assert.DoesNotContain("transaction(s)", Screen);
+        }
+
+        // L8: the preset ranges reach the server's query; closing the popup reloads the list
+        [Fact]
+        public void EarnHistoryPresetRangeLimitsTheMonths()
+        {
+            OpenEarnHistoryFilter();
+            Run("pick pckrType Last 30 days");
+            Run("tap Search");
+            Assert.Contains(Month(20) + " | ", Screen);
+            Assert.DoesNotContain(Month(150), Screen);
+            Run("tap Search.png");
+            Run("pick pckrType All");
+            Assert.Contains(Month(150) + " | 1 transaction(s) | 500", Run("tap btnX"));
+        }
+
+        // L9
+        [Fact]
+        public void PointsDateFilterSetsTheTransactionType()
+        {
+            LogIn("retailer1");
+            Run("menu");
+            Run("tap Points Statement");
+            Assert.Contains("(DatePopup", Run("tap Date Filter"));
+            Run("tap Select From Date");
+            Assert.Contains("[toast] Please pick proper date range", Run("tap Filter"));
+            Run("tap Select To Date");
+            Run("pick pckrType Redeemed");
+            Assert.Contains("(PointsStatement", Run("tap Filter"));
+            Assert.Equal("W", AppConstants.Settings.TransType);
+        }
+
+        // L13
+        [Fact]
+        public void QuaviviaDelightShowsTheInstallBanner()
+        {
+            LogIn("retailer1");
+            Run("menu");
+            Assert.Contains("Welcome to Quavivia Delight !!", Run("tap Quavivia Delight"));
+            Assert.Contains("Install and Login to Suvidha App", Screen);
+            Assert.Contains("(DefaultBanner", Run("tap Exit"));
         }
     }
 }

@@ -40,6 +40,19 @@ namespace FendaRex.Elnovia.Pages
             AppConstants.Settings.isOTPActivate = false;
         }
 
+        /// <summary>
+        /// As on LoginPage: the drawer's Logout leaves Global.userdata null, and the OTP lookup and
+        /// the validation write the account's id into it.
+        /// </summary>
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            if (Global.userdata == null)
+            {
+                Global.userdata = new UserData();
+            }
+        }
+
         private void usernameCheckbox_CheckedChanged(object sender, CheckedChangedEventArgs e)
         {
             if (e.Value)

@@ -41,7 +41,7 @@ namespace FendaRex.Elnovia.Pages
         GoalQuestDisplayModel GoalQuestModel = new GoalQuestDisplayModel();
         int LeagueStart, MyAwardsStart, ClaimFormsStart;
         int LeagueRecordsPerPage = 5, MyAwardsRecordsPerPage = 5, ClaimFormsRecordsPerPage = 5;
-        int  LeagueEnd, MyAwardsEnd, ClaimFormsEnd;
+        int  LeagueEnd = 5, MyAwardsEnd = 5, ClaimFormsEnd = 5;
         int  LeagueCurrentPageNumber = 1, MyAwardsCurrentPageNumber = 1, ClaimFormsCurrentPageNumber = 1;
         private ObservableCollection<Performance> performance = new ObservableCollection<Performance>();
         int LeagueTotalPageNumber = 0, MyAwardsTotalPageNumber = 0, ClaimFormsTotalPageNumber = 0;

@@ -29,17 +29,17 @@ namespace FendaRex.Elnovia.Pages
         ServicesClient servicesClient = new ServicesClient();
         private int LeagueRecordsPerPage = 5;
         private int LeagueStart;
-        private int LeagueEnd;
+        private int LeagueEnd = 5;
         LeagueDisplayModel model = new LeagueDisplayModel();
         private int LeagueTotalPageNumber;
         private string GoalQuestID = default;
         GoalQuestDisplayModel GoalQuestModel = new GoalQuestDisplayModel();
-        private int MyAwardsEnd;
+        private int MyAwardsEnd = 5;
         private int MyAwardsRecordsPerPage = 5;
         private int MyAwardsTotalPageNumber;
         private int MyAwardsStart;
 
-        private int ClaimFormsEnd;
+        private int ClaimFormsEnd = 5;
         private int ClaimFormsRecordsPerPage = 5;
         private int ClaimFormsTotalPageNumber;
         private int ClaimFormsStart;

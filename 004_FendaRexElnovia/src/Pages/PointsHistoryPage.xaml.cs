@@ -54,8 +54,7 @@ namespace FendaRex.Elnovia.Pages
                     AccountSummaryReportResponse responseData = JsonConvert.DeserializeObject<AccountSummaryReportResponse>(response.Content);
                     TodayPointsValueLabel.Text = responseData.pointsEarnedToday.ToString();
                     ThisweekPointsValueLabel.Text = responseData.pointsEarnedThisWeek.ToString();
-                    // The month label shows PointsAwarded from the account summary.
-                    ThisMonthPointsValueLabel.Text = responseData.PointsAwarded.ToString();
+                    ThisMonthPointsValueLabel.Text = responseData.pointsEarnedThisMonth.ToString();
                 }
                 else
                 {

@@ -29,7 +29,7 @@ namespace FendaRex.Elnovia.Pages
                 if (Global.points != null)
                 {
 
-                    UserPoints.Text = "You have " + Global.points.ToString() + " points";
+                    UserPoints.Text = "You have " + Global.points.points.ToString() + " points";
                 }
                 else
                 {

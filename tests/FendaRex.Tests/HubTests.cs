@@ -1,0 +1,70 @@
+using Xunit;
+
+namespace FendaRex.Tests
+{
+    public class HubTests : AppTest
+    {
+        public HubTests(ApiServer api) : base(api) { }
+
+        string OpenHub(string user, string title)
+        {
+            LogIn(user);
+            Run("menu");
+            if (title == "Team Hub")
+                Run("tap More");
+            return Run("tap " + title);
+        }
+
+        // C4
+        [Fact]
+        public void HubFromTheDrawerListsItsTiles()
+        {
+            OpenHub("retailer1", "Team Hub");
+            Assert.Contains("=== Team Hub === (HubPage", Screen);
+            Assert.Contains("[list ComponentListView] 2 rows", Screen);
+            Assert.Contains("[0] Manager View | Summary", Screen);
+            Assert.Contains("League | Top earners this quarter | Rank | Participant | Result | [list ParticipantList] 5 rows | [0] 1 |", Screen);
+        }
+
+        // C4: the hub barred for the user's role answers 403
+        [Fact]
+        public void BarredHubSaysThereIsNoData()
+        {
+            OpenHub("mechanic1", "Team Hub");
+            Assert.Contains("[alert] Alert\n    No data available for the logged in user", Screen);
+            Run("OK");
+            Assert.Contains("=== Team Hub === (HubPage", Screen);
+            Assert.Matches(@"\[list ComponentListView\] \d+ rows? \(height 0\)", Screen);
+        }
+
+        // C5
+        [Fact]
+        public void HubLeagueTilePagesFiveRows()
+        {
+            OpenHub("retailer1", "Team Hub");
+            Run("tap >");
+            Assert.Matches(@"\[list ParticipantList\] [1-5] rows? \| \[0\] 6 \|", Screen);
+            Run("tap <");
+            Assert.Contains("[list ParticipantList] 5 rows | [0] 1 |", Screen);
+        }
+
+        // C9
+        [Fact]
+        public void HubLinksTileOpensTheLinkOutsideTheApp()
+        {
+            OpenHub("retailer1", "Rewards Hub");
+            Run("tap Program terms");
+            Assert.Contains("[open] https://loyalty-program.example/Contacts/TC", Screen);
+        }
+
+        // L11
+        [Fact]
+        public void HubLeagueTileOpensTheLeagueTable()
+        {
+            OpenHub("retailer1", "Team Hub");
+            Run("tap Top earners this quarter");
+            Assert.Contains("=== League === (LeaguePage, back to Team Hub", Screen);
+            Assert.Matches(@"\[list ParticipantList\] ([6-9]|\d\d) rows\n  \[0\] 1 \| Prakash Patil \| \d+\n  \[1\] 2 \|", Screen);
+        }
+    }
+}
