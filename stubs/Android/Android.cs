@@ -43,6 +43,13 @@ namespace Android.Content
 {
     public abstract class Context : Java.Lang.Object
     {
+        /// <summary>The app's own folder of the given type on external storage: a folder in the phone's data folder.</summary>
+        public Java.IO.File GetExternalFilesDir(string type)
+        {
+            string path = System.IO.Path.Combine(Xamarin.Forms.Platform.Android.Headless.DataDir, "files", type ?? "");
+            System.IO.Directory.CreateDirectory(path);
+            return new Java.IO.File(path);
+        }
     }
 
     public class Intent : Java.Lang.Object
@@ -81,6 +88,11 @@ namespace Android.Content
 
 namespace Android.OS
 {
+    public static class Environment
+    {
+        public const string DirectoryDownloads = "Download";
+    }
+
     public sealed class Bundle : Java.Lang.Object
     {
         readonly Dictionary<string, Java.Lang.Object> values = new Dictionary<string, Java.Lang.Object>();

@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Android's Java.Lang bindings (Object, Exception), written from the callers in 002.
+// Stand-in for Xamarin.Android's Java.Lang and Java.IO bindings (Object, Exception, File), written from the callers in 002/003.
 namespace Java.Lang
 {
     /// <summary>A Java object. A Java string is an Object whose ToString() is its text.</summary>
@@ -35,5 +35,19 @@ namespace Java.Lang
         public Exception(string message) : base(message)
         {
         }
+    }
+}
+
+namespace Java.IO
+{
+    /// <summary>java.io.File: a path.</summary>
+    public class File : Java.Lang.Object
+    {
+        public File(string path)
+        {
+            AbsolutePath = System.IO.Path.GetFullPath(path);
+        }
+
+        public string AbsolutePath { get; }
     }
 }

@@ -69,6 +69,8 @@ namespace PhoneDevice
             this.settings = new Dictionary<string, string>(settings ?? new Dictionary<string, string>());
             headAssembly = head;
             _ = HttpWatch.Instance;
+            // The phone's network reaches this machine only: calls to other hosts go to a closed local port and fail at once.
+            System.Net.Http.HttpClient.DefaultProxy = new System.Net.WebProxy("http://127.0.0.1:9") { BypassProxyOnLocal = true };
             using (var ready = new ManualResetEventSlim())
             {
                 main = new Thread(() =>

@@ -89,5 +89,14 @@ namespace FendaRex.Tests
             Assert.Contains("=== Terms and Conditions === (ContentManagedPage", Run("tap Terms and Conditions"));
             Assert.Contains("Points are valid for two years from the date they are earned.", Html());
         }
+
+        // G4
+        [Fact]
+        public void AboutProgramShowsTheProgramPage()
+        {
+            OpenFromMenu("retailer1", "More");
+            Assert.Contains("=== About Program === (AboutProgram", Run("tap About Program"));
+            Assert.Contains("Retailer_abt.PNG", Screen);
+        }
     }
 }

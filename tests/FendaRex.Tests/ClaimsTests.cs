@@ -219,6 +219,18 @@ namespace FendaRex.Tests
             Assert.Contains("| Rejected | Reject Reason | Product not covered |", Screen);
         }
 
+        // E9: the invoice's files are downloaded into the phone's Downloads folder
+        [Fact]
+        public void ClaimApprovalDownloadsTheInvoiceFiles()
+        {
+            LogIn("retailer1");
+            Run("menu");
+            Run("tap Claim Approval");
+            Assert.Contains("File(s) downloaded!", Run("tap downloader.png"));
+            string folder = Path.Combine(Environment.GetEnvironmentVariable("PHONE_DATA_DIR"), "files", "Download");
+            Assert.NotEmpty(Directory.GetFiles(folder, "INV-*.jpg"));
+        }
+
         // E10
         [Fact]
         public void ClaimApprovalChallengesAnInvoiceLine()
