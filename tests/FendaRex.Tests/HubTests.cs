@@ -57,6 +57,15 @@ namespace FendaRex.Tests
             Assert.Contains("[open] https://loyalty-program.example/Contacts/TC", Screen);
         }
 
+        // C10
+        [Fact]
+        public void HubPointsTileOpensTheStatement()
+        {
+            OpenHub("retailer1", "Rewards Hub");
+            Assert.Contains("My Points | Keep claiming to climb the league.", Screen);
+            Assert.Contains("(PointsStatement", Run("tap Click here to view the detailed statement"));
+        }
+
         // L11
         [Fact]
         public void HubLeagueTileOpensTheLeagueTable()

@@ -1,8 +1,10 @@
 using System;
 using System.ComponentModel;
+#if FOREIGN // BaseModel context of another app: out of the build
 using FendaRex.Elnovia.Connection;
 using FendaRex.Elnovia.Pages.Helpers;
 using FendaRex.Elnovia.Resources.Strings;
+#endif
 using FreshMvvm;
 using Plugin.Multilingual;
 using Xamarin.Forms;
@@ -10,9 +12,9 @@ using Xamarin.Forms.Xaml;
 
 namespace FendaRex.Elnovia.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HubPage : ContentPage
     {
+#if FOREIGN // BaseModel context of another app: out of the build
         BaseModel Context =>BindingContext as BaseModel;
         public HubPage()
         {
@@ -27,6 +29,7 @@ namespace FendaRex.Elnovia.Pages
             // non-null Member; otherwise the cast gives null and this line throws.
             HelperMethods.OpenHyperLink(this, Context.Member.PointStatementLink);
         }
+#endif
 
         private Style LinkLabelStyle
         {

@@ -25,6 +25,7 @@ namespace FendaRex.Elnovia.Pages
             selector.MyAwardsListTemplate = new DataTemplate(LoadMyAwardsTemplate);
             selector.ManagerViewTemplate = new DataTemplate(LoadManagerViewTemplate);
             selector.LinksTemplate = new DataTemplate(CreateLinksComponentCell);
+            selector.PointsSummaryTemplate = CreatePointsTemplate();
         }
 
         /// <summary>
