@@ -1,6 +1,8 @@
 using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
+using FendaRex.Elnovia.Constants;
+using FendaRex.Elnovia.DataLayer;
 using PhoneDevice;
 using Xunit;
 
@@ -81,6 +83,11 @@ namespace FendaRex.Tests
 
         protected string Start()
         {
+            // The app's statics outlive one phone in this process; a newly started app has none of these set.
+            Data.EarnHistoryFilterPrefs = null;
+            AppConstants.Settings.EarnRange = AppConstants.Settings.EarnFromDate = AppConstants.Settings.EarnToDate = string.Empty;
+            AppConstants.Settings.TransType = string.Empty;
+            AppConstants.Settings.isOTPLogin = false;
             string data = Path.Combine(Path.GetTempPath(), "fendarex-phone-" + Guid.NewGuid().ToString("N"));
             Phone = new Phone(data, new Dictionary<string, string>
             {

@@ -7,12 +7,7 @@ namespace FendaRex.Tests
 {
     public class ChannelSmartTests : AppTest
     {
-        public ChannelSmartTests(ApiServer api) : base(api)
-        {
-            // The filters are the app's statics, which outlive one phone in this process; a new app starts without them.
-            AppConstants.Settings.EarnRange = AppConstants.Settings.EarnFromDate = AppConstants.Settings.EarnToDate = string.Empty;
-            AppConstants.Settings.TransType = string.Empty;
-        }
+        public ChannelSmartTests(ApiServer api) : base(api) { }
 
         static string Day(int daysAgo) => DateTime.Today.AddDays(-daysAgo).ToString("yyyy-MM-dd");
 

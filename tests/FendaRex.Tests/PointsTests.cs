@@ -1,5 +1,4 @@
 using System.Text.RegularExpressions;
-using FendaRex.Elnovia.DataLayer;
 using Xamarin.Forms;
 using Xunit;
 
@@ -7,11 +6,7 @@ namespace FendaRex.Tests
 {
     public class PointsTests : AppTest
     {
-        public PointsTests(ApiServer api) : base(api)
-        {
-            // The earn-history filter is an app static that outlives one phone in this process; a new app starts without it.
-            Data.EarnHistoryFilterPrefs = null;
-        }
+        public PointsTests(ApiServer api) : base(api) { }
 
         static string Day(int daysAgo) => DateTime.Today.AddDays(-daysAgo).ToString("yyyy-MM-dd");
 
@@ -122,27 +117,20 @@ namespace FendaRex.Tests
         [Fact]
         public void EarnHistoryFilterRefusesAStartAfterTheEndAndFiltersTheNextHistory()
         {
-            try
-            {
-                LogIn("dist1");
-                Run("tap EarnedPointsLayout");
-                Assert.Contains("=== Filters === (PointsHistoryFilterPage", Run("tap icon_filters.png"));
-                Run("pick StartDatePicker " + Day(10));
-                Run("pick EndDatePicker " + Day(20));
-                Assert.Contains("Sales 'From' date cannot be greater than sales 'To' date", Run("tap Update"));
-                Run("OK");
-                Run("pick StartDatePicker " + Day(300));
-                Run("pick MemberRolePicker Authorised Mechanic");
-                Assert.Contains("(PointsHistoryPage", Run("tap Update"));
-                Run("back");
-                Run("tap EarnedPointsLayout");
-                Assert.Contains("Points | Authorised Mechanic", Screen);
-                Assert.DoesNotContain("Authorised Retailer", Screen);
-            }
-            finally
-            {
-                Data.EarnHistoryFilterPrefs = null;
-            }
+            LogIn("dist1");
+            Run("tap EarnedPointsLayout");
+            Assert.Contains("=== Filters === (PointsHistoryFilterPage", Run("tap icon_filters.png"));
+            Run("pick StartDatePicker " + Day(10));
+            Run("pick EndDatePicker " + Day(20));
+            Assert.Contains("Sales 'From' date cannot be greater than sales 'To' date", Run("tap Update"));
+            Run("OK");
+            Run("pick StartDatePicker " + Day(300));
+            Run("pick MemberRolePicker Authorised Mechanic");
+            Assert.Contains("(PointsHistoryPage", Run("tap Update"));
+            Run("back");
+            Run("tap EarnedPointsLayout");
+            Assert.Contains("Points | Authorised Mechanic", Screen);
+            Assert.DoesNotContain("Authorised Retailer", Screen);
         }
     }
 }
