@@ -1,5 +1,5 @@
 using FendaRex.Elnovia.Helpers;
-#if false // foreign: consultant grid (GAPS 3.3)
+#if FOREIGN // foreign: consultant grid (GAPS 3.3)
 using FendaRex.Elnovia.Services;
 using FendaRex.Elnovia.ViewModels;
 #endif
@@ -13,7 +13,7 @@ namespace FendaRex.Elnovia.Pages
     //[XamlCompilation(XamlCompilationOptions.Compile)] one is on HomePage.5
     public partial class HomePage : ContentPage
     {
-#if false // foreign: consultant grid (ConfigurationService, TableGrid, HomeViewModel; GAPS 3.3); HomePage.xaml.cs has the one constructor
+#if FOREIGN // foreign: consultant grid (ConfigurationService, TableGrid, HomeViewModel; GAPS 3.3); HomePage.xaml.cs has the one constructor
         public HomePage()
         {
             InitializeComponent();
