@@ -21,7 +21,6 @@ namespace Xamarin.Forms.Platform.Android
         readonly object gate = new object();
         readonly Queue<KeyValuePair<SendOrPostCallback, object>> posts = new Queue<KeyValuePair<SendOrPostCallback, object>>();
         readonly List<Timer> timers = new List<Timer>();
-        int operations;
         DateTime lastWork = DateTime.UtcNow;
 
         MainLoop()
@@ -33,12 +32,6 @@ namespace Xamarin.Forms.Platform.Android
 
         public bool IsMainThread => Thread.CurrentThread == Thread;
 
-        /// <summary>When a posted callback or timer last ran.</summary>
-        public DateTime LastWork => lastWork;
-
-        /// <summary>Async void methods that have started and not finished.</summary>
-        public int PendingOperations => Volatile.Read(ref operations);
-
         /// <summary>Makes the calling thread the main thread; posts and timers of an earlier main thread are dropped.</summary>
         public void Attach()
         {
@@ -47,7 +40,6 @@ namespace Xamarin.Forms.Platform.Android
                 Thread = Thread.CurrentThread;
                 posts.Clear();
                 timers.Clear();
-                operations = 0;
             }
             SetSynchronizationContext(this);
         }
@@ -84,10 +76,6 @@ namespace Xamarin.Forms.Platform.Android
                     throw error;
             }
         }
-
-        public override void OperationStarted() => Interlocked.Increment(ref operations);
-
-        public override void OperationCompleted() => Interlocked.Decrement(ref operations);
 
         /// <summary>Calls back on the main thread every interval while it returns true.</summary>
         public void StartTimer(TimeSpan interval, Func<bool> callback)

@@ -51,7 +51,6 @@ namespace PhoneDevice
         readonly ConditionalWeakTable<VisualElement, object> focusHooked = new ConditionalWeakTable<VisualElement, object>();
         List<Page> shownPages = new List<Page>();
         VisualElement focused;
-        DateTime lastHttp;
         Assembly head;
         bool started;
 
@@ -76,6 +75,7 @@ namespace PhoneDevice
                 main = new Thread(() =>
                 {
                     MainLoop.Main.Attach();
+                    AppWork.Value = this;
                     ready.Set();
                     foreach (Action job in jobs.GetConsumingEnumerable())
                         job();
@@ -90,9 +90,6 @@ namespace PhoneDevice
 
         /// <summary>How long one command may wait for the app's HTTP calls and handlers.</summary>
         public TimeSpan Timeout { get; set; } = TimeSpan.FromSeconds(20);
-
-        /// <summary>How long a handler may wait with nothing happening before the screen is shown anyway.</summary>
-        public TimeSpan Patience { get; set; } = TimeSpan.FromSeconds(5);
 
         /// <summary>How long the main loop must stay quiet to count as idle.</summary>
         public TimeSpan Quiet { get; set; } = TimeSpan.FromMilliseconds(50);
@@ -320,31 +317,24 @@ namespace PhoneDevice
             }
         }
 
-        // Waits while HTTP calls are in flight, and while async void handlers are unfinished and something happened lately.
-        bool KeepWaiting()
-        {
-            if (dialogs.Count > 0)
-                return false;
-            DateTime now = DateTime.UtcNow;
-            if (HttpWatch.Instance.InFlight > 0)
-            {
-                lastHttp = now;
-                return true;
-            }
-            DateTime lastActivity = MainLoop.Main.LastWork > lastHttp ? MainLoop.Main.LastWork : lastHttp;
-            return (MainLoop.Main.PendingOperations > 0 || Spinning()) && now - lastActivity < Patience;
-        }
+        // Waits while the app's HTTP calls are in flight or work it started on the thread pool (Task.Run, continuations)
+        // is queued or running. A handler that awaits nothing of these (an answer, a popup) does not hold the screen.
+        bool KeepWaiting() => dialogs.Count == 0 && (HttpWatch.Instance.InFlight > 0 || ThreadPool.PendingWorkItemCount > 0 || Volatile.Read(ref appThreads) > 0);
 
-        // A running busy indicator: work started on the thread pool (Task.Run) may not have made its HTTP call yet.
-        static bool Spinning()
-        {
-            Application app = Application.Current;
-            return app?.MainPage != null && ShownPages(app).Any(p => p.IsBusy || Running(p));
-        }
+        // Work started from the main thread carries its execution context, and with it this marker, to the pool threads
+        // that run it: appThreads counts the threads other than the main one that run such work now.
+        static readonly AsyncLocal<object> AppWork = new AsyncLocal<object>(OnAppWork);
+        static int appThreads;
 
-        static bool Running(Element element) =>
-            element is ActivityIndicator busy ? busy.IsRunning && busy.IsVisible
-                : ((IElementController)element).LogicalChildren.Any(c => !(c is Page) && Running(c));
+        static void OnAppWork(AsyncLocalValueChangedArgs<object> change)
+        {
+            if (!change.ThreadContextChanged || Thread.CurrentThread.Name == "main")
+                return;
+            if (change.PreviousValue == null && change.CurrentValue != null)
+                Interlocked.Increment(ref appThreads);
+            else if (change.PreviousValue != null && change.CurrentValue == null)
+                Interlocked.Decrement(ref appThreads);
+        }
 
         // ---- pages on screen ----
 

@@ -44,8 +44,7 @@ namespace FendaRex.Tests
             OpenFromMenu("retailer1", "My Awards");
             Assert.Contains("=== Filters === (MyAwardsFilterPage", Run("tap icon_filters.png"));
             Run("pick saleStartDatePicker " + Day(25));
-            Run("tap Update");
-            Assert.Contains("[list SalesListView] 1 row", Run("wait 1000"));
+            Assert.Contains("[list SalesListView] 1 row", Run("tap Update"));
         }
 
         // F3

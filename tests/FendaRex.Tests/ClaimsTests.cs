@@ -165,15 +165,12 @@ namespace FendaRex.Tests
             LogIn("retailer1");
             Run("menu");
             Run("tap Sales Claim");
-            Run("tap Claim");
-            Assert.Contains(SaleDay(5) + " | Engine Oil 4L | 10 | Claimed | [button] Cancel", Run("wait 1000"));
-            Run("tap Cancel");
-            Assert.Contains(SaleDay(5) + " | Engine Oil 4L | 10 | Unclaimed | [button] Claim", Run("wait 1000"));
+            Assert.Contains(SaleDay(5) + " | Engine Oil 4L | 10 | Claimed | [button] Cancel", Run("tap Claim"));
+            Assert.Contains(SaleDay(5) + " | Engine Oil 4L | 10 | Unclaimed | [button] Claim", Run("tap Cancel"));
             Assert.Contains("Please provide a reason for challenging this sale", Run("tap Challenge"));
             Run("OK");
             Run("type Reason for Challenge Sold by me");
-            Run("tap Challenge");
-            Assert.Contains(SaleDay(41) + " | Spark Plug | 50 | Challenged\n", Run("wait 1000"));
+            Assert.Contains(SaleDay(41) + " | Spark Plug | 50 | Challenged\n", Run("tap Challenge"));
         }
 
         // E8: the end date can't go before the start
@@ -190,8 +187,7 @@ namespace FendaRex.Tests
             Assert.Contains("[date endDatePicker] " + Day(15), Run("pick endDatePicker " + Day(20)));
             Run("pick endDatePicker " + Day(0));
             Run("pick claimStatusPicker Unclaimed");
-            Run("tap Update");
-            Assert.Contains("=== Claim Form ===", Run("wait 1000"));
+            Assert.Contains("=== Claim Form ===", Run("tap Update"));
             Assert.Equal(2, Rows("SalesListView"));
             Assert.Contains(SaleDay(5) + " | Engine Oil 4L | 10 | Unclaimed", Screen);
             Assert.Contains(SaleDay(12) + " | Brake Pad Set | 4 | Unclaimed", Screen);
