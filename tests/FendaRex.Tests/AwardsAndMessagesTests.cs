@@ -19,13 +19,15 @@ namespace FendaRex.Tests
             Run("tap " + title);
         }
 
-        // F1: the list rows come from the server's awards (the row template shows none of their fields)
+        // F1: the list rows come from the server's awards, each showing its sale
         [Fact]
         public void MyAwardsListsTheClaimedSales()
         {
             OpenFromMenu("retailer1", "My Awards");
             Assert.Contains("=== My Awards === (MyAwardsPage", Screen);
-            Assert.Contains("[list SalesListView] 3 rows", Screen);
+            string date = DateTime.Today.AddDays(-20).ToString("d");
+            Assert.Contains("[list SalesListView] 3 rows\n  [0] Air Filter sale to Highway Service | No. of Sales: | 20 | Total Sales Value (Coins): | 5400"
+                + " | My Sales Value (Coins): | 80 | Last Sale Date: | " + date + " | First Sale Date: | " + date + " | Doer Type:", Screen);
         }
 
         // F1
@@ -37,15 +39,21 @@ namespace FendaRex.Tests
             Assert.DoesNotContain("SalesListView", Screen);
         }
 
-        // F2
+        // F2: narrowed by both dates, then both date filters removed
         [Fact]
         public void MyAwardsFilterNarrowsTheList()
         {
             OpenFromMenu("retailer1", "My Awards");
             Assert.Contains("=== Filters === (MyAwardsFilterPage", Run("tap icon_filters.png"));
             Run("pick saleStartDatePicker " + Day(25));
+            Run("pick claimStartDatePicker " + Day(25));
             Run("tap Update");
-            Assert.Contains("[list SalesListView] 1 row", Run("wait 1000"));
+            Assert.Contains("[list SalesListView] 1 row\n", WaitFor("[list SalesListView] 1 row\n"));
+            Run("tap icon_filters.png");
+            Run("tap dtSaleNotNeeded");
+            Run("tap dtClaimNotNeeded");
+            Run("tap Update");
+            Assert.Contains("[list SalesListView] 3 rows", WaitFor("[list SalesListView] 3 rows"));
         }
 
         // F3

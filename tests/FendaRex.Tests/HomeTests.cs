@@ -107,7 +107,7 @@ namespace FendaRex.Tests
         [Fact]
         public void MyAwardsTileOpensMyAwards()
         {
-            LogIn("retailer1");
+            Assert.DoesNotContain("No sales records returned", LogIn("retailer1"));
             Run("tap My Awards");
             Assert.Contains("=== My Awards === (MyAwardsPage, back to Home", Screen);
         }

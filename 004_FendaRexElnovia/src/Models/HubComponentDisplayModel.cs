@@ -340,6 +340,7 @@ namespace FendaRex.Elnovia.Models
         public MyAwardsListData ListData { get; set; }
         public bool IsMyAwardsPreviousVisible { get; set; }
         public bool IsMyAwardsNextVisible { get; set; }
+        public bool ShowNodataAvailable => ListData?.Items == null || ListData.Items.Count == 0;
     }
 
     public class MyAwardsListData

@@ -897,10 +897,10 @@ namespace FendaRex.Elnovia.Networking
 
                 var fullPath = servicesRoot + string.Format(AppConstants.Urls.MyAwardsFilterServiceTemplate,
                     id,
-                    prefs.ClaimEndDate.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"),
-                    prefs.ClaimStartDate.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"),
-                    prefs.SaleEndDate.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"),
-                    prefs.SaleStartDate.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"),
+                    prefs.noClaimFilter ? string.Empty : prefs.ClaimEndDate.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"),
+                    prefs.noClaimFilter ? string.Empty : prefs.ClaimStartDate.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"),
+                    prefs.noSaleFilter ? string.Empty : prefs.SaleEndDate.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"),
+                    prefs.noSaleFilter ? string.Empty : prefs.SaleStartDate.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"),
                     prefs.ValueFilter
                     );
                 Uri uri = new Uri(fullPath);
