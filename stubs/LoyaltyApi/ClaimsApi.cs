@@ -88,7 +88,8 @@ public static class ClaimsApi
                     coupon["status"] = "Used";
                     coupon["claimedBy"] = u.Str("id");
                     coupon["claimedDate"] = S.Now();
-                    S.AddTx(u.Str("id"), points, coupon.Str("promotionId"), $"Coupon {coupon.Str("code")} claimed");
+                    S.AddTx(u.Str("id"), points, coupon.Str("promotionId"), $"Coupon {coupon.Str("code")} claimed", coupon.Str("code"),
+                        S.Find("products", "id", coupon.Str("productId")).Str("externalIdentifier"));
                     message = $"{points} points credited";
                 }
                 var status = points > 0 ? "Success" : "Failed";

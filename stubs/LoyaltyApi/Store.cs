@@ -159,9 +159,10 @@ public static class S
         Tx(userId).Where(t => t.Int("points") > 0 && In(t.Date("date"), from, to)).Sum(t => t.Int("points"));
     public static int Redeemed(string userId) => -Tx(userId).Where(t => t.Int("points") < 0).Sum(t => t.Int("points"));
     public static int Balance(string userId) => Tx(userId).Sum(t => t.Int("points"));
-    public static void AddTx(string userId, int points, string promotionId, string description) =>
+    public static void AddTx(string userId, int points, string promotionId, string description, string couponCode = null, string partNo = null) =>
         Arr("transactions").Add(new JsonObject { ["id"] = NewId(), ["userId"] = userId, ["date"] = Now(), ["points"] = points,
-            ["batchId"] = "B" + DateTime.Now.ToString("yyyyMMdd"), ["promotionId"] = promotionId, ["description"] = description });
+            ["batchId"] = "B" + DateTime.Now.ToString("yyyyMMdd"), ["promotionId"] = promotionId, ["description"] = description,
+            ["couponCode"] = couponCode, ["partNo"] = partNo });
 
     // ---- the sales network: MSR -> sub-distributor -> distributor -> region/state/RPM ----
     public record Chain(JsonObject Msr, JsonObject Sub, JsonObject Dist, JsonObject Region, JsonObject State, JsonObject Rpm);

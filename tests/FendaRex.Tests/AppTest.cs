@@ -86,8 +86,8 @@ namespace FendaRex.Tests
             // The app's statics outlive one phone in this process; a newly started app has none of these set.
             Data.EarnHistoryFilterPrefs = null;
             AppConstants.Settings.EarnRange = AppConstants.Settings.EarnFromDate = AppConstants.Settings.EarnToDate = string.Empty;
-            AppConstants.Settings.TransType = string.Empty;
             AppConstants.Settings.isOTPLogin = false;
+            System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = null;
             string data = Path.Combine(Path.GetTempPath(), "fendarex-phone-" + Guid.NewGuid().ToString("N"));
             Phone = new Phone(data, new Dictionary<string, string>
             {

@@ -13,13 +13,13 @@ namespace FendaRex.Tests
 
         static string FirstOfMonth(int daysAgo) => DateTime.Today.AddDays(-daysAgo).ToString("yyyy-MM-01");
 
+        static string LastOfMonth(int daysAgo) => DateTime.Parse(FirstOfMonth(daysAgo), CultureInfo.InvariantCulture).AddMonths(1).AddDays(-1).ToString("yyyy-MM-dd");
+
         static string Month(int daysAgo) => DateTime.Today.AddDays(-daysAgo).ToString("MMMM yyyy", CultureInfo.InvariantCulture);
 
         string OpenEarnHistoryFilter()
         {
             LogIn("retailer1");
-            // A phone set to India, as the program's users' are: the filter sends its dates in the phone's short format.
-            Phone.OnMain(() => CultureInfo.CurrentCulture = new CultureInfo("en-IN"));
             Run("menu");
             Run("tap Earn History");
             return Run("tap Search.png");
@@ -101,19 +101,20 @@ namespace FendaRex.Tests
             Assert.Contains("(HomePage", Run("back"));
         }
 
-        // L8
+        // L8: the range goes out in the culture of the user's profile (en-GB), as the server reads it
         [Fact]
         public void EarnHistoryFilterReloadsTheListForTheRange()
         {
             Assert.Contains("(EarnHistoryFilter", OpenEarnHistoryFilter());
             Run("pick pckrType Date Range");
             Run("tap Select From Date");
-            Run("pick dtPickerFrom " + FirstOfMonth(20));
+            Run("pick dtPickerFrom " + FirstOfMonth(95));
             Run("tap Select To Date");
-            Run("pick dtPickerTo " + Day(19));
+            Run("pick dtPickerTo " + LastOfMonth(95));
             Run("tap Search");
             Assert.Contains("(ManyViewsPage", Screen);
-            Assert.Contains(Month(20) + " | ", Screen);
+            Assert.Contains(Month(95) + " | ", Screen);
+            Assert.DoesNotContain(Month(150), Screen);
             Assert.Single(Regex.Matches(Screen, "transaction\\(s\\)"));
             Assert.Equal("Date Range", AppConstants.Settings.EarnRange);
         }
@@ -149,22 +150,6 @@ namespace FendaRex.Tests
             Run("tap Search.png");
             Run("pick pckrType All");
             Assert.Contains(Month(150) + " | 1 transaction(s) | 500", Run("tap btnX"));
-        }
-
-        // L9
-        [Fact]
-        public void PointsDateFilterSetsTheTransactionType()
-        {
-            LogIn("retailer1");
-            Run("menu");
-            Run("tap Points Statement");
-            Assert.Contains("(DatePopup", Run("tap Date Filter"));
-            Run("tap Select From Date");
-            Assert.Contains("[toast] Please pick proper date range", Run("tap Filter"));
-            Run("tap Select To Date");
-            Run("pick pckrType Redeemed");
-            Assert.Contains("(PointsStatement", Run("tap Filter"));
-            Assert.Equal("W", AppConstants.Settings.TransType);
         }
 
         // L13

@@ -15,7 +15,7 @@ namespace FendaRex.Tests
 
         static string Day(int daysAgo) => DateTime.Today.AddDays(-daysAgo).ToString("yyyy-MM-dd");
 
-        static string SaleDay(int daysAgo) => DateTime.Today.AddDays(-daysAgo).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+        static string SaleDay(int daysAgo) => DateTime.Today.AddDays(-daysAgo).ToString("dd/MM/yyyy");
 
         int Rows(string list) => int.Parse(Regex.Match(Screen, @"\[list " + list + @"\] (\d+) row").Groups[1].Value);
 
@@ -82,6 +82,10 @@ namespace FendaRex.Tests
             Assert.Contains("6 of 7 coupon(s) claimed, 290 points credited", Screen);
             Assert.Contains("RX10000003 | Success", Screen);
             Assert.Contains("RX10000001 | Failed", Screen);
+            Run("back");
+            Run("back");
+            Run("tap EarnedPointsLayout");
+            Assert.Contains("100 | Coupon Code: RX10000003 | Part No: AIR-FLT |", Run("tap Ravi Sharma"));
         }
 
         // E3

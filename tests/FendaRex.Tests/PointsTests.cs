@@ -27,6 +27,7 @@ namespace FendaRex.Tests
             Run("menu");
             Assert.Contains("=== My Points === (PointsSummaryPage", Run("tap Points Summary"));
             Assert.Contains("Available balance\n1300\nPoints earned\n1800\nPoints redeemed\n500", Screen);
+            Assert.Contains("(PointsStatement", Run("tap Click here to view the detailed statement"));
         }
 
         // D2
@@ -110,12 +111,12 @@ namespace FendaRex.Tests
             Assert.Contains("-- [tap] Ravi Sharma | 1520 Points | Authorised Mechanic", Screen);
             Assert.DoesNotContain("Transaction Date:", Screen);
             Run("tap Prakash Patil");
-            Assert.Contains("40 | Coupon Code: | Part No: | Transaction Date: " + DateTime.Today.ToString("dd/MM/yyyy"), Screen);
+            Assert.Contains("40 | Coupon Code: RX20010 | Part No: EO-1L | Transaction Date: " + DateTime.Today.ToString("dd/MM/yyyy"), Screen);
         }
 
-        // D8: the history page loads once, so the saved filter shows when the history is opened again
+        // D8
         [Fact]
-        public void EarnHistoryFilterRefusesAStartAfterTheEndAndFiltersTheNextHistory()
+        public void EarnHistoryFilterRefusesAStartAfterTheEndAndFiltersTheHistory()
         {
             LogIn("dist1");
             Run("tap EarnedPointsLayout");
@@ -127,8 +128,6 @@ namespace FendaRex.Tests
             Run("pick StartDatePicker " + Day(300));
             Run("pick MemberRolePicker Authorised Mechanic");
             Assert.Contains("(PointsHistoryPage", Run("tap Update"));
-            Run("back");
-            Run("tap EarnedPointsLayout");
             Assert.Contains("Points | Authorised Mechanic", Screen);
             Assert.DoesNotContain("Authorised Retailer", Screen);
         }

@@ -22,9 +22,6 @@ namespace FendaRex.Elnovia.Pages
             // This call is not awaited, so the page shows while the totals load. Failures are
             // caught inside the method.
             LoadPointsAsync();
-            // Runs after InitializeComponent so controls exist; loads once per page instance, not
-            // on each appearance.
-            loadPointEarnHistory();
 
             // Only a "NOITEMFOUND" message sent by a PointsHistoryPageModel reaches this handler.
             // Whatever the notice's state was before, it is visible when the handler ends.
@@ -33,6 +30,16 @@ namespace FendaRex.Elnovia.Pages
                 norecordid.IsVisible = false;
                 norecordid.IsVisible = true;
             });
+        }
+
+        /// <summary>
+        /// Loads the earn history on each appearance, so a return from the filter page shows the
+        /// saved filter.
+        /// </summary>
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            loadPointEarnHistory();
         }
 
         /// <summary>

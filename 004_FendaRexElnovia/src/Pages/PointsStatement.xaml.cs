@@ -273,11 +273,6 @@ namespace FendaRex.Elnovia.Pages
 
         }
 
-        async void DateFilterTlbrItem_Clicked(Object sender, EventArgs e)
-        {
-            await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new DatePopup());
-        }
-
         /// <summary>
         /// Runs on every appearance, including a return from the filter screen, so the list is
         /// fetched again each time with a page size of 10.

@@ -179,6 +179,9 @@ namespace FendaRex.Elnovia.Pages
             }
         }
 
+        public string pointsStatementLink { get; set; }
+        public bool pointsStatement { get; set; }
+
         public async Task fetchPointsSummary(string pageID)
         {
             Loader.IsVisible = true;
@@ -226,6 +229,10 @@ namespace FendaRex.Elnovia.Pages
                 // Title is set from the bound DisplayName so the navigation bar and the heading
                 // label match.
                 this.Title = DisplayName;
+                pointsStatementLink = datapointsSummary.pointsStatementLink;
+                pointsStatement = datapointsSummary.pointsStatement;
+                OnPropertyChanged(nameof(pointsStatementLink));
+                OnPropertyChanged(nameof(pointsStatement));
                 // contentBlock starts hidden in the constructor, so on any non-OK status from this
                 // request the page shows only the loader, then nothing.
                 contentBlock.IsVisible = true;
