@@ -12,4 +12,4 @@ dotnet run --no-build --project stubs/LoyaltyApi -- --urls "$ROOT" > "${API_LOG:
 API=$!
 trap 'kill $API 2>/dev/null' EXIT
 until curl -s -o /dev/null "$ROOT/"; do sleep 0.3; done
-dotnet run --no-build --project stubs/Device -- --data "$DATA" --set "ServicesRoot=$ROOT" --set "InstanceInfo={\"apiInstanceURL\":\"$ROOT\"}"
+dotnet run --no-build --project stubs/Device -- --data "$DATA" --set "ServicesRoot=$ROOT"

@@ -24,8 +24,8 @@ public static class AuthApi
                 throw type == "mobile" ? S.Invalid(("accounts.MobileInvalid", "The mobile number is invalid."))
                     : type == "email" ? S.Invalid(("accounts.EmailInvalid", "The email is invalid."))
                     : S.Invalid(("accounts.UserInvalid", "The username is invalid."));
-            // The login page may still send mode=Activation (API.md §1.3); only an explicit
-            // login asks for an active account here, the OTP grant checks again anyway.
+            // Activation looks accounts up with mode=Activation; only a login (mode=login) asks
+            // for an active account here, the OTP grant checks again anyway.
             if (S.Eq(c.Q("mode"), "login") && !u.Bool("activated"))
                 throw S.Invalid(("accounts.AccountNotActivated", "The user account is not activated."));
             return S.Json(new JsonObject { ["id"] = u.Str("id"), ["username"] = u.Str("username"),

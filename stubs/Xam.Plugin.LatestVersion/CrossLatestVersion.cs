@@ -1,4 +1,5 @@
 // Stand-in for the Xam.Plugin.LatestVersion package (Plugin.LatestVersion.CrossLatestVersion), written from the program's callers.
+// The store's latest version is the phone setting PHONE_STORE_VERSION (an environment variable), by default the installed version.
 using System;
 using System.Threading.Tasks;
 using Plugin.LatestVersion.Abstractions;
@@ -19,12 +20,14 @@ namespace Plugin.LatestVersion
         public static ILatestVersion Current { get; } = new LatestVersionImplementation();
     }
 
-    /// <summary>This machine has no app store: the installed build is the latest there is.</summary>
+    /// <summary>This machine has no app store: the installed version (the running app's assembly) is compared with PHONE_STORE_VERSION.</summary>
     class LatestVersionImplementation : ILatestVersion
     {
         public Task<bool> IsUsingLatestVersion()
         {
-            return Task.FromResult(true);
+            string store = Environment.GetEnvironmentVariable("PHONE_STORE_VERSION");
+            Version installed = Xamarin.Forms.Application.Current.GetType().Assembly.GetName().Version;
+            return Task.FromResult(string.IsNullOrEmpty(store) || Version.Parse(store) <= installed);
         }
 
         public Task OpenAppInStore()

@@ -9,19 +9,26 @@ namespace Xamarin.Essentials
 {
     class JsonStore
     {
-        readonly string file;
+        readonly string fileName;
 
         public JsonStore(string fileName)
+        {
+            this.fileName = fileName;
+        }
+
+        // Looked up on each use, since one process (the tests) can run several phones, each with its own folder.
+        string Folder()
         {
             string folder = Environment.GetEnvironmentVariable("PHONE_DATA_DIR");
             if (string.IsNullOrEmpty(folder))
                 folder = Path.Combine(Directory.GetCurrentDirectory(), "phone-data");
             Directory.CreateDirectory(folder);
-            file = Path.Combine(folder, fileName);
+            return folder;
         }
 
         public Dictionary<string, string> Read()
         {
+            string file = Path.Combine(Folder(), fileName);
             if (!File.Exists(file))
                 return new Dictionary<string, string>();
             return JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(file)) ?? new Dictionary<string, string>();
@@ -29,7 +36,7 @@ namespace Xamarin.Essentials
 
         public void Write(Dictionary<string, string> values)
         {
-            File.WriteAllText(file, JsonConvert.SerializeObject(values, Formatting.Indented));
+            File.WriteAllText(Path.Combine(Folder(), fileName), JsonConvert.SerializeObject(values, Formatting.Indented));
         }
     }
 }

@@ -62,14 +62,14 @@ namespace FendaRex.Tests
             Assert.Contains("Vijay Pawar", Screen);
         }
 
-        // A17: Privacy opens the terms address as well; Login leaves the page
+        // A17: Terms and Privacy open their addresses, as on the Login page; Login leaves the page
         [Fact]
-        public void ActivationLinksOpenTheTermsAndLoginGoesBack()
+        public void ActivationLinksOpenTermsAndPrivacyAndLoginGoesBack()
         {
             Start();
             Run("tap ActivateAccountButton");
             Assert.Contains("[open] https://loyalty-program.example/Contacts/TC", Run("tap TermsandConditionsButton"));
-            Assert.Contains("[open] https://loyalty-program.example/Contacts/TC", Run("tap PrivacyPolicyButton"));
+            Assert.Contains("[open] http://loyalty-program.example/Contacts/FAQ", Run("tap PrivacyPolicyButton"));
             Assert.Contains("=== StartUpPage ===", Run("tap LoginButton"));
         }
     }

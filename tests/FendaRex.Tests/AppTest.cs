@@ -81,18 +81,20 @@ namespace FendaRex.Tests
             Api = api;
         }
 
-        protected string Start()
+        /// <param name="storeVersion">The app store's latest version (the phone's PHONE_STORE_VERSION); null: the installed one.</param>
+        protected string Start(string storeVersion = null)
         {
             // The app's statics outlive one phone in this process; a newly started app has none of these set.
             Data.EarnHistoryFilterPrefs = null;
             AppConstants.Settings.EarnRange = AppConstants.Settings.EarnFromDate = AppConstants.Settings.EarnToDate = string.Empty;
             AppConstants.Settings.TransType = string.Empty;
             AppConstants.Settings.isOTPLogin = false;
+            AppConstants.Settings.loginMode = "Activation";
+            Environment.SetEnvironmentVariable("PHONE_STORE_VERSION", storeVersion);
             string data = Path.Combine(Path.GetTempPath(), "fendarex-phone-" + Guid.NewGuid().ToString("N"));
             Phone = new Phone(data, new Dictionary<string, string>
             {
                 ["ServicesRoot"] = Api.Root,
-                ["InstanceInfo"] = "{\"apiInstanceURL\":\"" + Api.Root + "\"}",
             });
             return Screen = Phone.Start();
         }

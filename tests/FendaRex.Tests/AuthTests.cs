@@ -33,14 +33,23 @@ namespace FendaRex.Tests
             Assert.Contains("Please enter the valid credentials", Screen);
         }
 
-        // A1: the installed version is the latest, so Start shows no update prompt and stays usable
+        // A1: with the installed version in the store Start shows no update prompt; with a newer one Start and Home
+        // prompt ("Update App" opens the store) and Home stops loading
         [Fact]
-        public void StartGoesOnWithoutAnUpdatePromptWhenTheAppIsCurrent()
+        public void UpdatePromptShowsOnStartAndHomeWhenTheStoreHasANewerVersion()
         {
             Start();
             Assert.DoesNotContain("[alert]", Screen);
-            Assert.DoesNotContain("Update App", Screen);
             Assert.Contains("[button SignInButton] SIGN IN", Screen);
+            Phone.Dispose();
+            Assert.Contains("Updated Version of Top Elnovia 2.0 App is available", Start("1.1"));
+            Assert.Contains("[store]", Run("Update App"));
+            Run("tap SIGN IN");
+            Run("type UsernameEntry retailer1");
+            Run("type PasswordEntry Test@1234");
+            Assert.Contains("Updated Version of Top Elnovia 2.0 App is available", Run("tap LoginButton"));
+            Assert.Contains("(HomePage", Screen);
+            Assert.DoesNotContain("Balance Points", Screen);
         }
 
         // A2: Privacy opens the FAQ address
@@ -125,6 +134,26 @@ namespace FendaRex.Tests
             Run("tap LoginButton");
             Assert.Contains("(HomePage", Screen);
             Assert.Contains("Prakash Patil", Screen);
+            // the login fetched the instance info whose address the invoice claim's calls use
+            Run("menu");
+            Assert.Contains("(options: EO-1L", Run("tap Invoice Claim"));
+        }
+
+        // A6 once a login has saved the instance info: the account is looked up for a login (one not yet activated is
+        // refused), and the failed lookup ends the OTP mode, so the password login goes through
+        [Fact]
+        public void OtpRequestAfterALoginAsksForALoginAndEndsOnFailure()
+        {
+            LogIn("retailer1");
+            Run("menu");
+            Run("tap Logout");
+            Run("tap SIGN IN");
+            Run("type UsernameEntry inactive1");
+            Assert.Contains("[toast] The User account is not Activated", Run("check OTPCheck"));
+            Assert.Contains("[checkbox OTPCheck] [ ]", Screen);
+            Run("type UsernameEntry retailer1");
+            Run("type PasswordEntry Test@1234");
+            Assert.Contains("(HomePage", Run("tap LoginButton"));
         }
 
         // A6: the identifier is checked before an OTP is offered
@@ -292,8 +321,9 @@ namespace FendaRex.Tests
             Assert.Contains("anil.kumar@fendarex.test", Screen);
         }
 
-        // A18, A19: the form's checks (required fields and photo, email taken or malformed, PAN and pincode formats,
-        // copying needs the owner's address) and the rules popup
+        // A18, A19: the form's checks (required fields and photo, each message under its field, mobile or email taken,
+        // email malformed, PAN and pincode formats, copying needs the owner's address), the draft restored on reopening
+        // and the rules popup
         [Fact]
         public void RegistrationChecksTheForm()
         {
@@ -307,6 +337,9 @@ namespace FendaRex.Tests
             Assert.Contains("First name is required.", Screen);
             Assert.Contains("Email is required.", Screen);
             Assert.Contains("Upload Valid proof file", Screen);
+            Assert.Contains("[entry MobileNumberEntry] \nMobile is required.", Screen);
+            Assert.Contains("[picker IdentityTypePicker]   (options: Aadhar Card / Driving License / PAN Number)\nIdentity proof is required", Screen);
+            Assert.Contains("Mobile number is already exists.", Run("type MobileNumberEntry 9876543201"));
             Run("type EmailIDEntry retailer1@fendarex.test");
             Assert.Contains("Email is already exists.", Run("type Address1Entry 1 Main Road"));
             Run("type EmailIDEntry anil@fendarex");
@@ -320,6 +353,13 @@ namespace FendaRex.Tests
             WaitFor("PAN card number is invalid.");
             Assert.Contains("PAN card number is invalid.", Screen);
             Assert.Contains("Pincode is Invalid", Screen);
+            Run("pick StatesPicker Maharashtra");
+            Run("menu");
+            Run("tap Home");
+            Run("menu");
+            Run("tap Register Account");
+            Assert.Contains("[entry Address1Entry] 1 Main Road", Screen);
+            Assert.Contains("[picker StatesPicker] Maharashtra", Screen);
             Assert.Contains("First Name is a mandatory field", Run("tap Rules"));
         }
     }

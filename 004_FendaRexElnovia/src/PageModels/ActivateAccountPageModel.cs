@@ -639,12 +639,9 @@ namespace FendaRex.Elnovia.PageModels
         {
             Device.OpenUri(new Uri(AppConstants.Urls.TermsAndConditionsUrl));
         }
-        /// <summary>
-        /// Opens the same address as TermsAndConditionsTapped.
-        /// </summary>
         public void PrivacyPolicyTapped()
         {
-            Device.OpenUri(new Uri(AppConstants.Urls.TermsAndConditionsUrl));
+            Device.OpenUri(new Uri(AppConstants.Urls.PrivacyPolicyUrl));
         }
 
         public Command ActivateCommand

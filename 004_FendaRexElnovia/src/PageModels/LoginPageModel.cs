@@ -413,7 +413,7 @@ namespace FendaRex.Elnovia.PageModels
                     }
                     else
                     {
-                        Task.Run(() => TryPerformAuthenticationAsync(Username, Password));
+                        Task.Run(() => TryFetchUrlAndAuthenticateAsync());
                     }
                 }
             }
@@ -712,13 +712,19 @@ namespace FendaRex.Elnovia.PageModels
 
 
         /// <summary>
-        /// Same connectivity check as TryPerformAuthenticationAsync, and it authenticates directly
-        /// with the current fields.
+        /// Same connectivity check as TryPerformAuthenticationAsync; it fetches and saves the
+        /// instance info for the orgcode, then authenticates with the current fields.
         /// </summary>
         private async Task TryFetchUrlAndAuthenticateAsync()
         {
             if (Plugin.Connectivity.CrossConnectivity.Current.IsConnected)
             {
+                var instanceResponse = await App.servicesClient.GetInstanceInfoAsync(Data.platformBearerToken, Orgcode);
+                if (instanceResponse != null && instanceResponse.StatusCode.Equals(HttpStatusCode.OK))
+                {
+                    Data.SetInstanceInfo(instanceResponse.Content);
+                    await App.settingsManager.SaveInstanceInfoAsync(instanceResponse.Content);
+                }
                 await PerformAuthenticationAsync(Username, Password);
             }
             else

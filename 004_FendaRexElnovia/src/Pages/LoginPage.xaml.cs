@@ -319,6 +319,7 @@ namespace FendaRex.Elnovia.Pages
                 AppConstants.Settings.isOTPLogin = true;
 
                 UserDialogs.Instance.ShowLoading("Validating entered data..", MaskType.Gradient);
+                AppConstants.Settings.loginMode = "login";
                 var response1 = await App.servicesClient.GetUserAccountDetails(UsernameEntry.Text.Trim(), AppConstants.Settings.LoginType);
                 if (response1.StatusCode == HttpStatusCode.OK)
                 {
@@ -334,6 +335,7 @@ namespace FendaRex.Elnovia.Pages
                 }
                 else if (response1.StatusCode == HttpStatusCode.BadRequest)
                 {
+                    OTPCheck.IsChecked = false;
                     var ErrorResponse = JsonConvert.DeserializeObject<ValidateErrorResponse>(response1.Content);
                     if (ErrorResponse.ModelState.UserInvalid != null)
                     {
@@ -363,6 +365,7 @@ namespace FendaRex.Elnovia.Pages
                 }
                 else
                 {
+                    OTPCheck.IsChecked = false;
                     UserDialogs.Instance.HideLoading();
                     UserDialogs.Instance.Toast("Please check all fields", TimeSpan.FromSeconds(3));
                 }

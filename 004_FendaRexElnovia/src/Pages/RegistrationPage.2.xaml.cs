@@ -264,14 +264,16 @@ namespace FendaRex.Elnovia.Pages
                         SDistrictPicker.ItemsSource.Clear();
                     SCity.Text = "";
                    
-                    // The request always asks for "IND" regardless of the country picked, and the
-                    // parsed result is not applied to the states picker here.
+                    // The request always asks for "IND" regardless of the country picked; its
+                    // states (a bare array for MSR) refill the list cleared above.
                     ServiceResponse serviceResponse = await servicesClient.GetAllStatesByCountryOrRegion("IND", "Country");
                     if (serviceResponse != null)
                     {
                         if (serviceResponse.StatusCode.Equals(HttpStatusCode.OK))
                         {
                             var result = JsonConvert.DeserializeObject<dynamic>(serviceResponse.Content);
+                            pageModel.SStatesList = ((JArray)(result is JArray ? result : result.stateList)).ToObject<List<State>>();
+                            SStatesPicker.ItemsSource = pageModel.SStatesList;
                         }
                     }
                     // Reached only on success; a thrown exception hides the indicator in the catch

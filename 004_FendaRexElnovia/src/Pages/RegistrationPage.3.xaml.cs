@@ -41,6 +41,7 @@ namespace FendaRex.Elnovia.Pages
         private Label LastNameValidityMessage;
         private Span MobileNumberPromptLabel;
         private Entry MobileNumberEntry;
+        private Label MobileNumberValidityLabel;
         private Span FirmNamePromptLabel;
         private Entry entryFirmname;
         private Label FirmNameValidityLabel;
@@ -50,11 +51,13 @@ namespace FendaRex.Elnovia.Pages
         private Label RoleValidityLabel;
         private Span DOBPromptLabel;
         private DatePicker DOBEntry;
+        private Label DOBValidityLabel;
         private Label MaritalStatusPromptLabel;
         private Picker MaritalStatusPicker;
         private StackLayout DOALayout;
         private Label DOAPromptLabel;
         private DatePicker DOAEntry;
+        private Label DOAValidityLabel;
         private Label GenderPromptLabel;
         private Picker GenderPicker;
         private Span EmailIDPromptLabel;
@@ -62,6 +65,7 @@ namespace FendaRex.Elnovia.Pages
         private Label EmailIDValidityLabel;
         private Span IdentityTypePromtLabel;
         private Picker IdentityTypePicker;
+        private Label IdentityTypeValidityLabel;
         private StackLayout stkAttachmentProof;
         private Span PANCardPromptLabel;
         private Entry PANCardEntry;
@@ -133,6 +137,7 @@ namespace FendaRex.Elnovia.Pages
         private Label SPincodeValidityLabel;
         private Span SMobileNumberPromptLabel;
         private Entry SMobile;
+        private Label SMobileValidityLabel;
         private Span SEmailIDPromptLabel;
         private Entry SEmailIDEntry;
         private Label SEmailIDValidityLabel;
@@ -196,6 +201,7 @@ namespace FendaRex.Elnovia.Pages
 
             form.Children.Add(PromptLabel(MobileNumberPromptLabel = new Span { Text = AppStrings.Registration.MobileNumber }));
             form.Children.Add(MobileNumberEntry = new Entry());
+            form.Children.Add(MobileNumberValidityLabel = new Label());
 
             form.Children.Add(PromptLabel(FirmNamePromptLabel = new Span { Text = AppStrings.Registration.FirmNamePrompt }, FirmnamePickerTapGestureRecognizer_Tapped));
             form.Children.Add(entryFirmname = new Entry());
@@ -208,6 +214,7 @@ namespace FendaRex.Elnovia.Pages
 
             form.Children.Add(PromptLabel(DOBPromptLabel = new Span { Text = AppStrings.Registration.DOBPrompt }));
             form.Children.Add(DOBEntry = new DatePicker());
+            form.Children.Add(DOBValidityLabel = new Label());
 
             form.Children.Add(MaritalStatusPromptLabel = new Label { Text = AppStrings.Registration.MaritalStatusPrompt });
             form.Children.Add(MaritalStatusPicker = new Picker());
@@ -215,6 +222,7 @@ namespace FendaRex.Elnovia.Pages
             DOALayout = new StackLayout { IsVisible = false };
             DOALayout.Children.Add(DOAPromptLabel = new Label { Text = AppStrings.Registration.DOAPrompt });
             DOALayout.Children.Add(DOAEntry = new DatePicker());
+            DOALayout.Children.Add(DOAValidityLabel = new Label());
             form.Children.Add(DOALayout);
 
             form.Children.Add(GenderPromptLabel = new Label { Text = AppStrings.Registration.GenderPrompt });
@@ -226,6 +234,7 @@ namespace FendaRex.Elnovia.Pages
 
             form.Children.Add(PromptLabel(IdentityTypePromtLabel = new Span { Text = AppStrings.Registration.IdentityTypePromt }, IdentityTypePickerTapGestureRecognizer_Tapped));
             form.Children.Add(IdentityTypePicker = new Picker());
+            form.Children.Add(IdentityTypeValidityLabel = new Label());
 
             stkAttachmentProof = new StackLayout();
             stkAttachmentProof.Children.Add(PromptLabel(PANCardPromptLabel = new Span { Text = AppStrings.Registration.PANCardPrompt }));
@@ -321,6 +330,7 @@ namespace FendaRex.Elnovia.Pages
 
             form.Children.Add(PromptLabel(SMobileNumberPromptLabel = new Span { Text = AppStrings.Registration.SMobile }));
             form.Children.Add(SMobile = new Entry());
+            form.Children.Add(SMobileValidityLabel = new Label());
 
             form.Children.Add(PromptLabel(SEmailIDPromptLabel = new Span { Text = AppStrings.Registration.SEmailIDPrompt }));
             form.Children.Add(SEmailIDEntry = new Entry());
@@ -357,6 +367,7 @@ namespace FendaRex.Elnovia.Pages
             LastNameValidityMessage.SetBinding(Label.TextProperty, "LastNameValidityMessage");
             MobileNumberEntry.SetBinding(Entry.TextProperty, "MobileNumber");
             MobileNumberEntry.TextChanged += MobileNumberEntry_TextChanged;
+            MobileNumberValidityLabel.SetBinding(Label.TextProperty, "MobileNumberValidityMessage");
             entryFirmname.SetBinding(Entry.TextProperty, "FirmName");
             entryFirmname.TextChanged += EntryFirmname_TextChanged;
             FirmNameValidityLabel.SetBinding(Label.TextProperty, "FirmNameValidityMessage");
@@ -365,11 +376,13 @@ namespace FendaRex.Elnovia.Pages
             JobRolePicker.SelectedIndexChanged += JobRolePicker_SelectedIndexChanged;
             RoleValidityLabel.SetBinding(Label.TextProperty, "RoleValidityMessage");
             DOBEntry.SetBinding(DatePicker.DateProperty, "DateofBirth");
+            DOBValidityLabel.SetBinding(Label.TextProperty, "DOBValidityMessage");
             MaritalStatusPromptLabel.GestureRecognizers.Add(Tap(MaritalStatusTapGestureRecognizer_Tapped));
             MaritalStatusPicker.ItemsSource = AppStrings.General.MaritalStatus;
             MaritalStatusPicker.SetBinding(Picker.SelectedIndexProperty, "MaritalStatus");
             MaritalStatusPicker.SelectedIndexChanged += MaritalStatusPicker_SelectedIndexChanged;
             DOAEntry.SetBinding(DatePicker.DateProperty, "DateofAnniversary");
+            DOAValidityLabel.SetBinding(Label.TextProperty, "DOAValidityMessage");
             GenderPromptLabel.GestureRecognizers.Add(Tap(GenderPickerTapGestureRecognizer_Tapped));
             GenderPicker.ItemsSource = AppStrings.General.Gender;
             GenderPicker.SetBinding(Picker.SelectedIndexProperty, "Gender");
@@ -380,6 +393,7 @@ namespace FendaRex.Elnovia.Pages
             IdentityTypePicker.ItemsSource = AppStrings.General.IdentityType;
             IdentityTypePicker.SetBinding(Picker.SelectedIndexProperty, "IdentityType", BindingMode.OneWayToSource);
             IdentityTypePicker.SelectedIndexChanged += IdentityTypePicker_SelectedIndexChanged;
+            IdentityTypeValidityLabel.SetBinding(Label.TextProperty, "IdentityTypeValidityMessage");
             PANCardEntry.SetBinding(Entry.TextProperty, "PANCard");
             PANCardEntry.TextChanged += PANCardEntry_TextChanged;
             PANCardValidityLabel.SetBinding(Label.TextProperty, "PANCardValidityMessage");
@@ -440,6 +454,7 @@ namespace FendaRex.Elnovia.Pages
             SPincodeValidityLabel.SetBinding(Label.TextProperty, "SPincodeValidityMessage");
             SMobile.SetBinding(Entry.TextProperty, "SMobile");
             SMobile.TextChanged += SMobileNumberEntry_TextChanged;
+            SMobileValidityLabel.SetBinding(Label.TextProperty, "SMobileNumberValidityMessage");
             SEmailIDEntry.SetBinding(Entry.TextProperty, "SEmailID");
             SEmailIDEntry.TextChanged += SEmailIDEntry_TextChanged;
             SEmailIDEntry.Unfocused += SEmail_Unfocused;

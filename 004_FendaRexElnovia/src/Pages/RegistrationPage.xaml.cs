@@ -381,7 +381,8 @@ namespace FendaRex.Elnovia.Pages
 
         /// <summary>
         /// The states request always uses "IND", whatever country the picker has selected. The
-        /// selected item is checked only for null.
+        /// selected item is checked only for null. Once the states are in, the saved draft is
+        /// restored, since its state needs them.
         /// </summary>
         private async void CountryPicker_SelectedIndexChanged(object sender, EventArgs e)
         {
@@ -415,7 +416,7 @@ namespace FendaRex.Elnovia.Pages
                             {
                             var statesList = JsonConvert.DeserializeObject<List<State>>(serviceResponse.Content);
                             pageModel.StatesList = statesList;
-                            pageModel.SStatesList = statesList;
+                            pageModel.SStatesList = new List<State>(statesList);
                             StatesPicker.ItemsSource = pageModel.StatesList;
                             SStatesPicker.ItemsSource = pageModel.SStatesList;
                             // The shop state is copied from the main state picker's selection,
@@ -436,6 +437,7 @@ namespace FendaRex.Elnovia.Pages
                     }
                     ShowHideActivityIndicator(false);
                     pageModel.CountryValidityMessage = string.Empty;
+                    await LoadUnsubmittedData();
                 }
             }
             catch (Exception)
