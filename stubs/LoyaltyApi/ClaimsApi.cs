@@ -1,6 +1,6 @@
 // Stand-in replacing the program's remote loyalty API server: claim configurations, sale claims
 // and challenges, my awards, coupon claims, invoice claims with their files, the rewards catalogue
-// sign-on and the ChannelSmart photo contests.
+// sign-on and the ChannelSmart photo contests and their entries.
 using System.Text.Json;
 using System.Text.Json.Nodes;
 
@@ -207,6 +207,45 @@ public static class ClaimsApi
             entry["promotionId"] = p.Str("id");
             return S.Json(new JsonObject { ["promotion"] = entry });
         });
+        // The entry arrives a piece at a time: each slot's photo (multipart file[0]) and picked value (form); a
+        // piece replaces the one of the same order. An entry holding a photo is submitted.
+        Post("/v1.0/promotion/UploadPromotionPicture", c =>
+        {
+            var (p, entry) = Entry(c);
+            var order = int.TryParse(c.F("imageBoxOrder"), out var o) && o >= 1 && o <= p["attributes"].Int("numberOfImages") ? o : throw S.Message(400, "Unknown image box.");
+            var bytes = AuthApi.Upload(c);
+            if (bytes.Length == 0) throw S.Message(400, "No file was uploaded.");
+            Put(entry["userImageList"].AsArray(), order, new JsonObject { ["promotionImageId"] = S.NewId(),
+                ["promotionImagePath"] = $"data:{S.TypeOf("", bytes)};base64,{Convert.ToBase64String(bytes)}", ["order"] = order });
+            entry["isSubmitted"] = true;
+            return S.Json(new JsonObject { ["message"] = "Photo uploaded." });
+        });
+        Post("/v1.0/promotion/SaveImageContestPromotionData", c =>
+        {
+            var (p, entry) = Entry(c);
+            var order = int.TryParse(c.F("itemOrder"), out var o) && o >= 1 && o <= p["attributes"].Int("numberOfDropDowns") ? o : throw S.Message(400, "Unknown dropdown.");
+            if ((p["attributes"]["dropDownOption" + order] as JsonArray)?.Any(v => v?.GetValue<string>() == c.F("itemValue")) != true) throw S.Message(400, "Not a choice of this dropdown.");
+            Put(entry["userItemList"].AsArray(), order, new JsonObject { ["order"] = order, ["itemValue"] = c.F("itemValue") });
+            return S.Json(new JsonObject { ["message"] = "Choice saved." });
+        });
+    }
+
+    /// <summary>The open contest named in the form and the signed-in user's entry in it (made if missing).</summary>
+    static (JsonObject, JsonObject) Entry(HttpContext c)
+    {
+        var u = c.Me();
+        var p = S.Find("contests", "id", c.F("promotionId")) ?? throw S.Message(404, "Contest not found.");
+        if (p.Date("endDate") < DateTime.Today) throw S.Message(400, "This contest has ended.");
+        var entries = p["entries"] as JsonObject ?? (JsonObject)(p["entries"] = new JsonObject());
+        var entry = entries[u.Str("id")] as JsonObject ?? (JsonObject)(entries[u.Str("id")] =
+            new JsonObject { ["isSubmitted"] = false, ["userImageList"] = new JsonArray(), ["userItemList"] = new JsonArray() });
+        return (p, entry);
+    }
+
+    static void Put(JsonArray list, int order, JsonObject item)
+    {
+        if (list.FirstOrDefault(x => x.Int("order") == order) is { } old) list.Remove(old);
+        list.Add(item);
     }
 
     static JsonObject Config(string id) => S.Find("claimConfigurations", "id", id) ?? throw S.Message(404, "Claim configuration not found.");

@@ -5,11 +5,13 @@
 // Paths are matched case-insensitively and '//' in a path is collapsed. OTPs and activation codes
 // are printed on the console as the SMS the phone would receive.
 //
-// Paths chosen here for the four ChannelSmart calls that AppConstants has no constant for (API.md §3):
+// Paths chosen here for the ChannelSmart calls that API.md leaves open (§3, and the contest entry's two):
 //   GET  /v1.0/promotion/GetAllPromotionByPromotionType?promotionType=ImageContest
 //   GET  /v1.0/promotion/GetImageContestPromotionDetails?promotionId={0}&userId={1}
 //   GET  /v1.0/Reports/GetEarnHistoryReport?userId={0}&range={1}&fromDate={2}&toDate={3}
 //   POST /v1.0/participant/updateTncStatus            (form: userId)
+//   POST /v1.0/promotion/UploadPromotionPicture       (multipart: file[0], promotionId, promotionCode, imageBoxOrder)
+//   POST /v1.0/promotion/SaveImageContestPromotionData (form: promotionId, promotionCode, itemType, itemOrder, itemValue)
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using LoyaltyApi;

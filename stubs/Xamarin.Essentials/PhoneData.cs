@@ -13,11 +13,17 @@ namespace Xamarin.Essentials
 
         public JsonStore(string fileName)
         {
+            file = Path.Combine(Folder(), fileName);
+        }
+
+        /// <summary>The phone's data folder (made if missing).</summary>
+        public static string Folder()
+        {
             string folder = Environment.GetEnvironmentVariable("PHONE_DATA_DIR");
             if (string.IsNullOrEmpty(folder))
                 folder = Path.Combine(Directory.GetCurrentDirectory(), "phone-data");
             Directory.CreateDirectory(folder);
-            file = Path.Combine(folder, fileName);
+            return folder;
         }
 
         public Dictionary<string, string> Read()

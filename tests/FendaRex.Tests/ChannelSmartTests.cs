@@ -33,6 +33,7 @@ namespace FendaRex.Tests
             Run("menu");
             Assert.Contains("Available Contests For You", Run("tap Contests"));
             Assert.Contains("Best Workshop Photo | Contests will end by", Screen);
+            Assert.Contains("[image circlProfile] (StreamImageSource)", Screen);
             Assert.Contains("Festive Display Contest | Contests will end by", Screen);
             Assert.Contains("(NewEditProfilePage", Run("tap circlProfile"));
             Run("menu");
@@ -40,51 +41,51 @@ namespace FendaRex.Tests
             Assert.Contains("(HomePage", Run("back"));
         }
 
-        // L6
+        // L6: photos and a picked value go into the slots, are shared and submitted, and show locked on reopening
         [Fact]
-        public void PhotoContestTakesPhotosIntoItsSlots()
+        public void PhotoContestSubmitsThePhotosOfItsSlots()
         {
-            string photo = Path.Combine(Path.GetTempPath(), "fendarex-contest-" + Guid.NewGuid().ToString("N") + ".jpg");
-            File.WriteAllBytes(photo, new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
-            LogIn("retailer1");
+            string front = Path.Combine(Path.GetTempPath(), "fendarex-contest-" + Guid.NewGuid().ToString("N") + ".jpg");
+            string inside = Path.ChangeExtension(front, ".inside.jpg");
+            File.WriteAllBytes(front, new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
+            File.WriteAllBytes(inside, new byte[] { 0xFF, 0xD8, 0x00, 0x00, 0x00, 0xFF, 0xD9 });
+            LogIn("mechanic1");
             Run("menu");
             Run("tap Contests");
-            Run("select lstPromotion Festive Display Contest");
+            Run("select lstPromotion Best Workshop Photo");
             Assert.Contains("(PhotoContestPage", Screen);
-            Assert.Contains("You can upload 2 image(s) to this contest.", Screen);
-            Assert.Contains("2 more image(s) to upload", Screen);
+            Assert.Contains("You can upload 4 image(s) to this contest.", Screen);
             Assert.Contains("Front view", Screen);
-            Assert.Contains("Inside view", Screen);
-            Assert.Contains("[picker drp1|Category]", Screen);
-            Assert.DoesNotContain("[picker drp2", Screen);
+            Assert.Contains("[picker drp2|City]", Screen);
+            Assert.DoesNotContain("[picker drp3", Screen);
+            Assert.Contains("[alert] Alert\n    4 more image(s) to upload", Run("tap Submit Photos"));
+            Run("Ok");
             Assert.Contains("[picker drp1|Category] Showroom", Run("pick drp1 Showroom"));
             Run("tap imgFirstImage");
-            Assert.Contains("[image imgFirstImage] " + photo, Run(photo));
-            Assert.Contains("[tap imgFirstImageShare]", Screen);
+            Assert.Contains("[image imgFirstImage] " + front, Run(front));
             Run("tap imgFirstImage");
             Assert.Contains("Delete this photo?", Screen);
             Assert.Contains("[image imgFirstImage] upload.png", Run("Yes"));
             Assert.DoesNotContain("imgFirstImageShare", Screen);
-            Assert.Contains("[button] Submit Photos", Screen);
-            File.Delete(photo);
-        }
-
-        // L6: a contest the user has submitted shows the saved choices and photo, locked
-        [Fact]
-        public void SubmittedContestShowsTheEntryLocked()
-        {
-            LogIn("retailer1");
+            Run("tap imgFirstImage");
+            Run(front);
+            Run("tap imgSecondImage");
+            Run(inside);
+            Assert.Contains("[share] Best Workshop Photo: " + inside + " (7 bytes)", Run("tap imgSecondImageShare"));
+            Assert.Contains("Your photos have been submitted.", Run("tap Submit Photos"));
+            Run("Ok");
             Run("menu");
             Run("tap Contests");
             Run("select lstPromotion Best Workshop Photo");
-            Assert.Contains("You can upload 4 image(s) to this contest.", Screen);
-            Assert.Contains("3 more image(s) to upload", Screen);
-            Assert.Contains("[picker drp1|Category] Workshop  (options: Workshop / Showroom / Display shelf) (disabled)", Screen);
-            Assert.Contains("[picker drp2|City] Pune", Screen);
-            Assert.Contains("[tap imgFirstImageShare]", Screen);
+            Assert.Contains("2 more image(s) to upload", Screen);
+            Assert.Contains("[image imgFirstImage] (StreamImageSource)", Screen);
+            Assert.Contains("[image imgSecondImage] (StreamImageSource)", Screen);
+            Assert.Contains("[picker drp1|Category] Showroom  (options: Workshop / Showroom / Display shelf) (disabled)", Screen);
             Assert.DoesNotContain("Submit Photos", Screen);
-            Run("tap imgFirstImage");
-            Assert.DoesNotContain("Delete this photo?", Screen);
+            Assert.DoesNotContain("Delete this photo?", Run("tap imgFirstImage"));
+            Assert.Matches(@"\[share\] Best Workshop Photo: \S+ \(4 bytes\)", Run("tap imgFirstImageShare"));
+            File.Delete(front);
+            File.Delete(inside);
         }
 
         // L7

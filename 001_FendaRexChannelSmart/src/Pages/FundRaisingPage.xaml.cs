@@ -16,6 +16,7 @@ using Microsoft.AppCenter.Analytics;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Plugin.Media;
+using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -29,6 +30,7 @@ namespace FendaRex.Elnovia.Pages
         private string _contestName { get; set; }
         private string _promotionId;
         private string currentImagecode = string.Empty;
+        private int TotalTimeForImageUpload;
         private List<string> drp1Source;
 
         private string drp1SelectedItem { get; set; }
@@ -262,7 +264,7 @@ namespace FendaRex.Elnovia.Pages
                                 // photos the user has already uploaded. For example, 4 allowed
                                 // with 1 uploaded gives "3 more image(s) to upload". Only an exact
                                 // 0 switches to the "No more" wording.
-                                var TotalTimeForImageUpload = numberOfImage - objPromotionImageList.Promotion.UserImageList.Count();
+                                TotalTimeForImageUpload = numberOfImage - objPromotionImageList.Promotion.UserImageList.Count();
                                 string uploadText = string.Empty;
                                 if (TotalTimeForImageUpload == 0)
                                 {
@@ -624,8 +626,8 @@ namespace FendaRex.Elnovia.Pages
         /// <summary>
         /// Upload or delete: a slot still showing the upload placeholder (ClassId "1") takes a
         /// photo from the library; a slot with a photo drops it after a confirm, as the page's hint
-        /// says. A submitted contest is locked, like its pickers. Nothing here reaches the server:
-        /// no ServicesClient call sends or deletes contest photos.
+        /// says. A submitted contest is locked, like its pickers. The photos reach the server only
+        /// with "Submit Photos" (Button_Clicked).
         /// </summary>
         async void PhotoSlotTapped(Image image, Image share)
         {
@@ -661,20 +663,58 @@ namespace FendaRex.Elnovia.Pages
         void drp4_SelectedIndexChanged(object sender, EventArgs e) => Drp4SelectedItem = drp4.SelectedItem as string;
 
         /// <summary>
-        /// GAP: the share icon has no share service to call (IShare is a marker and the program
-        /// calls no share API), so the tap does nothing.
+        /// Shares the tapped icon's slot photo through the phone's share sheet: a picked photo is
+        /// its file (ClassId holds the path); a submitted one is written from the server's base64
+        /// to the cache first.
         /// </summary>
-        void ShareTapGestureRecognizer_Tapped(object sender, EventArgs e)
+        async void ShareTapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
+            int slot = Array.IndexOf(new[] { imgFirstImageShare, imgSecondImageShare, imgThirdImageShare, imgForthImageShare }, sender);
+            string path = new[] { imgFirstImage, imgSecondImage, imgThirdImage, imgForthImage }[slot].ClassId;
+            var saved = objPromotionImageList.Promotion.UserImageList.FirstOrDefault(m => m.PromotionImageId == path);
+            if (saved != null)
+            {
+                path = Path.Combine(FileSystem.CacheDirectory, saved.PromotionImageId + ".jpg");
+                File.WriteAllBytes(path, Convert.FromBase64String(saved.PromotionImagePath.Substring(saved.PromotionImagePath.LastIndexOf(",") + 1)));
+            }
+            await Share.RequestAsync(new ShareFileRequest { Title = ContestName, File = new ShareFile(path) });
         }
 
         /// <summary>
-        /// GAP: "Submit Photos" has no call to send an entry with (ServicesClient and the API only
-        /// read contests: GetAllPromotionByPromotionType, GetImageContestPromotionDetails), so the
-        /// tap does nothing.
+        /// Sends the entry: each slot's picked value and picked photo (a file; ClassId holds its
+        /// path), one call each, once the photo count fits the page's "N more image(s) to upload".
+        /// Then the contest is read again, which shows it submitted and locked.
         /// </summary>
-        void Button_Clicked(object sender, EventArgs e)
+        async void Button_Clicked(object sender, EventArgs e)
         {
+            var images = new[] { imgFirstImage, imgSecondImage, imgThirdImage, imgForthImage };
+            var pickers = new[] { drp1, drp2, drp3, drp4 };
+            var values = new[] { Drp1SelectedItem, Drp2SelectedItem, Drp3SelectedItem, Drp4SelectedItem };
+            int photos = images.Count(m => File.Exists(m.ClassId));
+            if (photos == 0 || photos > TotalTimeForImageUpload)
+            {
+                Acr.UserDialogs.UserDialogs.Instance.Alert(lblUserInformation.Text, "Alert", "Ok");
+                return;
+            }
+            Acr.UserDialogs.UserDialogs.Instance.ShowLoading(AppResources.PleaseWait__);
+            bool sent = true;
+            for (int i = 0; i < 4 && sent; i++)
+            {
+                if (pickers[i].IsVisible && !string.IsNullOrEmpty(values[i]))
+                {
+                    var response = await App.servicesClient.SaveImageContestPromotionData(new ImageContestPromotionDataModel { promotionId = objPromotionList.Id, promotionCode = objPromotionList.Code, itemType = "DropDown", itemOrder = i + 1, itemValue = values[i] });
+                    sent = response != null && response.StatusCode == HttpStatusCode.OK;
+                }
+                if (sent && File.Exists(images[i].ClassId))
+                    using (var file = File.OpenRead(images[i].ClassId))
+                    {
+                        var response = await App.servicesClient.UploadPromotionPicture(new PromotionPictureModel { promotionId = Guid.Parse(objPromotionList.Id), promotionCode = objPromotionList.Code, fileName = Path.GetFileName(images[i].ClassId), file = file, imageBoxOrder = (i + 1).ToString() });
+                        sent = response != null && response.StatusCode == HttpStatusCode.OK;
+                    }
+            }
+            Acr.UserDialogs.UserDialogs.Instance.HideLoading();
+            Acr.UserDialogs.UserDialogs.Instance.Alert(sent ? "Your photos have been submitted." : "Something went wrong!", "Alert", "Ok");
+            GetImageContestPromotionDetails(objPromotionList);
         }
 
         public static ImageSource ImageFromBase64(string base64picture)

@@ -287,6 +287,8 @@ namespace FendaRex.Elnovia.Constants
             // photo contests, earn history and terms of use
             public static string AllPromotionByPromotionType = "/v1.0/promotion/GetAllPromotionByPromotionType?promotionType=ImageContest";
             public static string ImageContestPromotionDetails = "/v1.0/promotion/GetImageContestPromotionDetails?promotionId={0}&userId={1}";
+            public static string UploadPromotionPicture = "/v1.0/promotion/UploadPromotionPicture";
+            public static string SaveImageContestPromotionData = "/v1.0/promotion/SaveImageContestPromotionData";
             public static string EarnHistoryReport = "/v1.0/Reports/GetEarnHistoryReport?userId={0}&range={1}&fromDate={2}&toDate={3}";
             public static string UpdateTncStatus = "/v1.0/participant/updateTncStatus";
         }

@@ -279,6 +279,10 @@ namespace FendaRex.Elnovia.Networking
 
         Task<ServiceResponse> GetImageContestPromotionDetails(PromotionList promotion);
 
+        Task<ServiceResponse> UploadPromotionPicture(PromotionPictureModel picture);
+
+        Task<ServiceResponse> SaveImageContestPromotionData(ImageContestPromotionDataModel item);
+
         /// <summary>
         /// Filtered by AppConstants.Settings.EarnRange, EarnFromDate and EarnToDate.
         /// </summary>

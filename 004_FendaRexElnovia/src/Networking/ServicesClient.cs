@@ -2476,6 +2476,50 @@ namespace FendaRex.Elnovia.Networking
             }
         }
 
+        public async Task<ServiceResponse> UploadPromotionPicture(PromotionPictureModel picture)
+        {
+            try
+            {
+                var fullPath = servicesRoot + AppConstants.Urls.UploadPromotionPicture;
+                Uri uri = new Uri(fullPath);
+                var multiContent = new MultipartFormDataContent();
+                multiContent.Add(new StreamContent(picture.file), "file[0]", picture.fileName);
+                multiContent.Add(new StringContent(picture.promotionId.ToString()), "promotionId");
+                multiContent.Add(new StringContent(picture.promotionCode), "promotionCode");
+                multiContent.Add(new StringContent(picture.imageBoxOrder), "imageBoxOrder");
+                HttpResponseMessage response = await CreatePostRequest(uri, multiContent, Data.userBearerToken);
+                string responseContent = await response.Content.ReadAsStringAsync();
+                return new ServiceResponse(response.StatusCode, responseContent);
+            }
+            catch (Exception ex)
+            {
+                return null;
+            }
+        }
+
+        public async Task<ServiceResponse> SaveImageContestPromotionData(ImageContestPromotionDataModel item)
+        {
+            try
+            {
+                var fullPath = servicesRoot + AppConstants.Urls.SaveImageContestPromotionData;
+                Uri uri = new Uri(fullPath);
+                var data = new Dictionary<string, string>();
+                data.Add("promotionId", item.promotionId);
+                data.Add("promotionCode", item.promotionCode);
+                data.Add("itemType", item.itemType);
+                data.Add("itemOrder", item.itemOrder.ToString());
+                data.Add("itemValue", item.itemValue);
+                HttpContent content = new FormUrlEncodedContent(data);
+                HttpResponseMessage response = await CreatePostRequest(uri, content, Data.userBearerToken);
+                string responseContent = await response.Content.ReadAsStringAsync();
+                return new ServiceResponse(response.StatusCode, responseContent);
+            }
+            catch (Exception ex)
+            {
+                return null;
+            }
+        }
+
         public async Task<ServiceResponse> EarnhistoryReport()
         {
             try

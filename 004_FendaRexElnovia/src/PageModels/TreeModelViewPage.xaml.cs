@@ -377,7 +377,7 @@ namespace FendaRex.Elnovia.PageModels
                         ProfilePictureApiResponse profilePictureApiResponse = JsonConvert.DeserializeObject<ProfilePictureApiResponse>(serviceResponse.Content);
                         if (profilePictureApiResponse != null)
                         {
-                            var pppath = profilePictureApiResponse.ProfilePicturePath;
+                            var pppath = Models.Global.userdata.ProfilePicture = profilePictureApiResponse.ProfilePicturePath;
 
                             if (!string.IsNullOrEmpty(profilePictureApiResponse.ProfilePicturePath))
                             {
