@@ -16,8 +16,8 @@ namespace Xamarin.Essentials
             this.fileName = fileName;
         }
 
-        // Looked up on each use, since one process (the tests) can run several phones, each with its own folder.
-        string Folder()
+        /// <summary>The phone's data folder (made if missing), looked up on each use, since one process (the tests) can run several phones.</summary>
+        public static string Folder()
         {
             string folder = Environment.GetEnvironmentVariable("PHONE_DATA_DIR");
             if (string.IsNullOrEmpty(folder))
