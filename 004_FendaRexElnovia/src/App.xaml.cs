@@ -37,8 +37,9 @@ namespace FendaRex.Elnovia
             try
             {
                 // The indexer throws when the key has never been stored, so a first launch falls
-                // through to the catch below.
+                // through to the catch below. A resumed session keeps the user the login saved.
                 isLoggedIn = Current.Properties["IsLoggedIn"].ToString();
+                Data.Username = Current.Properties["Username"].ToString();
             }
             catch
             {

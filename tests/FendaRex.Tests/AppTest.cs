@@ -81,20 +81,30 @@ namespace FendaRex.Tests
             Api = api;
         }
 
-        protected string Start()
+        /// <param name="data">The phone's data folder; null starts on a new one.</param>
+        protected string Start(string data = null)
         {
             // The app's statics outlive one phone in this process; a newly started app has none of these set.
             Data.EarnHistoryFilterPrefs = null;
+            Data.Username = null;
             AppConstants.Settings.EarnRange = AppConstants.Settings.EarnFromDate = AppConstants.Settings.EarnToDate = string.Empty;
             AppConstants.Settings.TransType = string.Empty;
             AppConstants.Settings.isOTPLogin = false;
-            string data = Path.Combine(Path.GetTempPath(), "fendarex-phone-" + Guid.NewGuid().ToString("N"));
+            data ??= Path.Combine(Path.GetTempPath(), "fendarex-phone-" + Guid.NewGuid().ToString("N"));
             Phone = new Phone(data, new Dictionary<string, string>
             {
                 ["ServicesRoot"] = Api.Root,
                 ["InstanceInfo"] = "{\"apiInstanceURL\":\"" + Api.Root + "\"}",
             });
             return Screen = Phone.Start();
+        }
+
+        /// <summary>Quits the app and starts it again on the same phone data, as a relaunch.</summary>
+        protected string Restart()
+        {
+            Run("quit");
+            Phone.Dispose();
+            return Start(Environment.GetEnvironmentVariable("PHONE_DATA_DIR"));
         }
 
         protected string Run(string command) => Screen = Phone.Run(command);

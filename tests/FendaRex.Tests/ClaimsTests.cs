@@ -158,7 +158,7 @@ namespace FendaRex.Tests
             Assert.Contains("[7] " + SaleDay(90) + " | Air Filter | 12 |", Screen);
         }
 
-        // E7
+        // E7: the own claim can still be cancelled after the app starts again on the resumed session
         [Fact]
         public void SalesAreClaimedCancelledAndChallenged()
         {
@@ -167,6 +167,9 @@ namespace FendaRex.Tests
             Run("tap Sales Claim");
             Run("tap Claim");
             Assert.Contains(SaleDay(5) + " | Engine Oil 4L | 10 | Claimed | [button] Cancel", Run("wait 1000"));
+            Restart();
+            Run("menu");
+            Assert.Contains(SaleDay(5) + " | Engine Oil 4L | 10 | Claimed | [button] Cancel", Run("tap Sales Claim"));
             Run("tap Cancel");
             Assert.Contains(SaleDay(5) + " | Engine Oil 4L | 10 | Unclaimed | [button] Claim", Run("wait 1000"));
             Assert.Contains("Please provide a reason for challenging this sale", Run("tap Challenge"));
@@ -176,7 +179,7 @@ namespace FendaRex.Tests
             Assert.Contains(SaleDay(41) + " | Spark Plug | 50 | Challenged\n", Run("wait 1000"));
         }
 
-        // E8: the end date can't go before the start
+        // E8: the end date can't go before the start; Reset then Back shows all sales again
         [Fact]
         public void SalesFilterShowsTheChosenStatusAndDates()
         {
@@ -195,6 +198,10 @@ namespace FendaRex.Tests
             Assert.Equal(2, Rows("SalesListView"));
             Assert.Contains(SaleDay(5) + " | Engine Oil 4L | 10 | Unclaimed", Screen);
             Assert.Contains(SaleDay(12) + " | Brake Pad Set | 4 | Unclaimed", Screen);
+            Run("tap icon_settings.png");
+            Run("tap Reset");
+            Run("back");
+            Assert.Contains("[list SalesListView] 8 rows", WaitFor("[list SalesListView] 8 rows"));
         }
 
         // E9

@@ -66,11 +66,11 @@ namespace FendaRex.Tests
             Assert.Contains("[entry EmailIdEntry] subdist1@fendarex.test", Screen);
         }
 
-        // H2
+        // H2: a removed photo stays removed; a photo from the library is uploaded and shows on Home and, after a restart, in the drawer
         [Fact]
-        public void RemovedProfilePhotoStaysRemoved()
+        public void ProfilePhotoIsRemovedOrUploaded()
         {
-            OpenFromMenu("asm1", "My Profile");
+            OpenFromMenu("mechanic1", "My Profile");
             Assert.Contains("[image ProfilePicImage] (StreamImageSource)", Screen);
             Run("tap AddProfilePicButton");
             Assert.Contains("Profile Picture Updated successfully", Run("Remove Profile Picture"));
@@ -78,6 +78,16 @@ namespace FendaRex.Tests
             Run("menu");
             Run("tap My Profile");
             Assert.Contains("[image ProfilePicImage] default_profile.png", Screen);
+            string photo = Path.Combine(Path.GetTempPath(), "fendarex-photo-" + Guid.NewGuid().ToString("N") + ".png");
+            File.WriteAllBytes(photo, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4z8AAAAMBAQDJ/pLvAAAAAElFTkSuQmCC"));
+            Run("tap AddProfilePicButton");
+            Run("Choose from Library");
+            Assert.Contains("Profile Picture Updated successfully", Run(photo));
+            Run("OK");
+            Run("menu");
+            Assert.Contains("[image ProfilePicImage] (StreamImageSource)", Run("tap Home"));
+            Restart();
+            Assert.Contains("[image] (StreamImageSource)", Run("menu"));
         }
 
         // I1

@@ -255,13 +255,12 @@ namespace FendaRex.Elnovia.Pages
             startDatePicker.IsVisible = false;
             endDatePicker.IsVisible = false;
             // These reset prefs are kept in memory only and are not passed to the settings
-            // manager. ClaimStatus holds the selected index as text, which is "-1" after the line
-            // above.
+            // manager. ClaimStatus is empty, as Update saves it when nothing is selected.
             Data.ClaimFormFilterPrefs = new ClaimFormFilterSettings
             {
                 StartDate = DateTime.Today.AddYears(-1),
                 EndDate = DateTime.Today,
-                ClaimStatus = claimStatusPicker.SelectedIndex.ToString(),
+                ClaimStatus = string.Empty,
                 ValueFilter = ""
             };
 

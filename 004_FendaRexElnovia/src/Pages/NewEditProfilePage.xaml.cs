@@ -452,10 +452,10 @@ namespace FendaRex.Elnovia.Pages
 				}
 				if (photo != null)
 				{
-					// The stream factory runs lazily when the image is rendered, and it also sets
-					// the updated flag. Until then the flag may still be false, so the upload just
-					// below can be skipped for a newly picked photo.
-					ProfilePicImage.Source = ImageSource.FromStream(() => { isProfilePictureUpdated = true; return photo.GetStream(); });
+					// The stream factory runs lazily when the image is rendered, so the updated
+					// flag is set here for the upload just below.
+					isProfilePictureUpdated = true;
+					ProfilePicImage.Source = ImageSource.FromStream(() => photo.GetStream());
 					ProfilePicImage.Aspect = Aspect.AspectFill;
 					if (isProfilePictureUpdated)
 					{
