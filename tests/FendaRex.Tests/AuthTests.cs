@@ -42,7 +42,7 @@ namespace FendaRex.Tests
             Assert.DoesNotContain("[alert]", Screen);
             Assert.Contains("[button SignInButton] SIGN IN", Screen);
             Phone.Dispose();
-            Assert.Contains("Updated Version of Top Elnovia 2.0 App is available", Start("1.1"));
+            Assert.Contains("Updated Version of Top Elnovia 2.0 App is available", Start(storeVersion: "1.1"));
             Assert.Contains("[store]", Run("Update App"));
             Run("tap SIGN IN");
             Run("type UsernameEntry retailer1");
