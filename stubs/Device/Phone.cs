@@ -31,7 +31,8 @@ namespace PhoneDevice
     {
         public const string Help =
             "tap <text or name> | type <name or placeholder> <text> | select <list name or 'list'> <row index or text> | " +
-            "check <name> | pick <name> <index, text or date> | back | menu | wait <ms> | sms <message> | show | quit";
+            "check <name> | pick <name> <index, text or date> | back | menu | wait <ms> | sms <message> | show | quit " +
+            "(a name or text ending in #N takes the Nth control that it names, e.g. Product#2)";
 
         sealed class Dialog
         {
@@ -680,10 +681,13 @@ namespace PhoneDevice
             (t, q) => t.Text != null && t.Text.IndexOf(q, StringComparison.OrdinalIgnoreCase) >= 0,
         };
 
-        // By x:Name, then by text; among equal matches the first that does something.
+        // By x:Name, then by text; among equal matches the first that does something, or with "#N" the Nth.
         static Target Find(IEnumerable<Target> targets, string query, Func<Target, bool> preferred, bool exactOnly = false)
         {
             query = query.Trim();
+            int hash = query.LastIndexOf('#'), nth = 0;
+            if (hash > 0 && int.TryParse(query.Substring(hash + 1), out nth) && nth > 0)
+                query = query.Substring(0, hash).Trim();
             if (query.Length == 0)
                 return null;
             var list = targets.ToList();
@@ -691,7 +695,7 @@ namespace PhoneDevice
             {
                 var matches = list.Where(t => MatchLevels[level](t, query)).ToList();
                 if (matches.Count > 0)
-                    return matches.FirstOrDefault(preferred) ?? matches[0];
+                    return nth > 0 ? matches.ElementAtOrDefault(nth - 1) : matches.FirstOrDefault(preferred) ?? matches[0];
             }
             return null;
         }

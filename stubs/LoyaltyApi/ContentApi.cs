@@ -41,7 +41,7 @@ public static class ContentApi
         });
         app.MapPost("/v1.0/goalquestpages/selectreward", (HttpContext c) =>
         {
-            // goalQuestPageId carries the reward's Id (API.md §4), which is unique across goal quests.
+            // goalQuestPageId carries the reward's Id (ServicesClient sends selectedReward.Id), which is unique across goal quests.
             var u = c.Me();
             var id = c.F("goalQuestPageId");
             var gq = S.All("goalQuests").FirstOrDefault(g => g["rewards"].AsArray().Any(r => S.Eq(r.Str("Id"), id)))

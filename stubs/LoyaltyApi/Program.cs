@@ -5,7 +5,7 @@
 // Paths are matched case-insensitively and '//' in a path is collapsed. OTPs and activation codes
 // are printed on the console as the SMS the phone would receive.
 //
-// Paths chosen here for the ChannelSmart calls that API.md leaves open (§3, and the contest entry's two):
+// Paths chosen here for the ChannelSmart calls whose server paths the program's AppConstants don't give:
 //   GET  /v1.0/promotion/GetAllPromotionByPromotionType?promotionType=ImageContest
 //   GET  /v1.0/promotion/GetImageContestPromotionDetails?promotionId={0}&userId={1}
 //   GET  /v1.0/Reports/GetEarnHistoryReport?userId={0}&range={1}&fromDate={2}&toDate={3}

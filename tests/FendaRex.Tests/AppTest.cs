@@ -88,6 +88,7 @@ namespace FendaRex.Tests
             // The app's statics outlive one phone in this process; a newly started app has none of these set.
             Data.EarnHistoryFilterPrefs = null;
             Data.Username = null;
+            FendaRex.Elnovia.Models.Global.userdata = new FendaRex.Elnovia.Models.UserData();
             AppConstants.Settings.EarnRange = AppConstants.Settings.EarnFromDate = AppConstants.Settings.EarnToDate = string.Empty;
             AppConstants.Settings.isOTPLogin = false;
             System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = null;

@@ -128,6 +128,7 @@ namespace FendaRex.Tests
             FillLine();
             Run("tap +");
             Assert.Equal(2, Regex.Matches(Screen, @"\[picker Product\]").Count);
+            Assert.Contains("[entry Value] 500", Run("type Value#2 500"));
             Assert.Contains("Line item deleted", Run("tap bin.png"));
             Assert.Single(Regex.Matches(Screen, @"\[picker Product\]"));
         }

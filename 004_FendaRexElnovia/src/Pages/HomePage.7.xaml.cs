@@ -1,5 +1,5 @@
 using FendaRex.Elnovia.Helpers;
-#if FOREIGN // foreign: consultant grid (GAPS 3.3)
+#if FOREIGN // foreign: consultant grid of another program, whose classes no file here holds
 using FendaRex.Elnovia.Services;
 using FendaRex.Elnovia.ViewModels;
 #endif
@@ -13,7 +13,7 @@ namespace FendaRex.Elnovia.Pages
     //[XamlCompilation(XamlCompilationOptions.Compile)] one is on HomePage.5
     public partial class HomePage : ContentPage
     {
-#if FOREIGN // foreign: consultant grid (ConfigurationService, TableGrid, HomeViewModel; GAPS 3.3); HomePage.xaml.cs has the one constructor
+#if FOREIGN // foreign: consultant grid (ConfigurationService, TableGrid, HomeViewModel: another program's); HomePage.xaml.cs has the one constructor
         public HomePage()
         {
             InitializeComponent();
