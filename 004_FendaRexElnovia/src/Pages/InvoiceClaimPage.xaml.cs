@@ -120,7 +120,9 @@ namespace FendaRex.Elnovia.Pages
                             else
                             {
                                 UserDialogs.Instance.HideLoading();
-                                LeftDrawerPage.Current.LaunchClaimFormPage(claimConfigID);
+                                // A reply that is already there completes this call inside the constructor, before
+                                // the caller puts this page on screen; queued, the hand-off comes after it.
+                                Device.BeginInvokeOnMainThread(() => LeftDrawerPage.Current.LaunchClaimFormPage(claimConfigID));
                             }
                         }
                     }
