@@ -159,8 +159,8 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         /// <summary>
-        /// Runs posts and due timers until nothing is left to do: no posts, no due timers, keepWaiting() false and
-        /// nothing ran for the quiet time. Timers not yet due are not waited for. Returns false if the timeout ended it.
+        /// Runs posts and due timers until nothing is left to do: no posts, no due timers, and for the quiet time nothing
+        /// ran and keepWaiting() stayed false. Timers not yet due are not waited for. Returns false if the timeout ended it.
         /// </summary>
         public bool RunUntilIdle(Func<bool> keepWaiting, TimeSpan timeout, TimeSpan quiet)
         {
@@ -174,6 +174,8 @@ namespace Xamarin.Forms.Platform.Android
                 if (now >= deadline)
                     return false;
                 bool waiting = keepWaiting != null && keepWaiting();
+                if (waiting)
+                    lastWork = now;
                 if (!waiting && now - lastWork >= quiet)
                     return true;
                 TimeSpan wait = waiting ? TimeSpan.FromMilliseconds(20) : quiet - (now - lastWork);

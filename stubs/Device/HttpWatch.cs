@@ -1,44 +1,31 @@
-// Part of the phone stand-in: counts the HTTP requests in flight (HttpClient's diagnostic events), so the phone
-// can wait for the app's calls to come back before it shows the screen.
-using System;
-using System.Collections.Generic;
-using System.Diagnostics;
+// Part of the phone stand-in: counts the HTTP requests in flight (HttpClient's "System.Net.Http" events, from the
+// start of a request to the end of reading its response), so the phone can wait for the app's calls to come back
+// before it shows the screen.
+using System.Diagnostics.Tracing;
 using System.Threading;
 
 namespace PhoneDevice
 {
-    sealed class HttpWatch : IObserver<DiagnosticListener>, IObserver<KeyValuePair<string, object>>
+    sealed class HttpWatch : EventListener
     {
         public static readonly HttpWatch Instance = new HttpWatch();
 
-        readonly List<IDisposable> subscriptions = new List<IDisposable>();
         int inFlight;
-
-        HttpWatch()
-        {
-            subscriptions.Add(DiagnosticListener.AllListeners.Subscribe(this));
-        }
 
         public int InFlight => Volatile.Read(ref inFlight);
 
-        void IObserver<DiagnosticListener>.OnNext(DiagnosticListener listener)
+        protected override void OnEventSourceCreated(EventSource source)
         {
-            if (listener.Name == "HttpHandlerDiagnosticListener")
-                lock (subscriptions)
-                    subscriptions.Add(listener.Subscribe(this));
+            if (source.Name == "System.Net.Http")
+                EnableEvents(source, EventLevel.Informational);
         }
 
-        void IObserver<KeyValuePair<string, object>>.OnNext(KeyValuePair<string, object> e)
+        protected override void OnEventWritten(EventWrittenEventArgs e)
         {
-            if (e.Key == "System.Net.Http.HttpRequestOut.Start")
+            if (e.EventName == "RequestStart")
                 Interlocked.Increment(ref inFlight);
-            else if (e.Key == "System.Net.Http.HttpRequestOut.Stop")
+            else if (e.EventName == "RequestStop")
                 Interlocked.Decrement(ref inFlight);
         }
-
-        void IObserver<DiagnosticListener>.OnCompleted() { }
-        void IObserver<DiagnosticListener>.OnError(Exception error) { }
-        void IObserver<KeyValuePair<string, object>>.OnCompleted() { }
-        void IObserver<KeyValuePair<string, object>>.OnError(Exception error) { }
     }
 }

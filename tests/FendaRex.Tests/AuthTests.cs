@@ -354,12 +354,16 @@ namespace FendaRex.Tests
             Assert.Contains("PAN card number is invalid.", Screen);
             Assert.Contains("Pincode is Invalid", Screen);
             Run("pick StatesPicker Maharashtra");
+            Run("pick SStatesPicker Maharashtra");
+            Run("pick SDistrictPicker Mumbai");
             Run("menu");
             Run("tap Home");
             Run("menu");
             Run("tap Register Account");
             Assert.Contains("[entry Address1Entry] 1 Main Road", Screen);
             Assert.Contains("[picker StatesPicker] Maharashtra", Screen);
+            Assert.Contains("[picker SStatesPicker] Maharashtra", Screen);
+            Assert.Contains("[picker SDistrictPicker] Mumbai", Screen);
             Assert.Contains("First Name is a mandatory field", Run("tap Rules"));
         }
     }

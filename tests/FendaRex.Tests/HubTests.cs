@@ -66,6 +66,16 @@ namespace FendaRex.Tests
             Assert.Contains("(PointsStatement", Run("tap Click here to view the detailed statement"));
         }
 
+        // C6: a hub's goal-quest rows show each level's target, and picking one saves it
+        [Fact]
+        public void HubGoalQuestRowsShowTheTargetsAndSaveTheChosenGoal()
+        {
+            OpenHub("retailer1", "Rewards Hub");
+            Assert.Contains("[list GoalQuestList] 3 rows | [0] 1 | 500 | [1] 2 | 1000 | [2] 3 | 1500", Screen);
+            Run("tap 1000");
+            Assert.Contains("[alert] Goal Quest\n    Your selected Goal has been updated successfully", Screen);
+        }
+
         // L11
         [Fact]
         public void HubLeagueTileOpensTheLeagueTable()

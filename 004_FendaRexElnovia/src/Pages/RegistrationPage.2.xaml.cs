@@ -27,6 +27,7 @@ namespace FendaRex.Elnovia.Pages
         private ServicesClient servicesClient = new ServicesClient();
         private bool CheckBoxClickedStatus;
         private bool IsLoadFromUnsubmittedDataCity, IsLoadFromUnsubmittedDataDistrict, IsLoadFromUnsubmittedDataShopCity, IsLoadFromUnsubmittedDataShopDistrict;
+        private int statesListsLoaded;
 
         /// <summary>
         /// The page model is taken before the controls get the new context, so the handlers that
@@ -280,6 +281,8 @@ namespace FendaRex.Elnovia.Pages
                     // but leaves the country message in place.
                     ShowHideActivityIndicator(false);
                     pageModel.CountryValidityMessage = string.Empty;
+                    if (++statesListsLoaded == 2)
+                        await LoadUnsubmittedData();
                 }
             }
             catch (Exception)

@@ -381,8 +381,8 @@ namespace FendaRex.Elnovia.Pages
 
         /// <summary>
         /// The states request always uses "IND", whatever country the picker has selected. The
-        /// selected item is checked only for null. Once the states are in, the saved draft is
-        /// restored, since its state needs them.
+        /// selected item is checked only for null. Once this and the shop country's states are in,
+        /// the saved draft is restored, since its states need them.
         /// </summary>
         private async void CountryPicker_SelectedIndexChanged(object sender, EventArgs e)
         {
@@ -437,7 +437,8 @@ namespace FendaRex.Elnovia.Pages
                     }
                     ShowHideActivityIndicator(false);
                     pageModel.CountryValidityMessage = string.Empty;
-                    await LoadUnsubmittedData();
+                    if (++statesListsLoaded == 2)
+                        await LoadUnsubmittedData();
                 }
             }
             catch (Exception)
