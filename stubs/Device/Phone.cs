@@ -92,7 +92,7 @@ namespace PhoneDevice
         /// <summary>How long one command may wait for the app's HTTP calls and handlers.</summary>
         public TimeSpan Timeout { get; set; } = TimeSpan.FromSeconds(20);
 
-        /// <summary>How long the main loop must stay quiet to count as idle.</summary>
+        /// <summary>How long the main loop and the app's HTTP calls and pool work must stay quiet to count as idle.</summary>
         public TimeSpan Quiet { get; set; } = TimeSpan.FromMilliseconds(50);
 
         /// <summary>True when an alert, action sheet or prompt waits for its answer (the next Run line).</summary>
@@ -318,8 +318,8 @@ namespace PhoneDevice
             }
         }
 
-        // Waits while the app's HTTP calls are in flight or work it started on the thread pool (Task.Run, continuations)
-        // is queued or running. A handler that awaits nothing of these (an answer, a popup) does not hold the screen.
+        // Waits while the app's HTTP calls are in flight (until their responses are read) or work it started on the thread
+        // pool (Task.Run, continuations) is queued or running. A handler that awaits nothing of these (an answer, a popup) does not hold the screen.
         bool KeepWaiting() => dialogs.Count == 0 && (HttpWatch.Instance.InFlight > 0 || ThreadPool.PendingWorkItemCount > 0 || Volatile.Read(ref appThreads) > 0);
 
         // Work started from the main thread carries its execution context, and with it this marker, to the pool threads
