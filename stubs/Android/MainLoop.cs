@@ -176,7 +176,7 @@ namespace Xamarin.Forms.Platform.Android
                 bool waiting = keepWaiting != null && keepWaiting();
                 if (waiting)
                     lastWork = now;
-                if (!waiting && now - lastWork >= quiet)
+                else if (now - lastWork >= quiet)
                     return true;
                 TimeSpan wait = waiting ? TimeSpan.FromMilliseconds(20) : quiet - (now - lastWork);
                 WaitForWork(wait < deadline - now ? wait : deadline - now);
