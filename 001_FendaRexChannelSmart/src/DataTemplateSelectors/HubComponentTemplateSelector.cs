@@ -91,9 +91,9 @@ namespace FendaRex.Elnovia.DataTemplateSelectors {
                     returnTemplate = this.GoalQuestTemplate;
                     break;
                 case HubComponentTypeEnum.MyAwards:
-                    // Only when Payload passes both type tests does the list layout apply; any
+                    // Only when Payload passes either type test does the list layout apply; any
                     // other payload, null included, gets the infographic.
-                    if (CategoryName.Payload is List<CcMyAwards> inForgradeItem && CategoryName.Payload is List<VoucherClass>) {
+                    if (CategoryName.Payload is List<CcMyAwards> inForgradeItem || CategoryName.Payload is List<VoucherClass>) {
                         returnTemplate = this.MyAwardsListTemplate;
                     } else {
                         returnTemplate = this.MyAwardsInfographicTemplate;
