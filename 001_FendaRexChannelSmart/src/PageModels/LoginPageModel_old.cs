@@ -464,6 +464,7 @@ namespace FendaRex.Elnovia.PageModels
             {
                 Device.BeginInvokeOnMainThread(async () => 
                 {
+                    IsLoginInProgress = false;
                     await CoreMethods.DisplayAlert(AppResources.NotConnectedAlertTitle, AppResources.NotConnectedAlertText, AppResources.NotConnectedAlertButtonText);
                 });
             }
@@ -504,7 +505,7 @@ namespace FendaRex.Elnovia.PageModels
                             // obtained in FetchInstanceUrlAsync.
                             response = await App.servicesClient.FetchProfileInfoAsync(Data.userBearerToken);
 
-                            if (response != null)
+                            if (response != null && response.StatusCode.Equals(HttpStatusCode.OK))
                             {
                                 Models.Global.userdata = JsonConvert.DeserializeObject<UserData>(response.Content);
                                 // The profile's culture string becomes the app culture and the
@@ -549,6 +550,10 @@ namespace FendaRex.Elnovia.PageModels
 
 
                                 });
+                            }
+                            else
+                            {
+                                QuitLoginAndDisplayGeneralErrorMessage();
                             }
                         }
                     }
@@ -687,6 +692,7 @@ namespace FendaRex.Elnovia.PageModels
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
+                    IsLoginInProgress = false;
                     await CoreMethods.DisplayAlert(AppResources.NotConnectedAlertTitle, AppResources.NotConnectedAlertText, AppResources.NotConnectedAlertButtonText);
                 });
             }
