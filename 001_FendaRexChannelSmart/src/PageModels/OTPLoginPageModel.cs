@@ -337,13 +337,16 @@ namespace FendaRex.Elnovia.PageModels
             {
                 IsLoginInProgress = true;
                 UserDialogs.Instance.ShowLoading(AppResources.PleaseWait__, MaskType.Gradient);
-                // Authentication is started only when a saved instance URL exists and the current
-                // org code matches the org code it was saved for, ignoring case. The call runs on
+                // Authentication is started directly when a saved instance URL exists and the current
+                // org code matches the org code it was saved for, ignoring case; otherwise it goes
+                // through TryFetchUrlAndAuthenticateAsync. The call runs on
                 // a worker thread, so every UI update further down is marshalled back.
                 if (!String.IsNullOrWhiteSpace(savedInstanceUrl) &&
                     Orgcode.Equals(savedOrgcodeForInstanceUrl,
                     StringComparison.CurrentCultureIgnoreCase))
                     Task.Run(() => TryPerformAuthenticationAsync(Username, Password));
+                else
+                    Task.Run(() => TryFetchUrlAndAuthenticateAsync());
             }
 
         }
@@ -578,6 +581,7 @@ namespace FendaRex.Elnovia.PageModels
             }
             catch (Exception)
             {
+                QuitLoginAndDisplayGeneralErrorMessage();
             }
         }
 
