@@ -26,6 +26,7 @@ namespace FendaRex.Elnovia.Pages
             // resources in the saved language.
             CrossMultilingual.Current.CurrentCultureInfo = CultureHelper.acceptableCultures[lasLanguage];
 
+            __claimFormPageModel = FreshIOC.Container.Resolve<ClaimFormPageModel>();
             BindingContext = __claimFormPageModel;
 
             SetLocalizedUIWording();
