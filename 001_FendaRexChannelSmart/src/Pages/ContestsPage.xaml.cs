@@ -202,7 +202,6 @@ namespace FendaRex.Elnovia.Pages
         async void lstClaimsSummary_ItemTapped(System.Object sender, Xamarin.Forms.ItemTappedEventArgs e)
         {
             var selectedItem = e.Item as PromotionList;
-            await Navigation.PushAsync(new NavigationPage(new PhotoContestPage(selectedItem, false)), true);
             await LeftDrawerPage.Current.LaunchContestSubmissionPage(selectedItem, false);
         }
 
