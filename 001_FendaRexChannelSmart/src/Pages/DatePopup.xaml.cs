@@ -98,7 +98,7 @@ namespace FendaRex.Elnovia.Pages
             {
                 AppConstants.Settings.TransType = pckrType.SelectedItem.ToString();
             }
-            else
+            if (FromDateEnabled && ToDateEnabled)
             {
                 AppConstants.Settings.PointsFromDate = dtPickerFrom.Date.ToString();
                 AppConstants.Settings.PointsToDate = dtPickerTo.Date.ToString();
