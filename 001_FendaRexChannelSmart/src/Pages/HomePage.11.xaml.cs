@@ -65,14 +65,13 @@ namespace FendaRex.Elnovia.Pages
 
             if (_context.Visit == null) return;
 
-            // The latest note is reused. Otherwise the new note is tied to a further visit created
-            // by GetOutletVisit.
+            // The latest note is reused. Otherwise the new note is tied to the current visit.
             if (_context.LatestNote != null)
             {
                 _context.Note = _context.LatestNote;
             } else
             {
-                var visit = GetOutletVisit();
+                var visit = _context.Visit;
                 _context.Note = new OutletVisitNoteModel
                 {
                     Visit = visit
@@ -86,8 +85,8 @@ namespace FendaRex.Elnovia.Pages
 
         bool? showNextWeek;
         void SetPlan(){
-            // A null value lets the first call toggle. After each toggle this mirrors
-            // IsNextWeekView, so once the view is back on this week, later calls return here.
+            // A null value lets the call toggle. After each toggle this is true on next week and
+            // null on this week, so every call toggles.
             if (showNextWeek == false) return;
 
             IsNextWeekView = !IsNextWeekView;
@@ -99,7 +98,7 @@ namespace FendaRex.Elnovia.Pages
             PlanButtonLabel.Text = text;
             PlanButtonImage.Source = icon;
 
-            showNextWeek = IsNextWeekView ? (bool?)true : (bool?)false;
+            showNextWeek = IsNextWeekView ? (bool?)true : (bool?)null;
 
             OnPropertyChanged();
 
