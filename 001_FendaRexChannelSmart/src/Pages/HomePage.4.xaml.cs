@@ -135,9 +135,9 @@ namespace FendaRex.Elnovia.Pages
                 {
                     await Context.Specific.LoadHome();
 
-                    this.labelNew.Text = "0";
-                    this.labelDone.Text = "0";
-                    this.labelUrgent.Text = "0";
+                    this.labelNew.Text = Context.Specific.Home.Sales.NewOrders;
+                    this.labelDone.Text = Context.Specific.Home.Sales.DoneOrders;
+                    this.labelUrgent.Text = Context.Specific.Home.Sales.UrgentOrders;
                     this.labelSalesOrders.ItemsSource = Context.Specific.Home.CurrentSalesOrders;
                 }
                 catch
