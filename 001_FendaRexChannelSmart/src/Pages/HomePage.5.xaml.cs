@@ -222,7 +222,6 @@ namespace FendaRex.Elnovia.Pages
                         bottomDisplay.IsVisible = true;
                         this.stackLayoutCampaign.IsVisible = hasActiveCampaign;
                         this.bottomDisplay.WidthRequest = bottomDisplayFrame.Width;
-                        this.stackLayoutCampaign.IsVisible = false;
                         this.StackLayoutTop.BackgroundColor = Color.White;
 
                         if (((CampaignBannerViewModel)BindingContext).currentCampaignType == CampaignTypes.Featured)
@@ -498,7 +497,7 @@ namespace FendaRex.Elnovia.Pages
             }
 
             // move the expanded grid to the position of the none expanded grid
-            _ = energyPricingExpandedView.TranslateTo(0, energyStackGridIndex == 0 ? 0 : -energyStackGrid.Y, (uint)350, Easing.Linear);
+            _ = energyPricingExpandedView.TranslateTo(0, energyStackGridIndex <= 0 ? 0 : -energyStackGrid.Y, (uint)350, Easing.Linear);
 
 
 
