@@ -277,9 +277,9 @@ namespace FendaRex.Elnovia.Pages
                             var countOfLeagueItems = data.Items.Count();
 
                             // This gives the page count for the leaderboard. With 6 per page: 12
-                            // items (even) give 2 pages, 13 items give 13/6 = 2, which is more
-                            // than 1, so 3 pages, and 7 items give 7/6 = 1, so 1 page.
-                            if (countOfLeagueItems % 2 == 0)
+                            // items (divisible) give 2 pages, 13 items give 13/6 = 2, which is more
+                            // than 1, so 3 pages, and 7 items give 7/6 = 1, plus 1, so 2 pages.
+                            if (countOfLeagueItems % LeagueRecordsPerPage == 0)
                             {
                                 LeagueTotalPageNumber = (countOfLeagueItems) / LeagueRecordsPerPage;
                             }
@@ -293,7 +293,7 @@ namespace FendaRex.Elnovia.Pages
                                 }
                                 else
                                 {
-                                    LeagueTotalPageNumber = leaguesDivideBy2;
+                                    LeagueTotalPageNumber = leaguesDivideBy2 + 1;
                                 }
                             }
 
@@ -397,10 +397,10 @@ namespace FendaRex.Elnovia.Pages
                                     ShowInfomsg = false;
                                     data.showAwayMsg = true;
                                     data.TargetMsg = data.Target.ToString();
-                                    // An EndDate that is missing becomes an empty string, and
-                                    // DateTime.Parse throws on it, which ends the load. Parsing
-                                    // uses the current culture.
-                                    data.PromotionEndInfo = "Promotion ends on " + DateTime.Parse(data.EndDate_AsString).ToString("dd-MMM-yyyy");
+                                    // An EndDate that is missing or cannot be parsed leaves the
+                                    // end info empty. Parsing tries the current culture first,
+                                    // then the invariant culture.
+                                    data.PromotionEndInfo = (DateTime.TryParse(data.EndDate_AsString, out DateTime promotionEndDate) || DateTime.TryParse(data.EndDate_AsString, CultureInfo.InvariantCulture, DateTimeStyles.None, out promotionEndDate)) ? "Promotion ends on " + promotionEndDate.ToString("dd-MMM-yyyy") : string.Empty;
                                     if (data.toAchieve != toachieveTarget.ToString())
                                     {
                                         data.toAchieve = toachieveTarget.ToString();
@@ -462,9 +462,9 @@ namespace FendaRex.Elnovia.Pages
                                 GoalQuestModel.InfoGraphicStatus = true;
                                 GoalQuestModel.ListViewStatus = false;
 
-                                // Sorting happens before the null check, so a null Rewards array
-                                // throws here.
-                                component.Data.Rewards = component.Data.Rewards.OrderBy(R => R.Target).ToArray();
+                                // A null Rewards array stays null and is skipped by the check
+                                // below.
+                                component.Data.Rewards = component.Data.Rewards?.OrderBy(R => R.Target).ToArray();
                                 if (component.Data.Rewards != null && component.Data.Rewards.Count() > 0)
                                 {
                                     if (component.Data.SelectedRewards != null && component.Data.SelectedRewards.Points != 0)
@@ -510,8 +510,8 @@ namespace FendaRex.Elnovia.Pages
                                 ObservableCollection<MyAwardsSale> model;
                                 // Header names come only from the first item's attributes, so
                                 // every item is assumed to share that attribute set. An empty
-                                // Items array throws here.
-                                foreach (Models.Attribute attributes in component.Data.Items[0].Attributes)
+                                // Items array sets no headers.
+                                foreach (Models.Attribute attributes in component.Data.Items.FirstOrDefault()?.Attributes ?? Enumerable.Empty<Models.Attribute>())
 
                                 {
                                     if (attributes.Name == AppConstants.SaleAttribute.ExternalSalesIdentifier)
@@ -624,8 +624,8 @@ namespace FendaRex.Elnovia.Pages
                                 }
 
                                 // Example with 10 per page: 30 items give 3 pages, 25 items give
-                                // 25/10 = 2, which is more than 1, so 3 pages, 15 items give 1
-                                // page, and 0 items give 0 pages.
+                                // 25/10 = 2, which is more than 1, so 3 pages, 15 items give 2
+                                // pages, and 0 items give 0 pages.
                                 if (countOfMyAwardsItems % MyAwardsRecordsPerPage == 0)
                                 {
                                     MyAwardsTotalPageNumber = (countOfMyAwardsItems) / MyAwardsRecordsPerPage;
@@ -637,7 +637,7 @@ namespace FendaRex.Elnovia.Pages
                                     }
                                     else
                                     {
-                                        MyAwardsTotalPageNumber = (countOfMyAwardsItems) / MyAwardsRecordsPerPage;
+                                        MyAwardsTotalPageNumber = (countOfMyAwardsItems) / MyAwardsRecordsPerPage + 1;
                                     }
 
                                 }
@@ -670,9 +670,10 @@ namespace FendaRex.Elnovia.Pages
                                 IncludedColumns = component.Data.IncludedColumns,
                             };
                             data.Items = ModelConverter.GetClaimFormSales(component.Data.Items);  //needs to change field name of sale id from Sale ID to External Identifier
-                            // The header is built from the first sale, so an empty Items array
-                            // throws here.
-                            data.Header = ModelConverter.GetClaimFormSalesHeader(component.Data.Items[0]);//id field can be changed as GUI field header for external identifier
+                            // The header is built from the first sale, so it is left unset when
+                            // there are no sales.
+                            if (component.Data.Items != null && component.Data.Items.Any())
+                                data.Header = ModelConverter.GetClaimFormSalesHeader(component.Data.Items[0]);//id field can be changed as GUI field header for external identifier
 
                             int countOfClaimFormItems = data.Items.Count();
                             
@@ -685,7 +686,7 @@ namespace FendaRex.Elnovia.Pages
                             }
 
                             // Example with 10 per page: 20 items give 2 pages, 25 items give 3,
-                            // and 12 items give 1.
+                            // and 12 items give 2.
                             if (countOfClaimFormItems % ClaimFormsRecordsPerPage == 0)
                             {
                                 ClaimFormsTotalPageNumber = (countOfClaimFormItems) / ClaimFormsRecordsPerPage;
@@ -698,7 +699,7 @@ namespace FendaRex.Elnovia.Pages
                                 }
                                 else
                                 {
-                                    ClaimFormsTotalPageNumber = (countOfClaimFormItems) / ClaimFormsRecordsPerPage;
+                                    ClaimFormsTotalPageNumber = (countOfClaimFormItems) / ClaimFormsRecordsPerPage + 1;
                                 }
                                 
                             }
@@ -769,7 +770,7 @@ namespace FendaRex.Elnovia.Pages
             }
             catch (Exception taskEx)
             {
-
+                Analytics.TrackEvent("Hub page load error - " + taskEx.ToString());
             }
         }
         #endregion
