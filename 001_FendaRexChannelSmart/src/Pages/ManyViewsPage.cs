@@ -68,8 +68,16 @@ namespace FendaRex.Elnovia.Pages
         {
             // The whole layout is rebuilt before reloading, which gives a fresh mainStack; without
             // it the new rows would be appended under the rows already shown.
-            LoadHeaderContent();
-            await GetEarnHistoryData();
+            try
+            {
+                LoadHeaderContent();
+                await GetEarnHistoryData();
+            }
+            catch (Exception)
+            {
+                UserDialogs.Instance.HideLoading();
+                UserDialogs.Instance.Toast("Unable to load earn history", TimeSpan.FromSeconds(2));
+            }
             await Task.Delay(2000);           
         }
  
@@ -125,8 +133,8 @@ namespace FendaRex.Elnovia.Pages
             try
             {
                 base.OnAppearing();
-                // The loading dialog is hidden only on the success path; if any step throws, the
-                // exception is swallowed here and the dialog stays on screen.
+                // If any step throws, the catch below hides the loading dialog and shows a
+                // message.
                 UserDialogs.Instance.ShowLoading("Loading..", MaskType.None);
                 await GetBearerTokenAsync();
                 LoadHeaderContent();
@@ -135,6 +143,8 @@ namespace FendaRex.Elnovia.Pages
             }
             catch (Exception ex)
             {
+                UserDialogs.Instance.HideLoading();
+                UserDialogs.Instance.Toast("Unable to load earn history", TimeSpan.FromSeconds(2));
 
             }
            
@@ -334,8 +344,7 @@ namespace FendaRex.Elnovia.Pages
         }
         public async Task GetEarnHistoryData()
         {
-            // The offline alert does not stop the method; the report request below still runs
-            // after the alert is queued.
+            // The offline alert ends the method; no report request is made while offline.
             if (!CrossConnectivity.Current.IsConnected)
             {
                 // The loading dialog is hidden before the alert so the alert is not shown under
@@ -345,11 +354,15 @@ namespace FendaRex.Elnovia.Pages
                 {
                     await DisplayAlert(AppStrings.General.NotConnectedAlertTitle, AppStrings.General.NotConnectedAlertText, AppStrings.General.NotConnectedAlertButtonText);
                 });
+                return;
             }
             var response = await App.servicesClient.EarnhistoryReport();
-            // response.Content is read without a null check on response, so a failed request
-            // surfaces as an exception to the caller; OnAppearing catches it, but the popup
-            // handler does not.
+            // A null response ends the method without adding rows, with the failed-load message.
+            if (response == null)
+            {
+                UserDialogs.Instance.Toast("Unable to load earn history", TimeSpan.FromSeconds(2));
+                return;
+            }
             var obj = JsonConvert.DeserializeObject<EarnList>(response.Content);
             TransactionList transcationList = new TransactionList();
             transcationList.achievement = "10";
@@ -365,10 +378,9 @@ namespace FendaRex.Elnovia.Pages
             catch(Exception ex)
             {
             }
-            // This check runs before the null test on earnHistoryReportList, so the report list
-            // and its items must be present whenever obj is not null, or this line throws. An
-            // empty result shows the toast and leaves the list holding only the column header.
-            if (obj == null || obj.earnHistoryReportList.items.Count==0)
+            // A missing report list or item list counts as empty. An empty result shows the
+            // toast and leaves the list holding only the column header.
+            if (obj == null || obj.earnHistoryReportList?.items == null || obj.earnHistoryReportList.items.Count==0)
             {
                UserDialogs.Instance.Toast("No Data Available!Refine your search from filter",TimeSpan.FromSeconds(2));
                 return;
