@@ -63,7 +63,8 @@ namespace FendaRex.Elnovia.Helpers
             if (BindingContext != null)
             {
                 // Captured before UpdateDate may swap Format for the placeholder.
-                _originalFormat = Format;
+                if (_originalFormat == null || Format != PlaceHolder)
+                    _originalFormat = Format;
                 UpdateDate();
             }
         }
