@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace FendaRex.Elnovia.Models
 {
@@ -27,8 +28,8 @@ namespace FendaRex.Elnovia.Models
         {
             get
             {
-                float.TryParse(this.qtD_Performance, out float _qtD);
-                float.TryParse(this.target, out float _Target);
+                float.TryParse(this.qtD_Performance, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out float _qtD);
+                float.TryParse(this.target, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out float _Target);
 
                 if(_Target != 0)
                 {
