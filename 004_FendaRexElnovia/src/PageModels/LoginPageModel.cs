@@ -397,17 +397,23 @@ namespace FendaRex.Elnovia.PageModels
                                 // The reference ID from the send step is kept globally for the
                                 // later authentication call.
                                 AppConstants.Settings.referenceID = otpResponse.referenceID;
-                                LoginButtonText = "Login";
-                                canResendOTPLogin = true;
-                                IsLoginInProgress = false;
-                                Acr.UserDialogs.UserDialogs.Instance.HideLoading();
-                                Acr.UserDialogs.UserDialogs.Instance.Toast("OTP sent succesfully!");
+                                Device.BeginInvokeOnMainThread(() =>
+                                {
+                                    LoginButtonText = "Login";
+                                    canResendOTPLogin = true;
+                                    IsLoginInProgress = false;
+                                    Acr.UserDialogs.UserDialogs.Instance.HideLoading();
+                                    Acr.UserDialogs.UserDialogs.Instance.Toast("OTP sent succesfully!");
+                                });
                             }
                             else
                             {
-                                IsLoginInProgress = false;
-                                Acr.UserDialogs.UserDialogs.Instance.HideLoading();
-                                Acr.UserDialogs.UserDialogs.Instance.Toast("OTP Sending Operation failed!");
+                                Device.BeginInvokeOnMainThread(() =>
+                                {
+                                    IsLoginInProgress = false;
+                                    Acr.UserDialogs.UserDialogs.Instance.HideLoading();
+                                    Acr.UserDialogs.UserDialogs.Instance.Toast("OTP Sending Operation failed!");
+                                });
                             }
                         });
                     }
@@ -503,8 +509,8 @@ namespace FendaRex.Elnovia.PageModels
                     // ---------------
                     // Parsing results:
                     var authResponse = JsonConvert.DeserializeObject<BearerTokenResponse>(response.Content);
-                    // Only bearer tokens are accepted; any other token type ends the method
-                    // without clearing IsLoginInProgress.
+                    // Only bearer tokens are accepted; any other token type ends the login
+                    // with the general error message.
                     if (authResponse.TokenType.Equals(AppConstants.ApiConstants.TokenTypeBearer, StringComparison.OrdinalIgnoreCase))
                     {
                         Data.userBearerToken = authResponse.AccessToken; // Saving the Bearer token to use later
@@ -557,10 +563,21 @@ namespace FendaRex.Elnovia.PageModels
 
                                 });
                             }
-
+                            else
+                            {
+                                QuitLoginAndDisplayGeneralErrorMessage();
+                            }
+                        }
+                        else
+                        {
+                            QuitLoginAndDisplayGeneralErrorMessage();
                         }
                         #endregion
 
+                    }
+                    else
+                    {
+                        QuitLoginAndDisplayGeneralErrorMessage();
                     }
                 }
                 else if (response.StatusCode.Equals(HttpStatusCode.BadRequest))
