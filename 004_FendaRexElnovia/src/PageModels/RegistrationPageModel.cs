@@ -992,7 +992,7 @@ namespace FendaRex.Elnovia.PageModels
                     this.participant.OrgAddress1 = SAddress1;
                     this.participant.OrgAddress2 = SAddress2;
                     this.participant.OrgAddress3 = SAddress3;
-                    this.participant.OrgCountry = SCountryList[Country].IsoCode;
+                    this.participant.OrgCountry = SCountryList[SCountry].IsoCode;
                     this.participant.OrgMobile = SMobile;
                     this.participant.OrgEmail = SEmailID;
                     // Gender and marital status are optional. They are sent as the display text at
@@ -1129,7 +1129,7 @@ namespace FendaRex.Elnovia.PageModels
                         }
                     }
                     // Only an OK status shows success and goes to the home page. Any other status
-                    // that is not BadRequest ends silently with the busy flag still set.
+                    // that is not BadRequest clears the busy flag and shows an error.
                     if (response.StatusCode.Equals(HttpStatusCode.OK))
                     {
                         // On success all secure storage is wiped before anything else happens, so
@@ -1179,6 +1179,11 @@ namespace FendaRex.Elnovia.PageModels
                         // After the alert is closed, navigation goes to the home page instead of
                         // back to the launch page.
                         LeftDrawerPage.Current.LaunchHomePage();
+                    }
+                    else
+                    {
+                        IsRegistrationInProgress = false;
+                        await CoreMethods.DisplayAlert("Error", "Registration failed. Please try again.", "Ok");
                     }
                 }
                 else
@@ -1355,13 +1360,12 @@ namespace FendaRex.Elnovia.PageModels
                                         // married members.
                                         if (AppStrings.General.MaritalStatus[MaritalStatus].ToString() == "Married" && DateofBirth >= DateofAnniversary)
                                         {
-                                            isValid = false;
+                                            return false;
                                         }
                                     }
                                     // The identity checks below can overwrite isValid with true.
-                                    // If the document number passes its format check, the earlier
-                                    // Married and anniversary checks no longer decide the result,
-                                    // so only the innermost outcome counts.
+                                    // A failed anniversary check has already returned false, so
+                                    // it still decides the result.
                                     if (AadharNo == "Aadhar Card")
                                     {
                                         // On the national ID path the upload message is set here
