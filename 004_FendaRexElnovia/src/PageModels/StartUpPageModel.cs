@@ -92,13 +92,15 @@ namespace FendaRex.Elnovia.PageModels
         {
             // Subscribes before pushing so the ActivationDone message from the activation page is
             // caught; on it both the activation page and this page are popped with animation.
+            MessagingCenter.Unsubscribe<ActivateAccountPageModel>(this, AppConstants.MessageType.ActivationDone);
             MessagingCenter.Subscribe<ActivateAccountPageModel>(this, AppConstants.MessageType.ActivationDone,
                 async (sender) =>
                 {
+                    MessagingCenter.Unsubscribe<ActivateAccountPageModel>(this, AppConstants.MessageType.ActivationDone);
                     await CoreMethods.PopPageModel(true, true);
                 });
-            // The subscription is never removed, so each tap adds one more handler for the same
-            // sender and message.
+            // Any earlier subscription is removed first, and the handler removes itself once the
+            // message arrives, so at most one handler exists for the same sender and message.
             CoreMethods.PushPageModel<ActivateAccountPageModel>();
         }
     }
