@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -56,10 +57,9 @@ namespace FendaRex.Elnovia.Pages
                         httpClient.DefaultRequestHeaders.Authorization =
                             new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, Data.userBearerToken);
                         var teaserImageUri = new Uri(Networking.ServicesClient.servicesRoot + string.Format(AppConstants.Urls.MenuArticleImageServiceTemplate) + item.teaserImage);
-                        var teaserImageStream = await httpClient.GetStreamAsync(teaserImageUri);
-                        var teaserImageClone = teaserImageStream;
+                        var teaserImageBytes = await httpClient.GetByteArrayAsync(teaserImageUri);
 
-                        item.source = ImageSource.FromStream(() => teaserImageClone);
+                        item.source = ImageSource.FromStream(() => new MemoryStream(teaserImageBytes));
                     }
                 }
                 else
