@@ -61,12 +61,12 @@ namespace FendaRex.Elnovia.Pages
             try
             {
                 // With a config id but no model, the config has to be fetched first. A filtered
-                // fetch is also started in parallel, and it does not wait for the model to be
-                // built.
+                // fetch is also started in parallel, and it is skipped while the model has not
+                // been built yet.
                 if (!string.IsNullOrWhiteSpace(claimConfigId) && model == null)
                 {
                     ShowProgressUIAndTryFetchClaimConfig();
-                    Task.Run(async () => { await TryGetFilteredDataAsync(Data.ClaimFormFilterPrefs); }).ContinueWith((sender) => {
+                    Task.Run(async () => { if (model != null) await TryGetFilteredDataAsync(Data.ClaimFormFilterPrefs); }).ContinueWith((sender) => {
                     });
                 }
                 else
@@ -180,7 +180,7 @@ namespace FendaRex.Elnovia.Pages
                             QuitNetworkOpAndShowErrorUi();
                         } 
                     }
-                    catch (JsonException)
+                    catch (Exception)
                     {
                         QuitNetworkOpAndShowErrorUi();
                     }
@@ -571,17 +571,23 @@ namespace FendaRex.Elnovia.Pages
                                     model = _model_;
                                 }
 
-                                ShowDataUI();
                                 model.Data.Items = ModelConverter.GetClaimFormSales(responseObj.Items);
-                                PopulateData(model.Data.Items);
-                                QuitDataFetch();
+                                var fetchedItems = model.Data.Items;
+                                Device.BeginInvokeOnMainThread(() => {
+                                    ShowDataUI();
+                                    PopulateData(fetchedItems);
+                                    QuitDataFetch();
+                                });
                             }
                             else
                             {
                                 model.Data.Items = new ObservableCollection<Sale>();
-                                ShowDataUI();
-                                QuitDataFetch();
-                                PopulateData(model.Data.Items);
+                                var emptyItems = model.Data.Items;
+                                Device.BeginInvokeOnMainThread(() => {
+                                    ShowDataUI();
+                                    QuitDataFetch();
+                                    PopulateData(emptyItems);
+                                });
                             }
                     }
                     catch (Exception)
