@@ -22,6 +22,7 @@ namespace FendaRex.Elnovia.Pages
         string ClaimconfigIDLocal;
         RejectAction popupReject;
         FendaRex.Elnovia.Models.InvoiceClaimHistoryModel listHistory;
+        System.EventHandler<Xamarin.Forms.ItemVisibilityEventArgs> itemAppearingHandler;
 
         List<FendaRex.Elnovia.Models.InvoiceListItem> _ClaimSummary { get; set; }
         List<FendaRex.Elnovia.Models.InvoiceListItem> ClaimSummary
@@ -109,7 +110,9 @@ namespace FendaRex.Elnovia.Pages
                 // grows by 10 and page 1 is requested again. For example, with 10 rows shown and
                 // 35 in total, 20 rows are fetched and replace the list. The fetch stops once the
                 // shown count reaches totalNumberOfItems.
-                lstClaimsSummary.ItemAppearing += new System.EventHandler<Xamarin.Forms.ItemVisibilityEventArgs>(async delegate(object sender, Xamarin.Forms.ItemVisibilityEventArgs e)
+                if (itemAppearingHandler != null)
+                    lstClaimsSummary.ItemAppearing -= itemAppearingHandler;
+                itemAppearingHandler = new System.EventHandler<Xamarin.Forms.ItemVisibilityEventArgs>(async delegate(object sender, Xamarin.Forms.ItemVisibilityEventArgs e)
                     {
                         if (listHistory.items.Count == 0)
                             return;
@@ -139,6 +142,12 @@ namespace FendaRex.Elnovia.Pages
                         }
 
                     });
+                lstClaimsSummary.ItemAppearing += itemAppearingHandler;
+            }
+            else
+            {
+                Acr.UserDialogs.UserDialogs.Instance.HideLoading();
+                Acr.UserDialogs.UserDialogs.Instance.Toast("Something went wrong..Please try later", TimeSpan.FromSeconds(2));
             }
         }
 
@@ -158,7 +167,7 @@ namespace FendaRex.Elnovia.Pages
             // The status is sent as "Approved" with an empty reason. Only rejection carries a
             // reason, entered in the popup.
             var response = await App.servicesClient.ApproveInvoiceClaim(invoicelist.invoiceId , invoicelist.lineItemId, "Approved", "");
-            if(response.StatusCode == System.Net.HttpStatusCode.OK)
+            if(response != null && response.StatusCode == System.Net.HttpStatusCode.OK)
             {
                 Acr.UserDialogs.UserDialogs.Instance.HideLoading();
                 Acr.UserDialogs.UserDialogs.Instance.Toast("Invoice Claim Approved");
@@ -168,6 +177,11 @@ namespace FendaRex.Elnovia.Pages
                         GetClaimHistoryApproval(ClaimconfigIDLocal, false);
                     });
                 });
+            }
+            else
+            {
+                Acr.UserDialogs.UserDialogs.Instance.HideLoading();
+                Acr.UserDialogs.UserDialogs.Instance.Toast("Something went wrong..Please try later", TimeSpan.FromSeconds(2));
             }
             
         }
