@@ -237,8 +237,16 @@ namespace FendaRex.Elnovia.Pages
                         ListAppliedCoupons.ItemsSource = null;
                         ListCoupons.Clear();
 
-                        ErrorList errResponse = JsonConvert.DeserializeObject<ErrorList>(response.Content);
-                        await DisplayAlert("Alert", errResponse.errors[0].errorMessage, "OK");
+                        string errorMessage = "Unable to claim coupons. Please try again.";
+                        if (response != null && !String.IsNullOrEmpty(response.Content))
+                        {
+                            ErrorList errResponse = JsonConvert.DeserializeObject<ErrorList>(response.Content);
+                            if (errResponse?.errors != null && errResponse.errors.Any())
+                            {
+                                errorMessage = errResponse.errors[0].errorMessage;
+                            }
+                        }
+                        await DisplayAlert("Alert", errorMessage, "OK");
                         ClaimCouponButton.IsEnabled = true;
                         AddCoupon.IsEnabled = true;
                     }
