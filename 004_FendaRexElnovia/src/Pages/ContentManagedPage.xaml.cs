@@ -57,9 +57,9 @@ namespace FendaRex.Elnovia.Pages
             }
             else
             {
-                // When there is no connection, only an alert is shown. IsNetworkOpInProgress stays
-                // true, so the page keeps showing "please wait" and the retry button never
-                // appears.
+                // When there is no connection, the error grid with the retry button is shown and
+                // an alert is displayed.
+                DisplayErrorUI();
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     await DisplayAlert(AppStrings.General.NotConnectedAlertTitle, AppStrings.General.NotConnectedAlertText, AppStrings.General.NotConnectedAlertButtonText);
@@ -103,9 +103,15 @@ namespace FendaRex.Elnovia.Pages
                 IsNetworkOpFailed = false;
                 IsNetworkOpSuccessful = true;
 
-                // This call is not awaited, so an exception during image inlining is not caught
-                // here.
-                PopulateDataAsync();
+                // An exception during image inlining switches the page to the error grid.
+                try
+                {
+                    await PopulateDataAsync();
+                }
+                catch (Exception)
+                {
+                    QuitNetworkOpAndDisplayGeneralErrorMessage();
+                }
             });
         }
 
@@ -180,9 +186,8 @@ namespace FendaRex.Elnovia.Pages
                 for (int a = 1; a <= matchCount; a++)
                 {
                     string startsWithImgTag = "<img";
-                    // Each pass starts from the first remaining "<img". Line 251 swaps the tag for
-                    // a numbered marker, so the next pass reaches the next image. If the replace
-                    // fails, the same tag is fetched again.
+                    // Each pass starts from the first remaining "<img". The end of the pass swaps
+                    // the tag for a numbered marker, so the next pass reaches the next image.
                     int start = pageHtmlContent.IndexOf(startsWithImgTag);
                     // The tag is cut up to this exact closing text, so it also takes the closing
                     // </p>. If this text is not found, end is -1 and Substring throws.
@@ -208,9 +213,9 @@ namespace FendaRex.Elnovia.Pages
                     // Embedding the data avoids a second request from the web view.
                     string res = "<img src=\"data:image/jpeg;base64," + watermarkImg + "\"/>";
                     ModifiedIMGTag.Add(res);
-                    // Replace swaps every copy of this exact tag text, so two identical image tags
-                    // collapse into the first marker. A later pass then has fewer tags to find.
-                    pageHtmlContent = pageHtmlContent.Replace(retVal, "Imagetoreplace" + a);
+                    // Only this occurrence is swapped, so two identical image tags each get their
+                    // own marker.
+                    pageHtmlContent = pageHtmlContent.Remove(start, retVal.Length).Insert(start, "Imagetoreplace" + a + "_");
                 }
 
                 if (ModifiedIMGTag.Count > 0 && ModifiedIMGTag != null)
@@ -218,10 +223,9 @@ namespace FendaRex.Elnovia.Pages
                     int Count = 1;
                     foreach (string eachImgTag in ModifiedIMGTag)
                     {
-                        // Markers are put back in fetch order. "Imagetoreplace1" is a prefix of
-                        // "Imagetoreplace10", so replacing marker 1 also changes the start of
-                        // marker 10 once there are ten or more images.
-                        pageHtmlContent = pageHtmlContent.Replace("Imagetoreplace" + Count, eachImgTag);
+                        // Markers are put back in fetch order. Each marker ends with "_", so
+                        // "Imagetoreplace1_" is not a prefix of "Imagetoreplace10_".
+                        pageHtmlContent = pageHtmlContent.Replace("Imagetoreplace" + Count + "_", eachImgTag);
                         Count++;
                     }
                 }
