@@ -54,9 +54,9 @@ namespace FendaRex.Elnovia.Pages
                                 DataLayer.Data.couponRecordsToFetch += 10;
                                 AppConstants.Settings._searchFilter.itemsPerPage = DataLayer.Data.couponRecordsToFetch;
                                 AppConstants.Settings._searchFilter.pageNumber = 1;
-                                ServiceResponse ContentValue = await App.servicesClient.GetCouponClaimHistory(AppConstants.Settings._searchFilter);
                                 try
                                 {
+                                    ServiceResponse ContentValue = await App.servicesClient.GetCouponClaimHistory(AppConstants.Settings._searchFilter);
                                     lstClaimCouponHistoryValue = JsonConvert.DeserializeObject<lstClaimCouponHistory>(ContentValue.Content);
                                     var t = lstClaimCouponHistoryValue.items;
                                     lstClaimDetail.ItemsSource = t;
@@ -76,10 +76,15 @@ namespace FendaRex.Elnovia.Pages
         protected override async void OnAppearing()
         {
             base.OnAppearing();
-            ServiceResponse res = await App.servicesClient.GetCouponClaimHistory(AppConstants.Settings._searchFilter);
-            lstClaimCouponHistoryValue = JsonConvert.DeserializeObject<lstClaimCouponHistory>(res.Content);
-            var t = lstClaimCouponHistoryValue.items;
-            lstClaimDetail.ItemsSource = t;
+            try
+            {
+                ServiceResponse res = await App.servicesClient.GetCouponClaimHistory(AppConstants.Settings._searchFilter);
+                var value = JsonConvert.DeserializeObject<lstClaimCouponHistory>(res.Content);
+                var t = value.items;
+                lstClaimDetail.ItemsSource = t;
+                lstClaimCouponHistoryValue = value;
+            }
+            catch (Exception) { }
         }
         private void ToolbarItem_Activated(object sender, EventArgs e)
         {
