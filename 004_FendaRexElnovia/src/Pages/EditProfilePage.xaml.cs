@@ -187,8 +187,8 @@ namespace FendaRex.Elnovia.Pages
         {
             try
             {
-                // The flag starts false for each tap. It becomes true only for Remove, or inside
-                // the stream factory below once the image source reads the photo. Cancel, or an
+                // The flag starts false for each tap. It becomes true only for Remove, or once a
+                // photo is taken or picked. Cancel, or an
                 // empty action, leaves the photo null and the flag false, so nothing is sent.
                 isProfilePictureUpdated = false;
                 var status = await Plugin.Permissions.CrossPermissions.Current.CheckPermissionStatusAsync(Plugin.Permissions.Abstractions.Permission.Camera);
@@ -256,6 +256,7 @@ namespace FendaRex.Elnovia.Pages
 
                 if (photo != null)
                 {
+                    isProfilePictureUpdated = true;
                     ProfilePicImage.Source = ImageSource.FromStream(() =>
                     {
                         // This runs when the image control pulls the stream, not when the source
@@ -291,6 +292,8 @@ namespace FendaRex.Elnovia.Pages
                         }
                         catch (Exception)
                         {
+                            ShowHideActivityIndicator(false);
+                            await DisplayAlert("Failure", "Profile Picture updation failed", "OK");
                         }
                     }
                 }
@@ -315,7 +318,8 @@ namespace FendaRex.Elnovia.Pages
             }
             catch (Exception)
             {
-                ////Do nothing.
+                ShowHideActivityIndicator(false);
+                await DisplayAlert("Failure", "Profile Picture updation failed", "OK");
             }
         }
 
