@@ -28,7 +28,7 @@ namespace FendaRex.Elnovia.Pages
         public event PropertyChangedEventHandler PropertyChanged;
         protected void RaisePropertyChanged([CallerMemberName] String propertyName = null)
         {
-            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            this.OnPropertyChanged(propertyName);
         }
         public string DynamicHtmlContent
         {
@@ -123,7 +123,15 @@ namespace FendaRex.Elnovia.Pages
         private async void CallGoalQuestPage(string GoalQuestId)
         {
             var response = await App.servicesClient.GetGoalQuest(GoalQuestId);
+            if (response == null || string.IsNullOrEmpty(response.Content))
+            {
+                return;
+            }
             var goalQuestDetailsResponse = JsonConvert.DeserializeObject<GoalQuestPageResponse>(response.Content);
+            if (goalQuestDetailsResponse?.GoalQuestPromotion == null)
+            {
+                return;
+            }
             Title = goalQuestDetailsResponse.GoalQuestPromotion.DisplayName;
 
             var nowDate = DateTime.Now;
@@ -222,7 +230,7 @@ namespace FendaRex.Elnovia.Pages
 
                 GoalQuestModel = new GoalQuestDisplayModel
                 {
-                    Id = goalQuestDetailsResponse.GoalQuestPromotion.Rewards[0].Id,
+                    Id = goalQuestDetailsResponse.GoalQuestPromotion.Rewards?.Any() == true ? goalQuestDetailsResponse.GoalQuestPromotion.Rewards[0].Id : default,
                     GroupId = 1,
                     RewardsData = goalQuestData
                 };
