@@ -82,6 +82,11 @@ namespace FendaRex.Elnovia.Pages
             if (gotBearerToken)
             {
                 ServiceResponse fetchProfileResponse = await App.servicesClient.FetchProfileInfoAsync(bearerToken);
+                if (fetchProfileResponse == null || !fetchProfileResponse.StatusCode.Equals(HttpStatusCode.OK))
+                {
+                    ShowNetworkOpIndicator(false);
+                    return;
+                }
                 Global.userdata = JsonConvert.DeserializeObject<UserData>(fetchProfileResponse.Content);
                 // The culture comes from the profile and is set before the name label, menus and
                 // summaries load, so later resource lookups use it.
@@ -111,8 +116,8 @@ namespace FendaRex.Elnovia.Pages
                     var earnhistory = earnhistoryresponse.StatusCode.Equals(HttpStatusCode.OK);
                 }
             }
-            // Reached on every path that does not throw, so the indicator is hidden even when no
-            // token was obtained.
+            // Reached on every path that does not throw or return early, so the indicator is hidden
+            // even when no token was obtained.
             ShowNetworkOpIndicator(false);
         }
 
