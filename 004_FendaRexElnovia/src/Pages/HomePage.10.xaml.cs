@@ -83,7 +83,7 @@ namespace FendaRex.Elnovia.Pages
             // Answering "No" does nothing, and the page stays open.
             if (answer == true)
             {
-                Process.GetCurrentProcess().CloseMainWindow();
+                Process.GetCurrentProcess().Kill();
                 Process.GetCurrentProcess().Close();
                 Process.GetCurrentProcess().Dispose();
 
