@@ -362,13 +362,12 @@ namespace FendaRex.Elnovia.Pages
 
                             else if (component.Type.Equals(AppConstants.ComponentType.MessagePage))
                             {
-                                // DisplayType[0] is read before the null check on component.Data
-                                // below. A null Data or an empty DisplayType throws and ends the
-                                // whole load.
+                                // A null Data or an empty DisplayType leaves Id and DisplayType at
+                                // their defaults instead of ending the whole load.
                                 var messageData = new MessageDisplayModelData
                                 {
-                                    Id = component.Data.Id,
-                                    DisplayType = component.Data.DisplayType[0],
+                                    Id = component.Data != null ? component.Data.Id : default,
+                                    DisplayType = component.Data?.DisplayType != null && component.Data.DisplayType.Any() ? component.Data.DisplayType[0] : default,
                                     Articles = new ObservableCollection<MessageArticle>(),
                                     Categories = new ObservableCollection<ArticleCategory>()
                                 };
