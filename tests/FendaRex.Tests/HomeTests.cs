@@ -14,7 +14,7 @@ namespace FendaRex.Tests
         public void HomeShowsTheNameProfileCompletenessAndPoints()
         {
             LogIn("retailer1");
-            Assert.Contains("| Prakash Patil | Profile Completeness | 65% | [progress ProfileCompletenessProgress] 65%", Screen);
+            Assert.Contains("| Prakash Patil | Profile Completeness | 95% | [progress ProfileCompletenessProgress] 95%", Screen);
             int earned = Number(@"Earned Points \| (\d+)"), redeemed = Number(@"Redeemed Points\n(\d+)"), balance = Number(@"Balance Points\n(\d+)");
             Assert.True(earned > 0 && redeemed > 0);
             Assert.Equal(earned - redeemed, balance);
@@ -26,7 +26,7 @@ namespace FendaRex.Tests
         public void OtherRolesSeeTheirTeamsEarnedPointsAndNoPicturePoint()
         {
             LogIn("msr1");
-            Assert.Contains("| Manoj Rao | Profile Completeness | 60% | Stock Price", Screen);
+            Assert.Contains("| Manoj Rao | Profile Completeness | 90% | Stock Price", Screen);
             Assert.DoesNotContain("ProfileCompletenessProgress", Screen);
             Assert.True(Number(@"Earned Points \| (\d+)") > Number(@"Points earned \| (\d+)"));
             Assert.Contains("Redeemed Points\n0\nBalance Points\n0\n", Screen);

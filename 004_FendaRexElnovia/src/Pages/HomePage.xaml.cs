@@ -252,11 +252,12 @@ namespace FendaRex.Elnovia.Pages
                         if (userResponse.StatusCode.Equals(HttpStatusCode.OK))
                         {
                             // A successful participant fetch resets the score before recounting.
-                            // The six profile-field points added above are discarded here and are
-                            // not counted again, so the shown percentage covers only the
-                            // participant fields plus the picture.
+                            // The six profile-field points added above are kept aside and added
+                            // back after the participant fields are counted.
+                            float profileFieldsScore = profilecompleteness;
                             profilecompleteness = 0;
                             CalculateProfileCompleteness(userResponse);                            
+                            profilecompleteness += profileFieldsScore;
                         }
                     }
 
