@@ -27,21 +27,21 @@ namespace FendaRex.Elnovia.Pages
         {
             ShowNetworkOpIndicator(true);
             ServiceResponse response = null;
-            // The profile is fetched only when no bearer token is held yet. On later calls the
-            // culture set here is reused as it stands, and the profile is not fetched again.
-            if (String.IsNullOrEmpty(Data.userBearerToken))
-            {
-                await this.GetUserBearerTokenAsync();
-                response = await App.servicesClient.FetchProfileInfoAsync(Data.userBearerToken);
-                Global.userdata = JsonConvert.DeserializeObject<UserData>(response.Content);
-                // The culture comes from the profile, and the same culture is given to the
-                // resource lookup. The hub request below then asks for content in the member's
-                // language rather than the device's.
-                CrossMultilingual.Current.CurrentCultureInfo = new System.Globalization.CultureInfo(Global.userdata.culture);
-                AppResources.Culture = CrossMultilingual.Current.CurrentCultureInfo;
-            }
             try
             {
+                // The profile is fetched only when no bearer token is held yet. On later calls the
+                // culture set here is reused as it stands, and the profile is not fetched again.
+                if (String.IsNullOrEmpty(Data.userBearerToken))
+                {
+                    await this.GetUserBearerTokenAsync();
+                    response = await App.servicesClient.FetchProfileInfoAsync(Data.userBearerToken);
+                    Global.userdata = JsonConvert.DeserializeObject<UserData>(response.Content);
+                    // The culture comes from the profile, and the same culture is given to the
+                    // resource lookup. The hub request below then asks for content in the member's
+                    // language rather than the device's.
+                    CrossMultilingual.Current.CurrentCultureInfo = new System.Globalization.CultureInfo(Global.userdata.culture);
+                    AppResources.Culture = CrossMultilingual.Current.CurrentCultureInfo;
+                }
                 // An empty culture name means the invariant culture. In that case the request uses
                 // the platform default, falling back to "en-GB" when no default has been set.
                 if (string.IsNullOrEmpty(AppResources.Culture.Name))
@@ -571,7 +571,7 @@ namespace FendaRex.Elnovia.Pages
                                         // Rewards are sorted ascending by Target, so the list and
                                         // the lowest-reward fallback below see them from lowest to
                                         // highest.
-                                        component.Data.Rewards = component.Data.Rewards.OrderBy(R => R.Target).ToArray();
+                                        component.Data.Rewards = component.Data.Rewards?.OrderBy(R => R.Target).ToArray();
                                         if (component.Data.Rewards != null && component.Data.Rewards.Count() > 0)
                                         {
                                             decimal percentage = 0;
