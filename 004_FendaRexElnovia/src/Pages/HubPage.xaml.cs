@@ -291,13 +291,15 @@ namespace FendaRex.Elnovia.Pages
 
         /// <summary>
         /// This declaration hides the event inherited from the base page, and RaisePropertyChanged
-        /// raises only this one.
+        /// raises both this one and the inherited one.
         /// </summary>
         public new event PropertyChangedEventHandler PropertyChanged;
         protected void RaisePropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
-            // With no subscribers the null check means nothing is raised.
+            // With no subscribers the null check means this event is not raised; the inherited
+            // one, which bindings listen to, is always raised.
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            base.OnPropertyChanged(propertyName);
         }
     }
 }
