@@ -83,6 +83,8 @@ namespace FendaRex.Elnovia.Pages
         {
             UserDialogs.Instance.ShowLoading("Loading..", MaskType.Clear);
             var response = await App.servicesClient.GetClaimConfigAsync(claimConfigID);
+            if (response == null || !response.StatusCode.Equals(HttpStatusCode.OK))
+                UserDialogs.Instance.HideLoading();
             if (response != null)
             {
                 if (response.StatusCode.Equals(HttpStatusCode.OK))
@@ -110,9 +112,10 @@ namespace FendaRex.Elnovia.Pages
 
                                 // The product list fills _ProductList, which the first product
                                 // row's picker reads in buildSkuClaimFields.
-                                await Task.Run(() =>
+                                await Task.Run(async () =>
                                 {
-                                    getProductMasterDetail(productMasterID);
+                                    var productResponse = await App.servicesClient.GetProductMasterDetails(productMasterID);
+                                    _ProductList = JsonConvert.DeserializeObject<List<ProductMaster>>(productResponse.Content);
                                 });
                                 UserDialogs.Instance.HideLoading();
                                 GetInvoiceFields(claimConfigID);
@@ -187,7 +190,7 @@ namespace FendaRex.Elnovia.Pages
 
                     else if (fieldDetail.dataType.name.ToString().ToLower() == "email")
                     {
-                        layout = SetEntryDecimalLayout(fieldArray[i]);
+                        layout = SetEntryEmailLayout(fieldArray[i]);
                     }
 
                     else if (fieldDetail.dataType.name == "Date")
@@ -267,7 +270,8 @@ namespace FendaRex.Elnovia.Pages
                         };
                         addMore.Clicked += addSKU_Clicked;
                         formContents.Padding = 20;
-                        formContents.Children.Add(OuterLayout);
+                        if (!formContents.Children.Contains(OuterLayout))
+                            formContents.Children.Add(OuterLayout);
                         formContents.Children.Add(addMore);
 
                         // The file picker button only exists when upload is mandatory. _fileBox is
@@ -321,7 +325,8 @@ namespace FendaRex.Elnovia.Pages
                     }
                     else
                     {
-                        formContents.Children.Add(OuterLayout);
+                        if (!formContents.Children.Contains(OuterLayout))
+                            formContents.Children.Add(OuterLayout);
                         UserDialogs.Instance.HideLoading();
                     }
                 }
@@ -329,6 +334,8 @@ namespace FendaRex.Elnovia.Pages
                 UserDialogs.Instance.HideLoading();
 
             }
+            else
+                UserDialogs.Instance.HideLoading();
         }
 
         /// <summary>
@@ -413,25 +420,27 @@ namespace FendaRex.Elnovia.Pages
                 UserDialogs.Instance.HideLoading();
                 var invoiceResponse = JsonConvert.DeserializeObject<InvoiceClaimModel.InvoiceSuccessResponse>(response.Content.ToString());
                 bool isFilesUploaded = false;
+                bool isUploadFailed = false;
                 // Files are uploaded one by one.
                 foreach (var item in fileCollection)
                 {
 
                     UserDialogs.Instance.ShowLoading("Uploading files..", MaskType.Clear);
                     var fileResponse = await App.servicesClient.SubmiInvoiceFileUpload(invoiceResponse.InvoiceID, item.fileData, item.fileName);
-                    if (fileResponse.StatusCode == HttpStatusCode.OK)
+                    if (fileResponse != null && fileResponse.StatusCode == HttpStatusCode.OK)
                     {
                         isFilesUploaded = true;
                     }
                     else
                     {
                         isFilesUploaded = false;
+                        isUploadFailed = true;
                     }
                 }
-                // The flag holds only the last upload's result, and stays false when there are no
-                // files. The success message and page reload appear only when the last upload
+                // isFilesUploaded stays false when there are no files, and isUploadFailed records any
+                // failed upload. The success message and page reload appear only when every upload
                 // returned OK.
-                if (isFilesUploaded)
+                if (isFilesUploaded && !isUploadFailed)
                 {
                     noOfLineItems = 0;
                     Device.BeginInvokeOnMainThread(async () =>
@@ -440,6 +449,11 @@ namespace FendaRex.Elnovia.Pages
                         UserDialogs.Instance.Alert("Invoice Claimed Succesfully - Invoice ID : " + invoiceResponse.InvoiceID, "Success", "Ok");
                         await LeftDrawerPage.Current.LaunchInvoiceClaimPage(claimConfigID);
                     });
+                }
+                else if (isUploadFailed)
+                {
+                    UserDialogs.Instance.HideLoading();
+                    UserDialogs.Instance.Alert("Invoice claimed but file upload failed - Invoice ID : " + invoiceResponse.InvoiceID, "Alert", "Ok");
                 }
             }
             else if (response.StatusCode == HttpStatusCode.BadRequest)
@@ -451,6 +465,11 @@ namespace FendaRex.Elnovia.Pages
                 UserDialogs.Instance.Alert("Invoice Claim failed -" + error.modelState.name[0], "Alert", "Ok");
                 await LeftDrawerPage.Current.LaunchInvoiceClaimPage(claimConfigID);
 
+            }
+            else
+            {
+                UserDialogs.Instance.HideLoading();
+                UserDialogs.Instance.Alert("Invoice Claim failed", "Alert", "Ok");
             }
 
         }
@@ -614,7 +633,7 @@ namespace FendaRex.Elnovia.Pages
         }
         /// <summary>
         /// Adds a new product row only when the current last line has product, quantity and value
-        /// all set. This needs at least one line in the payload.
+        /// all set. With no line left (every row deleted) it just adds a new row.
         /// </summary>
         private void addSKU_Clicked(object sender, EventArgs e)
         {
@@ -624,6 +643,11 @@ namespace FendaRex.Elnovia.Pages
             }
             // _lineItem is kept here as the last line; Submit_Clicked and buildSkuClaimFields may
             // append it again.
+            if (requestPayLoad.salesLineItems.Count == 0)
+            {
+                OuterLayout.Children.Add(buildSkuClaimFields(true));
+                return;
+            }
             _lineItem = requestPayLoad.salesLineItems[requestPayLoad.salesLineItems.ToList().Count() - 1];
             if (string.IsNullOrEmpty(_lineItem.product) || string.IsNullOrEmpty(_lineItem.quantity) || string.IsNullOrEmpty(_lineItem.value))
             {
@@ -823,9 +847,9 @@ namespace FendaRex.Elnovia.Pages
         {
             StackLayout stackLayout = new StackLayout { Orientation = StackOrientation.Vertical };
 
-            // This entry's key is the type's displayName, not the destination, so SetData only
-            // matches it if an attribute's destination equals that name.
-            Entry entry = new Entry { HorizontalOptions = LayoutOptions.FillAndExpand, Keyboard = Keyboard.Email, ClassId = data.dataType.displayName };
+            // This entry's key is the field's destination, which SetData matches against the
+            // attributes.
+            Entry entry = new Entry { HorizontalOptions = LayoutOptions.FillAndExpand, Keyboard = Keyboard.Email, ClassId = data.destination };
 
             entry.TextChanged += (sender, e) =>
             {
