@@ -279,6 +279,8 @@ namespace FendaRex.Elnovia.Pages
                     int start = pageHtmlContent.IndexOf(imageTagStart);
                     string imageTagEnd = "http-src-type=\"view\" /></p>";
                     int end = pageHtmlContent.IndexOf(imageTagEnd);
+                    if (start < 0 || end < start)
+                        break;
                     // The tag runs from the first "<img" through the first closing marker; the
                     // length is end + marker length − start, so a tag at 10 whose marker starts at
                     // 90 takes 90 + 27 − 10 = 107 characters.
@@ -286,8 +288,13 @@ namespace FendaRex.Elnovia.Pages
 
                     // The + 1 skips the opening quote after "http-src=", so the path runs up to
                     // the next quote.
-                    int sourceStart = pageHtmlContent.IndexOf("http-src=") + "http-src=".Length + 1;
+                    int sourceAttr = pageHtmlContent.IndexOf("http-src=");
+                    if (sourceAttr < 0 || sourceAttr + "http-src=".Length >= pageHtmlContent.Length)
+                        break;
+                    int sourceStart = sourceAttr + "http-src=".Length + 1;
                     int sourceEnd = pageHtmlContent.IndexOf("\"", sourceStart);
+                    if (sourceEnd < 0)
+                        break;
                     string imagePath = pageHtmlContent.Substring(sourceStart, sourceEnd - sourceStart);
 
                     var fileResponse = await App.servicesClient.GetFileLibrary(imagePath);
