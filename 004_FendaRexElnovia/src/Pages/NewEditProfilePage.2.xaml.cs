@@ -142,8 +142,8 @@ namespace FendaRex.Elnovia.Pages
             });
 
 
-            // The button starts disabled and is re-enabled only on the paths in the click and
-            // update handlers.
+            // The button starts disabled and is enabled once the member details have loaded, and
+            // again on the paths in the click and update handlers.
             UpdateButton.IsEnabled = false;
             _pageModel.PropertyChanged += PageModel_PropertyChanged;
             // The member details load when the page model raises INIT, not in the constructor. The
@@ -805,6 +805,7 @@ namespace FendaRex.Elnovia.Pages
                 Task.Delay(500);
 
                 ProfileDetailsGrid.IsEnabled = true;
+                UpdateButton.IsEnabled = true;
 
             }
             catch (Exception ex)
@@ -896,12 +897,10 @@ namespace FendaRex.Elnovia.Pages
                 }
             });
 
-            // The click does not submit directly. The check and the update sit in a handler
-            // registered for the page model's INIT event and run only when the page model raises
-            // it.
+            // The check and the update sit in a handler that the click runs directly.
             FreshIOC.Container.RegisterInstance<IFreshNavigationService>(new FreshMvvm.FreshNavigationService("MainPage"));
 
-            _pageModel.RegisterEvent(FreshMvvm.Constants.INIT, e2);
+            e2(this, null);
         }
         protected async Task UpdateMember()
         {
@@ -910,7 +909,7 @@ namespace FendaRex.Elnovia.Pages
                 using (var client = new HttpClient())
                 {
                     // Int32.Parse below throws when no numeric user id is stored. The catch then
-                    // logs it, and the indicator stays visible with the button disabled.
+                    // logs it, hides the indicator and enables the button.
                     string UserId = await SecureStorage.GetAsync(Constants.USER_ID);
 
 
@@ -1019,7 +1018,7 @@ namespace FendaRex.Elnovia.Pages
                     var responsedatastring = await response.Content.ReadAsStringAsync();
 
                     // An empty or non-JSON reply yields null or throws. Either case ends in the
-                    // catch, with the indicator still shown.
+                    // catch.
                     UserVM datas = JsonConvert.DeserializeObject<UserVM>(responsedatastring);
 
                     if (datas.Status == "Error")
@@ -1058,6 +1057,10 @@ namespace FendaRex.Elnovia.Pages
             catch (Exception ex)
             {
                 AppCenter.LogError(ex);
+                this.FindByName<ActivityIndicator>("indicator").IsRunning = false;
+                this.FindByName<Grid>("indicatorLayout").IsVisible = false;
+                UpdateButton.IsEnabled = true;
+                this.DisplayToastAsync(Localize.GetResourceText("_UpdateMemberProfileFailedMessage"), 5000);
             }
         }
 
@@ -1096,7 +1099,7 @@ namespace FendaRex.Elnovia.Pages
 
         public void EmailIdEntry_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if (!System.Text.RegularExpressions.Regex.IsMatch(e.NewTextValue, @"^([a-z0-9_\.-]+)@([\da-z\.-]+)\.([a-z\.]{2,6})$") && !String.IsNullOrWhiteSpace(e.NewTextValue))
+            if (!System.Text.RegularExpressions.Regex.IsMatch(e.NewTextValue, @"^([a-z0-9_\.-]+)@([\da-z\.-]+)\.([a-z\.]{2,6})$", System.Text.RegularExpressions.RegexOptions.IgnoreCase) && !String.IsNullOrWhiteSpace(e.NewTextValue))
             {
                 _pageModel.EmailIDValidityMessage = Localize.GetResourceText("_EmailFormatMessage");
             }
