@@ -69,9 +69,9 @@ namespace FendaRex.Elnovia.Pages
                 // Spaces are stripped from the chosen search field label before it is saved, so a
                 // label like "Mobile No" is stored as "MobileNo".
                 string SelectedSearchBy = SearchByPicker.SelectedItem == null ? string.Empty : SearchByPicker.SelectedItem.ToString().Replace(" ", "");
-                // The search text is kept only when an RPM is picked; with no RPM the text is
-                // saved as an empty string even if a search field was chosen.
-                string SelectedSearchBYText = RPMPicker.SelectedItem == null ? string.Empty : etySearchText.Text;
+                // The search text is kept when an RPM or a search field is picked; with neither
+                // the text is saved as an empty string.
+                string SelectedSearchBYText = RPMPicker.SelectedItem == null && SearchByPicker.SelectedItem == null ? string.Empty : etySearchText.Text;
 
                 Data.EarnHistoryFilterPrefs = new EarnHistoryFilterSettings
                 {
