@@ -45,6 +45,8 @@ namespace FendaRex.Elnovia.Pages
             SearchByPicker.ItemsSource = AppStrings.General.SearchByType;
             // This is not awaited, so the constructor returns while the role lists are still
             // loading. LoadDataAsync catches every exception itself, so none escape to the caller.
+            // The saved filter is known before the lists arrive, so each list can reselect its choice.
+            prefs = Data.EarnHistoryFilterPrefs;
             LoadDataAsync();
         }
 
@@ -148,7 +150,7 @@ namespace FendaRex.Elnovia.Pages
             }
             // The sub-distributor name from the first response is used as the lookup code for its
             // MSR list.
-            serviceResponse = await App.servicesClient.GetMSRDetailsBySubdistributorCode(ObjEarnPointModelforFilter[0].SubdistributorName);
+            serviceResponse = (ObjEarnPointModelforFilter != null && ObjEarnPointModelforFilter.Count > 0) ? await App.servicesClient.GetMSRDetailsBySubdistributorCode(ObjEarnPointModelforFilter[0].SubdistributorName) : null;
             if (serviceResponse != null)
             {
                 try
@@ -209,7 +211,7 @@ namespace FendaRex.Elnovia.Pages
             }
             // The distributor name from the first response is passed as the code for the
             // sub-distributor lookup.
-            serviceResponse = await App.servicesClient.GetSubdistributerDetailsByDistributorCode(ObjEarnPointModelforFilter[0].Distributorname);
+            serviceResponse = (ObjEarnPointModelforFilter != null && ObjEarnPointModelforFilter.Count > 0) ? await App.servicesClient.GetSubdistributerDetailsByDistributorCode(ObjEarnPointModelforFilter[0].Distributorname) : null;
             if (serviceResponse != null)
             {
                 try
