@@ -185,9 +185,8 @@ namespace FendaRex.Elnovia.Pages
                 headerGrid.IsVisible = false;
                 var response = await App.servicesClient.GetPointsStatementList(dtFrom, dtTo, promotionID, pointsFrom, pointsTo, remarks, fetchType, itemsPerpage);
 
-                // Only an OK response changes the view. For any other status, the overlay stays
-                // visible and _isFetchingData stays true, so tab taps keep being ignored until a
-                // later load succeeds.
+                // Only an OK response loads rows. For any other status, the overlay is hidden and
+                // an alert is shown.
                 if (response.StatusCode == HttpStatusCode.OK)
                 {
                     var pointsResponse = JsonConvert.DeserializeObject<PointsStatementList>(response.Content);
@@ -241,9 +240,18 @@ namespace FendaRex.Elnovia.Pages
 
 
                 }
+                else
+                {
+                    _isFetchingData = false;
+                    indicatorLayout.IsVisible = false;
+                    Content.BackgroundColor = Color.White;
+                    headerGrid.IsVisible = true;
+                    await DisplayAlert("Alert", "Something went wrong! Please try again later!", "Ok");
+                }
             }
             catch (Exception ee)
             {
+                _isFetchingData = false;
                 indicatorLayout.IsVisible = false;
                 headerGrid.IsVisible = true;
                 Content.BackgroundColor = Color.White;
@@ -420,6 +428,11 @@ namespace FendaRex.Elnovia.Pages
 
 
                 }
+                else
+                {
+                    indicatorLayout.IsVisible = false;
+                    await DisplayAlert("Alert", "Something went wrong! Please try again later!", "Ok");
+                }
             }
             catch (Exception ex)
             {
@@ -541,6 +554,11 @@ namespace FendaRex.Elnovia.Pages
                         indicatorLayout.IsVisible = false;
                     }
                 }
+                else
+                {
+                    indicatorLayout.IsVisible = false;
+                    await DisplayAlert("Alert", "Something went wrong! Please try again later!", "Ok");
+                }
             }
             catch(Exception ex)
             {
@@ -656,6 +674,11 @@ namespace FendaRex.Elnovia.Pages
                         _isFetchingData = false;
                         indicatorLayout.IsVisible = false;
                     }
+                }
+                else
+                {
+                    indicatorLayout.IsVisible = false;
+                    await DisplayAlert("Alert", "Something went wrong! Please try again later!", "Ok");
                 }
             }
             catch(Exception ex)
