@@ -220,12 +220,16 @@ namespace FendaRex.Elnovia.Pages
                     ? ""
                     : datapointsSummary.EarnedPointLable.ToString();
 
-                // Unlike the three labels above, DisplayName and TempliateContent have no null
-                // fallback, so a response without them throws here before the page is revealed.
-                DisplayName = datapointsSummary.DisplayName.ToString();
+                // Like the three labels above, DisplayName and TempliateContent fall back to an
+                // empty string when the response omits them.
+                DisplayName = datapointsSummary.DisplayName == null
+                    ? ""
+                    : datapointsSummary.DisplayName.ToString();
                 // The XAML label shows plain text, so markup from the server is stripped before
                 // binding.
-                TempliateContent = StringUtil.StripHTML(datapointsSummary.TempliateContent.ToString());
+                TempliateContent = datapointsSummary.TempliateContent == null
+                    ? ""
+                    : StringUtil.StripHTML(datapointsSummary.TempliateContent.ToString());
                 // Title is set from the bound DisplayName so the navigation bar and the heading
                 // label match.
                 this.Title = DisplayName;
