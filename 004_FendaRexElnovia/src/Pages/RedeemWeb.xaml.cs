@@ -56,7 +56,14 @@ namespace FendaRex.Elnovia.Pages
             ((ActivityIndicator)progress).IsVisible = true;
                 // The URL must be fetched before Source is set, or the fallback link would load
                 // instead.
-                await getUrlOnLoad();
+                try
+                {
+                    await getUrlOnLoad();
+                }
+                catch (Exception)
+                {
+                    // The fallback link in urlRedeem is used when no SSO link can be fetched.
+                }
             // Handlers are added on every appearance, so they stack if the page reappears.
             redeemWeb.Navigated += RedeemWeb_Navigated;
             redeemWeb.Navigating += RedeemWeb_Navigating;
