@@ -76,8 +76,8 @@ namespace FendaRex.Elnovia.Pages
                             serviceResponse = await App.servicesClient.SSOCatalogueRedirect(
                                 Data.userBearerToken, AppConstants.Settings.isExperienceMarketPlace);
 
-                            // A non-OK response in this branch shows no alert and never hides the
-                            // loader, since no navigation follows to fire Navigated.
+                            // A non-OK response in this branch hides the loader and shows the
+                            // generic error alert, since no navigation follows to fire Navigated.
                             if (serviceResponse.StatusCode.Equals(System.Net.HttpStatusCode.OK))
                             {
                                 // The response body is expected to hold a url for the form target
@@ -138,6 +138,14 @@ namespace FendaRex.Elnovia.Pages
 
                                     redeemWeb.Source = webViewSource;
                                 }
+                            }
+                            else
+                            {
+                                UserDialogs.Instance.HideLoading();
+                                Device.BeginInvokeOnMainThread(async () =>
+                                {
+                                    await DisplayAlert(AppStrings.General.ErrorTitle, AppStrings.General.CatchAllAlertText, AppStrings.General.CatchAllAlertButtonText);
+                                });
                             }
                         }
                         else
