@@ -71,7 +71,7 @@ namespace FendaRex.Elnovia.Pages
                 // The picker is shown before the entry is hidden, so the cell is never empty.
                 dtPickerToClaimDate.IsVisible = true;
                 txtToClaimedDate.IsVisible = false;
-                txtToClaimedDate.Text = DateTime.Now.ToString(this.isoTimezone);
+                txtToClaimedDate.Text = DateTime.Now.ToString(this.isoToTimezone);
                 dtPickerToClaimDate.Focus();
             });
         }
