@@ -95,7 +95,10 @@ namespace FendaRex.Elnovia.Pages
             }
             catch (Exception ex)
             {
-
+                indicator.IsVisible = false;
+                indicatorLayout.IsVisible = false;
+                indicator.IsRunning = false;
+                await DisplayAlert("Error", "Password could not be changed. Please try again.", "Ok");
             }
         }
 
@@ -292,7 +295,10 @@ namespace FendaRex.Elnovia.Pages
             }
             catch (Exception ex)
             {
-
+                indicator.IsVisible = false;
+                indicatorLayout.IsVisible = false;
+                indicator.IsRunning = false;
+                await DisplayAlert("Error", "Security Question could not be changed. Please try again.", "OK");
             }
         }
     }
