@@ -27,8 +27,8 @@ namespace FendaRex.Elnovia.Pages
         }
         /// <summary>
         /// Runs each time the page appears, not just once, so the update check and prompt can
-        /// repeat when the user navigates back here. Being async void, an exception from the
-        /// version check is not observed by any caller.
+        /// repeat when the user navigates back here. A failed version check counts as the latest
+        /// version.
         /// </summary>
         protected async override void OnAppearing()
         {
@@ -37,7 +37,15 @@ namespace FendaRex.Elnovia.Pages
             // Skips the version lookup offline, since it has to query the store.
             if (CrossConnectivity.Current.IsConnected)
             {
-                if (!(await CrossLatestVersion.Current.IsUsingLatestVersion()))
+                bool isUsingLatestVersion = true;
+                try
+                {
+                    isUsingLatestVersion = await CrossLatestVersion.Current.IsUsingLatestVersion();
+                }
+                catch (System.Exception)
+                {
+                }
+                if (!isUsingLatestVersion)
                 {
                     AlertConfig alertConfig = new AlertConfig();
                     alertConfig.Message = "Updated Version of Top Elnovia 2.0 App is available in the Play Store";
