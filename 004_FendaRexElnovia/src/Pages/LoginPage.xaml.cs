@@ -444,11 +444,14 @@ namespace FendaRex.Elnovia.Pages
                 {
                     var OTPObj = JsonConvert.DeserializeObject<OTPResponse>(response.Content.ToString());
                     AppConstants.Settings.referenceID = OTPObj.referenceID;
-                    pageModel.LoginButtonText = "Login";
-                    pageModel.IsLoginInProgress = false;
-                    PasswordPromptLabel.Text = "Enter OTP";
-                    UserDialogs.Instance.HideLoading();
-                    UserDialogs.Instance.Toast("OTP sent succesfully!");
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        pageModel.LoginButtonText = "Login";
+                        pageModel.IsLoginInProgress = false;
+                        PasswordPromptLabel.Text = "Enter OTP";
+                        UserDialogs.Instance.HideLoading();
+                        UserDialogs.Instance.Toast("OTP sent succesfully!");
+                    });
                 }
                 else if (response.StatusCode == System.Net.HttpStatusCode.BadRequest)
                 {
