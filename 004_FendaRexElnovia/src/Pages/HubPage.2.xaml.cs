@@ -247,8 +247,8 @@ namespace FendaRex.Elnovia.Pages
                             {
                                 MessageDisplayModelData data = new MessageDisplayModelData()
                                 {
-                                    Id = component.Data.Id,
-                                    DisplayType = component.Data.DisplayType[0],
+                                    Id = component.Data != null ? component.Data.Id : default,
+                                    DisplayType = component.Data?.DisplayType != null && component.Data.DisplayType.Any() ? component.Data.DisplayType[0] : default,
                                     Articles = new ObservableCollection<MessageArticle>(),
                                     Categories = new ObservableCollection<ArticleCategory>()
                                 };
