@@ -33,73 +33,71 @@ namespace FendaRex.Elnovia.Pages
         private async Task FetchData()
         {
 
-            // The indicator is switched off on both the normal path and the outer catch. An
-            // exception thrown before the try, such as in the profile or account summary calls,
-            // leaves it showing.
+            // The indicator is switched off on both the normal path and the outer catch.
             ShowNetworkOpIndicator(true);
             ServiceResponse response = null;
-            // The profile and the culture are loaded only when there is no token yet. Later calls
-            // reuse Global.userdata, so the role check below depends on an earlier load having set
-            // it.
-            if (string.IsNullOrEmpty(FendaRex.Elnovia.DataLayer.Data.userBearerToken))
-            {
-                await GetUserBearerTokenAsync();
-                response = await App.servicesClient.FetchProfileInfoAsync(FendaRex.Elnovia.DataLayer.Data.userBearerToken);
-                Global.userdata = JsonConvert.DeserializeObject<UserData>(response.Content);
-                // The culture is applied before the hub request, so a hub page request made later
-                // in this method already uses AppResources.Culture.Name.
-                CrossMultilingual.Current.CurrentCultureInfo = new CultureInfo(Global.userdata.culture);
-                AppResources.Culture = CrossMultilingual.Current.CurrentCultureInfo;
-
-            }
-
-            // Retailers and mechanics get awarded, redeemed and balance points from the summary.
-            // Every other role sees only the cumulative earned figure, with redeemed and balance
-            // shown as 0.
-            if (Global.userdata.primaryJobRoleDescription == AppConstants.UserRole.Retailer || Global.userdata.primaryJobRoleDescription == AppConstants.UserRole.Mechanic)
-            {
-                var AccountSummaryFilterSettings = new AccountSummaryFilterSettings();
-                AccountSummaryFilterSettings.userId = Global.userdata.id;
-                var AccountSummaryResponse = await App.servicesClient.GetAccountSummaryAsync(FendaRex.Elnovia.DataLayer.Data.userBearerToken, AccountSummaryFilterSettings);
-                if (AccountSummaryResponse != null)
-                {
-                    if (AccountSummaryResponse.StatusCode.Equals(HttpStatusCode.OK))
-                    {
-                        AccountSummaryReportResponse AccountSummaryResult = JsonConvert.DeserializeObject<AccountSummaryReportResponse>(AccountSummaryResponse.Content);
-                        // In this branch a null deserialisation result leaves the labels
-                        // unchanged. The other branch has no such check.
-                        if (AccountSummaryResult != null)
-                        {
-                            EarnedPointsValueLabel.Text = AccountSummaryResult.PointsAwarded.ToString();
-                            BurnedPointsValueLabel.Text = AccountSummaryResult.PointsRedeemed.ToString();
-                            BalancePointsValueLabel.Text = AccountSummaryResult.PointsBalance.ToString();
-
-                        }
-
-                    }
-                }
-            }
-            else
-            {
-                var AccountSummaryFilterSettings = new AccountSummaryFilterSettings();
-                AccountSummaryFilterSettings.userId = Global.userdata.id;
-                var AccountSummaryResponse = await App.servicesClient.GetAccountSummaryAsync(FendaRex.Elnovia.DataLayer.Data.userBearerToken, AccountSummaryFilterSettings);
-                if (AccountSummaryResponse != null)
-                {
-                    if (AccountSummaryResponse.StatusCode.Equals(System.Net.HttpStatusCode.OK))
-                    {
-                        AccountSummaryReportResponse AccountSummaryResult = JsonConvert.DeserializeObject<AccountSummaryReportResponse>(AccountSummaryResponse.Content);
-                        EarnedPointsValueLabel.Text = AccountSummaryResult.CumulativeEarnedPoint.ToString();
-                        BurnedPointsValueLabel.Text = "0";
-                        BalancePointsValueLabel.Text = "0";
-                    }
-                }
-            }
-            // updateFeedCache is always false here, so the home page is always requested in
-            // Global.defaultPlatformLanguage and the culture-name request is never reached.
-            var updateFeedCache = false;
             try
             {
+                // The profile and the culture are loaded only when there is no token yet. Later calls
+                // reuse Global.userdata, so the role check below depends on an earlier load having set
+                // it.
+                if (string.IsNullOrEmpty(FendaRex.Elnovia.DataLayer.Data.userBearerToken))
+                {
+                    await GetUserBearerTokenAsync();
+                    response = await App.servicesClient.FetchProfileInfoAsync(FendaRex.Elnovia.DataLayer.Data.userBearerToken);
+                    Global.userdata = JsonConvert.DeserializeObject<UserData>(response.Content);
+                    // The culture is applied before the hub request, so a hub page request made later
+                    // in this method already uses AppResources.Culture.Name.
+                    CrossMultilingual.Current.CurrentCultureInfo = new CultureInfo(Global.userdata.culture);
+                    AppResources.Culture = CrossMultilingual.Current.CurrentCultureInfo;
+
+                }
+
+                // Retailers and mechanics get awarded, redeemed and balance points from the summary.
+                // Every other role sees only the cumulative earned figure, with redeemed and balance
+                // shown as 0.
+                if (Global.userdata.primaryJobRoleDescription == AppConstants.UserRole.Retailer || Global.userdata.primaryJobRoleDescription == AppConstants.UserRole.Mechanic)
+                {
+                    var AccountSummaryFilterSettings = new AccountSummaryFilterSettings();
+                    AccountSummaryFilterSettings.userId = Global.userdata.id;
+                    var AccountSummaryResponse = await App.servicesClient.GetAccountSummaryAsync(FendaRex.Elnovia.DataLayer.Data.userBearerToken, AccountSummaryFilterSettings);
+                    if (AccountSummaryResponse != null)
+                    {
+                        if (AccountSummaryResponse.StatusCode.Equals(HttpStatusCode.OK))
+                        {
+                            AccountSummaryReportResponse AccountSummaryResult = JsonConvert.DeserializeObject<AccountSummaryReportResponse>(AccountSummaryResponse.Content);
+                            // In this branch a null deserialisation result leaves the labels
+                            // unchanged. The other branch has no such check.
+                            if (AccountSummaryResult != null)
+                            {
+                                EarnedPointsValueLabel.Text = AccountSummaryResult.PointsAwarded.ToString();
+                                BurnedPointsValueLabel.Text = AccountSummaryResult.PointsRedeemed.ToString();
+                                BalancePointsValueLabel.Text = AccountSummaryResult.PointsBalance.ToString();
+
+                            }
+
+                        }
+                    }
+                }
+                else
+                {
+                    var AccountSummaryFilterSettings = new AccountSummaryFilterSettings();
+                    AccountSummaryFilterSettings.userId = Global.userdata.id;
+                    var AccountSummaryResponse = await App.servicesClient.GetAccountSummaryAsync(FendaRex.Elnovia.DataLayer.Data.userBearerToken, AccountSummaryFilterSettings);
+                    if (AccountSummaryResponse != null)
+                    {
+                        if (AccountSummaryResponse.StatusCode.Equals(System.Net.HttpStatusCode.OK))
+                        {
+                            AccountSummaryReportResponse AccountSummaryResult = JsonConvert.DeserializeObject<AccountSummaryReportResponse>(AccountSummaryResponse.Content);
+                            EarnedPointsValueLabel.Text = AccountSummaryResult.CumulativeEarnedPoint.ToString();
+                            BurnedPointsValueLabel.Text = "0";
+                            BalancePointsValueLabel.Text = "0";
+                        }
+                    }
+                }
+                // updateFeedCache is always false here, so the home page is always requested in
+                // Global.defaultPlatformLanguage and the culture-name request is never reached.
+                var updateFeedCache = false;
                 if (string.IsNullOrEmpty(hubPageId))
                 {
                     if (!updateFeedCache)
