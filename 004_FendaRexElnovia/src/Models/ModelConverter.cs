@@ -289,13 +289,13 @@ namespace FendaRex.Elnovia.Models
         /// <summary>
         /// Wraps each reward as a goal quest item; it is selected when target, level and points all
         /// equal those of selectedReward, and none is selected when selectedReward is null.
-        /// MQTarget must not be null.
+        /// MQTarget must not be null. No rewards (null) give an empty list.
         /// </summary>
         public static System.Collections.ObjectModel.ObservableCollection<GoalQuestItem> GetGoalQuestRewards(IList<Reward> items, Reward selectedReward, object MQTarget)
         {
             System.Collections.ObjectModel.ObservableCollection<GoalQuestItem> quizItems = new System.Collections.ObjectModel.ObservableCollection<GoalQuestItem>();
 
-            foreach (Reward item in items)
+            foreach (Reward item in items ?? new List<Reward>())
             {                
                 GoalQuestItem quizItem = new GoalQuestItem()
                 {
