@@ -210,7 +210,7 @@ namespace FendaRex.Elnovia.Pages
                 {
                     var Errulist = JsonConvert.DeserializeObject<ErrorList>(response.Content);
                     // Only the first server error message is shown.
-                    if (Errulist.errors != null)
+                    if (Errulist?.errors != null && Errulist.errors.Count > 0)
                         await DisplayAlert("Goal Quest", Errulist.errors[0].errorMessage, "Ok");
                     else
                         await DisplayAlert("Goal Quest", "Something Went Wrong in Goal Selection", "Ok");

@@ -457,7 +457,7 @@ namespace FendaRex.Elnovia.Pages
                     ErrorList errorList = JsonConvert.DeserializeObject<ErrorList>(serviceResponse.Content);
 
                     // Only the first error message is shown.
-                    if (errorList.errors != null)
+                    if (errorList?.errors != null && errorList.errors.Count > 0)
                         await DisplayAlert("Goal Quest", errorList.errors[0].errorMessage, "Ok");
                     else
                         await DisplayAlert("Goal Quest", "Something Went Wrong in Goal Selection", "Ok");
