@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 namespace FendaRex.Elnovia.Models
 {
     public class Performance
@@ -20,8 +21,8 @@ namespace FendaRex.Elnovia.Models
                 float ExpecttedPercentage, ActualPercentage;
                 // TryParse leaves 0 on null or unparsable text, so a bad performance value shows
                 // as 0 rather than throwing.
-                float.TryParse(qtD_Performance, out ActualPercentage);
-                float.TryParse(target, out ExpecttedPercentage);
+                float.TryParse(qtD_Performance, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out ActualPercentage);
+                float.TryParse(target, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out ExpecttedPercentage);
                 // A zero or unparsable target would divide by zero; 0 is returned instead.
                 if (ExpecttedPercentage != 0)
                 {

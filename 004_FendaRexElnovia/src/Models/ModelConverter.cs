@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using FendaRex.Elnovia.Constants;
 
 namespace FendaRex.Elnovia.Models
@@ -64,7 +65,7 @@ namespace FendaRex.Elnovia.Models
                             // differently by locale; unparseable text becomes 0.
                             try
                             {
-                                salesItem.Value = Convert.ToDouble(attribute.ValueAsString);
+                                salesItem.Value = Convert.ToDouble(attribute.ValueAsString, CultureInfo.InvariantCulture);
                             }
                             catch (Exception)
                             {
@@ -142,7 +143,7 @@ namespace FendaRex.Elnovia.Models
                         {
                             try
                             {
-                                salesItem.Value = Convert.ToDouble(attribute.ValueAsString);
+                                salesItem.Value = Convert.ToDouble(attribute.ValueAsString, CultureInfo.InvariantCulture);
                             }
                             catch (Exception)
                             {
@@ -212,7 +213,7 @@ namespace FendaRex.Elnovia.Models
                         {
                             try
                             {
-                                salesItem.Value = Convert.ToDouble(attribute.ValueAsString);
+                                salesItem.Value = Convert.ToDouble(attribute.ValueAsString, CultureInfo.InvariantCulture);
                             }
                             catch (Exception)
                             {

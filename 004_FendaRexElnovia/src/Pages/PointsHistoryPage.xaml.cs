@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -160,7 +161,7 @@ namespace FendaRex.Elnovia.Pages
 
                         // A group's total is the sum of its rows, so rows earning 10 and 15.5 give
                         // a header total of 25.5.
-                        groupedPointsHistory.TotalPoints = groupedPointsHistory.TotalPoints + Convert.ToDouble(item.PointsEarned);
+                        groupedPointsHistory.TotalPoints = groupedPointsHistory.TotalPoints + Convert.ToDouble(item.PointsEarned, CultureInfo.InvariantCulture);
                         if (selectedMember != null && selectedMember == item.MemberCode)
                         {
                             item.Expanded = !item.Expanded;
