@@ -190,9 +190,11 @@ namespace FendaRex.Elnovia.Pages
                     // the tag for a numbered marker, so the next pass reaches the next image.
                     int start = pageHtmlContent.IndexOf(startsWithImgTag);
                     // The tag is cut up to this exact closing text, so it also takes the closing
-                    // </p>. If this text is not found, end is -1 and Substring throws.
+                    // </p>. If this text is not found, the passes stop.
                     string endWithImgTag = "http-src-type=\"view\" /></p>";
                     int end = pageHtmlContent.IndexOf(endWithImgTag);
+                    if (start < 0 || end < start)
+                        break;
 
                     string retVal = pageHtmlContent.Substring(start, (end + endWithImgTag.Length) - start);
 
