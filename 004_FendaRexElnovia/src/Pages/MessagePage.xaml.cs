@@ -114,8 +114,9 @@ namespace FendaRex.Elnovia.Pages
             }
             else
             {
-                // With no connection, only an alert is shown and the flags are left unchanged, so
-                // the loading view stays up.
+                // With no connection, the error view with its retry is shown and an alert is
+                // displayed.
+                DisplayErrorUI();
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     await DisplayAlert(
@@ -179,7 +180,15 @@ namespace FendaRex.Elnovia.Pages
                 IsNetworkOpFailed = false;
                 IsNetworkOpSuccessful = true;
 
-                PopulateData();
+                // An exception while the images are inlined switches the page to the error view.
+                try
+                {
+                    await PopulateData();
+                }
+                catch (Exception)
+                {
+                    QuitNetworkOpAndDisplayGeneralErrorMessage();
+                }
             });
         }
 
@@ -258,7 +267,7 @@ namespace FendaRex.Elnovia.Pages
             return count;
         }
 
-        private async void PopulateData()
+        private async Task PopulateData()
         {
             // Runs on the main thread from QuitNetworkOpAndRefreshUi, since it sets the title and
             // the web view source.
