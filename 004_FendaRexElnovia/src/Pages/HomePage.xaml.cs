@@ -131,8 +131,17 @@ namespace FendaRex.Elnovia.Pages
                 if (CrossConnectivity.Current.IsConnected)
                 {
                     // If an update exists, the page stops here. Token, profile and points are not
-                    // loaded until the user is on the latest version.
-                    if (!await CrossLatestVersion.Current.IsUsingLatestVersion())
+                    // loaded until the user is on the latest version. A failed version check counts as
+                    // the latest version.
+                    bool isUsingLatestVersion = true;
+                    try
+                    {
+                        isUsingLatestVersion = await CrossLatestVersion.Current.IsUsingLatestVersion();
+                    }
+                    catch (Exception)
+                    {
+                    }
+                    if (!isUsingLatestVersion)
                     {
                         AlertConfig alertConfig = new AlertConfig
                         {
