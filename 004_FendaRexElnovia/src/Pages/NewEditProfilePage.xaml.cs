@@ -482,7 +482,8 @@ namespace FendaRex.Elnovia.Pages
 						}
 						catch (Exception)
 						{
-
+							ShowHideActivityIndicator(false);
+							await DisplayAlert("Failure", "Profile Picture updation failed", "OK");
 						}
 					}
 				}
@@ -504,7 +505,8 @@ namespace FendaRex.Elnovia.Pages
 			}
 			catch (Exception)
 			{
-
+				ShowHideActivityIndicator(false);
+				await DisplayAlert("Failure", "Profile Picture updation failed", "OK");
 			}
 		}
 
