@@ -130,6 +130,14 @@ namespace FendaRex.Tests
             Assert.Contains("(PointsHistoryPage", Run("tap Update"));
             Assert.Contains("Points | Authorised Mechanic", Screen);
             Assert.DoesNotContain("Authorised Retailer", Screen);
+            // a search field's text counts without an RPM, and the chosen sub-distributor comes back
+            Run("tap icon_filters.png");
+            Run("pick SubdistributorPicker Kulkarni Spares");
+            Run("pick SearchByPicker First Name");
+            Run("type etySearchText Ravi");
+            Assert.Contains("-- [tap] Ravi Sharma |", Run("tap Update"));
+            Assert.DoesNotContain("Gurpreet Singh", Screen);
+            Assert.Contains("[picker SubdistributorPicker|Sub Distributor] Kulkarni Spares", Run("tap icon_filters.png"));
         }
     }
 }
