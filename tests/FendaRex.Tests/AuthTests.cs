@@ -306,6 +306,12 @@ namespace FendaRex.Tests
             Run("type PincodeEntry 411001");
             Assert.Contains("[entry SAddress1Entry] 1 Main Road", Run("tap imgCheckBox"));
             Assert.Contains("[picker SDistrictPicker] Pune", Screen);
+            // a married member's anniversary must come after the date of birth
+            Run("pick MaritalStatusPicker Married");
+            Run("pick DOAEntry 1990-05-01");
+            Assert.Contains("Please check the entered data.", Run("tap RegisterButton"));
+            Run("Ok");
+            Run("pick DOAEntry 2015-02-14");
             Assert.Contains("User Registered Successfully", Run("tap RegisterButton"));
             Assert.Contains("(HomePage", Run("Ok"));
             string code = Regex.Match(Api.LastSms(), @"activation code (\d+)").Groups[1].Value;
