@@ -149,6 +149,11 @@ namespace FendaRex.Tests
             Assert.Contains("invoice.jpg\n[imagebutton] bin.png", AttachFile(NewFile("invoice.jpg", 1000)));
             Assert.Contains("File Removed", Run("tap bin.png"));
             Assert.DoesNotContain("invoice.jpg", Screen);
+            // a file that the server refuses is reported, though the invoice is claimed (below the listed approvals'
+            // first row, whose files are downloaded)
+            Run("type Invoice Number INV-0700");
+            AttachFile(NewFile("empty.pdf", 0));
+            Assert.Contains("Invoice claimed but file upload failed - Invoice ID : ", Run("tap Submit"));
         }
 
         // E6
