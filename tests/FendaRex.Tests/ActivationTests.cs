@@ -6,7 +6,7 @@ namespace FendaRex.Tests
     {
         public ActivationTests(ApiServer api) : base(api) { }
 
-        // A13, A14: validation needs the consent, a username and a code; an unknown account and a pending RPM approval are refused
+        // validation needs the consent, a username and a code; an unknown account and a pending RPM approval are refused
         [Fact]
         public void ActivationValidationRefusesBadInput()
         {
@@ -29,7 +29,7 @@ namespace FendaRex.Tests
             Assert.DoesNotContain("=== Security Settings ===", Screen);
         }
 
-        // A14, A16: the code opens the password step; its checks, then activation and a sign-in with the new password
+        // the code opens the password step; its checks, then activation and a sign-in with the new password
         [Fact]
         public void ActivationSetsThePasswordAndSecurityQuestion()
         {
@@ -62,7 +62,7 @@ namespace FendaRex.Tests
             Assert.Contains("Vijay Pawar", Screen);
         }
 
-        // A17: Terms and Privacy open their addresses, as on the Login page; Login leaves the page
+        // Terms and Privacy open their addresses, as on the Login page; Login leaves the page
         [Fact]
         public void ActivationLinksOpenTermsAndPrivacyAndLoginGoesBack()
         {

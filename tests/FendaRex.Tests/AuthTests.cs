@@ -33,7 +33,7 @@ namespace FendaRex.Tests
             Assert.Contains("Please enter the valid credentials", Screen);
         }
 
-        // A1: with the installed version in the store Start shows no update prompt; with a newer one Start and Home
+        // with the installed version in the store Start shows no update prompt; with a newer one Start and Home
         // prompt ("Update App" opens the store) and Home stops loading
         [Fact]
         public void UpdatePromptShowsOnStartAndHomeWhenTheStoreHasANewerVersion()
@@ -52,7 +52,7 @@ namespace FendaRex.Tests
             Assert.DoesNotContain("Balance Points", Screen);
         }
 
-        // A2: Privacy opens the FAQ address
+        // Privacy opens the FAQ address
         [Fact]
         public void LinksOpenTermsPrivacyAndContactOnStartAndLogin()
         {
@@ -66,7 +66,6 @@ namespace FendaRex.Tests
             Assert.Contains("[open] http://loyalty-program.example/Contacts/ContactUs", Run("tap ContactUsButton"));
         }
 
-        // A4
         [Fact]
         public void MobileLoginTypeSignsInByMobileNumber()
         {
@@ -83,7 +82,7 @@ namespace FendaRex.Tests
             Assert.Contains("Ravi Sharma", Screen);
         }
 
-        // A5: empty fields are caught before any call
+        // empty fields are caught before any call
         [Fact]
         public void EmptyLoginFieldsAskForUsernameAndPassword()
         {
@@ -95,7 +94,7 @@ namespace FendaRex.Tests
             Assert.Contains("Please Enter A Password", Screen);
         }
 
-        // A5: the server's refusals (locked, not activated, disabled) and the admin bar each keep the user on the login page
+        // the server's refusals (locked, not activated, disabled) and the admin bar each keep the user on the login page
         [Fact]
         public void RefusedLoginsShowTheReason()
         {
@@ -116,7 +115,7 @@ namespace FendaRex.Tests
             Assert.Contains("(LoginPage", Screen);
         }
 
-        // A6, A7: the OTP typed by hand from the SMS; a wrong one is refused first
+        // the OTP typed by hand from the SMS; a wrong one is refused first
         [Fact]
         public void OtpLoginWithTheTypedCodeShowsHome()
         {
@@ -139,7 +138,7 @@ namespace FendaRex.Tests
             Assert.Contains("(options: EO-1L", Run("tap Invoice Claim"));
         }
 
-        // A6 once a login has saved the instance info: the account is looked up for a login (one not yet activated is
+        // once a login has saved the instance info: the account is looked up for a login (one not yet activated is
         // refused), and the failed lookup ends the OTP mode, so the password login goes through
         [Fact]
         public void OtpRequestAfterALoginAsksForALoginAndEndsOnFailure()
@@ -156,7 +155,7 @@ namespace FendaRex.Tests
             Assert.Contains("(HomePage", Run("tap LoginButton"));
         }
 
-        // A6: the identifier is checked before an OTP is offered
+        // the identifier is checked before an OTP is offered
         [Fact]
         public void OtpRequestChecksTheIdentifier()
         {
@@ -175,7 +174,7 @@ namespace FendaRex.Tests
             Assert.Contains("[checkbox OTPCheck] [ ]", Run("check OTPCheck"));
         }
 
-        // A8: the resent OTP replaces the first one
+        // the resent OTP replaces the first one
         [Fact]
         public void ResentOtpReplacesTheFirstCode()
         {
@@ -198,7 +197,6 @@ namespace FendaRex.Tests
             Assert.Contains("Manoj Rao", Screen);
         }
 
-        // A9
         [Fact]
         public void PasswordIconShowsAndHidesThePassword()
         {
@@ -209,7 +207,7 @@ namespace FendaRex.Tests
             Assert.Contains("[entry PasswordEntry] *********", Run("tap PasswordIcon"));
         }
 
-        // A10: the button and the phone icon both dial the helpline
+        // the button and the phone icon both dial the helpline
         [Fact]
         public void HelplineButtonAndIconDialTheHelpline()
         {
@@ -219,7 +217,6 @@ namespace FendaRex.Tests
             Assert.Contains("[dialer] 5550100123", Run("tap callLogo"));
         }
 
-        // A12
         [Fact]
         public void ForgotPasswordSendsTheResetLink()
         {
@@ -232,7 +229,7 @@ namespace FendaRex.Tests
             Assert.Contains("A Reset Password link has been sent", Screen);
         }
 
-        // L3: the address is checked; the confirmation is the app's own (it sends nothing)
+        // the address is checked; the confirmation is the app's own (it sends nothing)
         [Fact]
         public void ForgotUsernameChecksTheEmailAddress()
         {
@@ -245,7 +242,7 @@ namespace FendaRex.Tests
             Assert.Contains("An email has been sent to your registered email address.", Run("tap SendEmailButton"));
         }
 
-        // A15: validated by the OTP from the SMS, the account shows its details for the password step
+        // validated by the OTP from the SMS, the account shows its details for the password step
         [Fact]
         public void ActivationByOtpValidatesTheAccount()
         {
@@ -272,7 +269,7 @@ namespace FendaRex.Tests
         }
     
 
-        // A18, A19: an MSR registers a participant (photo and ID proof through the file prompt, districts loaded for the
+        // an MSR registers a participant (photo and ID proof through the file prompt, districts loaded for the
         // chosen state, shop address copied); the new account then validates with the activation code texted to it
         [Fact]
         public void MsrRegistersAParticipantWhoCanThenActivate()
@@ -327,7 +324,7 @@ namespace FendaRex.Tests
             Assert.Contains("anil.kumar@fendarex.test", Screen);
         }
 
-        // A18, A19: the form's checks (required fields and photo, each message under its field, mobile or email taken,
+        // the form's checks (required fields and photo, each message under its field, mobile or email taken,
         // email malformed, PAN and pincode formats, copying needs the owner's address), the draft restored on reopening
         // and the rules popup
         [Fact]

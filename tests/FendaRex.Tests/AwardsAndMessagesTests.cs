@@ -19,7 +19,7 @@ namespace FendaRex.Tests
             Run("tap " + title);
         }
 
-        // F1: the list rows come from the server's awards, each showing its sale
+        // the list rows come from the server's awards, each showing its sale
         [Fact]
         public void MyAwardsListsTheClaimedSales()
         {
@@ -30,7 +30,6 @@ namespace FendaRex.Tests
                 + " | My Sales Value (Coins): | 80 | Last Sale Date: | " + date + " | First Sale Date: | " + date + " | Doer Type:", Screen);
         }
 
-        // F1
         [Fact]
         public void MyAwardsSaysWhenThereAreNone()
         {
@@ -39,7 +38,7 @@ namespace FendaRex.Tests
             Assert.DoesNotContain("SalesListView", Screen);
         }
 
-        // F2: narrowed by both dates, then both date filters removed
+        // narrowed by both dates, then both date filters removed
         [Fact]
         public void MyAwardsFilterNarrowsTheList()
         {
@@ -54,7 +53,6 @@ namespace FendaRex.Tests
             Assert.Contains("[list SalesListView] 3 rows", Run("tap Update"));
         }
 
-        // F3
         [Fact]
         public void GoalQuestListsTheRewardsAndSavesTheChosenGoal()
         {
@@ -64,7 +62,6 @@ namespace FendaRex.Tests
             Assert.Contains("Your selected Goal has been updated successfully", Run("select GoalQuestList 1"));
         }
 
-        // G1
         [Fact]
         public void NewsListsTheArticlesNewestFirst()
         {
@@ -75,7 +72,6 @@ namespace FendaRex.Tests
             Assert.Contains("[2] [tap] [image] (StreamImageSource) | Redeem your points for gifts |", Screen);
         }
 
-        // G2
         [Fact]
         public void ArticleOpensWithItsTextAndImages()
         {
@@ -87,7 +83,6 @@ namespace FendaRex.Tests
             Assert.DoesNotContain("http-src", html);
         }
 
-        // G3
         [Fact]
         public void ContentPageShowsItsHtml()
         {
@@ -96,7 +91,6 @@ namespace FendaRex.Tests
             Assert.Contains("Points are valid for two years from the date they are earned.", Html());
         }
 
-        // G4
         [Fact]
         public void AboutProgramShowsTheProgramPage()
         {

@@ -25,7 +25,6 @@ namespace FendaRex.Tests
             return Run("tap Search.png");
         }
 
-        // L5
         [Fact]
         public void ContestsListsTheOpenContests()
         {
@@ -41,7 +40,7 @@ namespace FendaRex.Tests
             Assert.Contains("(HomePage", Run("back"));
         }
 
-        // L6: photos and a picked value go into the slots, are shared and submitted, and show locked on reopening
+        // photos and a picked value go into the slots, are shared and submitted, and show locked on reopening
         [Fact]
         public void PhotoContestSubmitsThePhotosOfItsSlots()
         {
@@ -88,7 +87,6 @@ namespace FendaRex.Tests
             File.Delete(inside);
         }
 
-        // L7
         [Fact]
         public void EarnHistoryListsMonthlyRowsThatExpand()
         {
@@ -102,7 +100,7 @@ namespace FendaRex.Tests
             Assert.Contains("(HomePage", Run("back"));
         }
 
-        // L8: the range goes out in the culture of the user's profile (en-GB), as the server reads it
+        // the range goes out in the culture of the user's profile (en-GB), as the server reads it
         [Fact]
         public void EarnHistoryFilterReloadsTheListForTheRange()
         {
@@ -120,7 +118,7 @@ namespace FendaRex.Tests
             Assert.Equal("Date Range", AppConstants.Settings.EarnRange);
         }
 
-        // L8: a range needs both dates, the from-date first; a range with nothing earned says so
+        // a range needs both dates, the from-date first; a range with nothing earned says so
         [Fact]
         public void EarnHistoryFilterChecksTheDateRange()
         {
@@ -139,7 +137,7 @@ namespace FendaRex.Tests
             Assert.DoesNotContain("transaction(s)", Screen);
         }
 
-        // L8: the preset ranges reach the server's query; closing the popup reloads the list
+        // the preset ranges reach the server's query; closing the popup reloads the list
         [Fact]
         public void EarnHistoryPresetRangeLimitsTheMonths()
         {
@@ -153,7 +151,6 @@ namespace FendaRex.Tests
             Assert.Contains(Month(150) + " | 1 transaction(s) | 500", Run("tap btnX"));
         }
 
-        // L13
         [Fact]
         public void QuaviviaDelightShowsTheInstallBanner()
         {

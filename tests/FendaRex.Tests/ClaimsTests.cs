@@ -57,7 +57,6 @@ namespace FendaRex.Tests
             Run("type Quantity 2");
         }
 
-        // E1
         [Fact]
         public void ClaimPointsCreditsTheValidCouponsOfAtMostEight()
         {
@@ -88,7 +87,6 @@ namespace FendaRex.Tests
             Assert.Contains("100 | Coupon Code: RX10000003 | Part No: AIR-FLT |", Run("tap Ravi Sharma"));
         }
 
-        // E3
         [Fact]
         public void InvoiceClaimSubmitsTheInvoiceWithItsFile()
         {
@@ -105,7 +103,7 @@ namespace FendaRex.Tests
             Assert.Contains("InvoiceNo | INV-0500 | Sale Date | " + DateTime.Today.AddDays(-4).ToString("dd-MMM-yyyy", CultureInfo.InvariantCulture) + " | SKU | EO-1L | Quantity | 2 | Value | 1000", Screen);
         }
 
-        // E3: the server's refusal is shown and the form starts again
+        // the server's refusal is shown and the form starts again
         [Fact]
         public void InvoiceClaimShowsTheServersRefusal()
         {
@@ -118,7 +116,6 @@ namespace FendaRex.Tests
             Assert.Contains("[entry Value] \n", Screen);
         }
 
-        // E4
         [Fact]
         public void InvoiceProductLinesAreAddedOnlyWhenFilledAndCanBeRemoved()
         {
@@ -133,7 +130,6 @@ namespace FendaRex.Tests
             Assert.Single(Regex.Matches(Screen, @"\[picker Product\]"));
         }
 
-        // E5
         [Fact]
         public void InvoiceFilesAreCheckedForTypeAndSizeAndCanBeRemoved()
         {
@@ -156,7 +152,6 @@ namespace FendaRex.Tests
             Assert.Contains("Invoice claimed but file upload failed - Invoice ID : ", Run("tap Submit"));
         }
 
-        // E6
         [Fact]
         public void SalesClaimListsTheSales()
         {
@@ -168,7 +163,7 @@ namespace FendaRex.Tests
             Assert.Contains("[7] " + SaleDay(90) + " | Air Filter | 12 |", Screen);
         }
 
-        // E7: the own claim can still be cancelled after the app starts again on the resumed session
+        // the own claim can still be cancelled after the app starts again on the resumed session
         [Fact]
         public void SalesAreClaimedCancelledAndChallenged()
         {
@@ -186,7 +181,7 @@ namespace FendaRex.Tests
             Assert.Contains(SaleDay(41) + " | Spark Plug | 50 | Challenged\n", Run("tap Challenge"));
         }
 
-        // E8: the end date can't go before the start; Reset then Back shows all sales again
+        // the end date can't go before the start; Reset then Back shows all sales again
         [Fact]
         public void SalesFilterShowsTheChosenStatusAndDates()
         {
@@ -210,7 +205,6 @@ namespace FendaRex.Tests
             Assert.Contains("[list SalesListView] 8 rows", WaitFor("[list SalesListView] 8 rows"));
         }
 
-        // E9
         [Fact]
         public void ClaimApprovalApprovesAndRejectsInvoiceLines()
         {
@@ -232,7 +226,7 @@ namespace FendaRex.Tests
             Assert.Contains("| Rejected | Reject Reason | Product not covered |", Screen);
         }
 
-        // E9: the invoice's files are downloaded into the phone's Downloads folder
+        // the invoice's files are downloaded into the phone's Downloads folder
         [Fact]
         public void ClaimApprovalDownloadsTheInvoiceFiles()
         {
@@ -244,7 +238,6 @@ namespace FendaRex.Tests
             Assert.NotEmpty(Directory.GetFiles(folder, "INV-*.jpg"));
         }
 
-        // E10
         [Fact]
         public void ClaimApprovalChallengesAnInvoiceLine()
         {
@@ -257,7 +250,6 @@ namespace FendaRex.Tests
             Assert.Matches(@"\[image\] Challenged.PNG \| Challenged \| Reject Reason \| Selling User \| \w+ \| Remarks \| Stock mismatch", Screen);
         }
 
-        // E11
         [Fact]
         public void CouponClaimHistoryListsAndSearchesTheClaims()
         {

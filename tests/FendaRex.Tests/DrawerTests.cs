@@ -31,7 +31,6 @@ namespace FendaRex.Tests
         string Html(string webView) =>
             Phone.OnMain(() => (((ContentPage)Phone.VisiblePage).FindByName<WebView>(webView).Source as HtmlWebViewSource)?.Html);
 
-        // B1
         [Fact]
         public void RelaunchResumesTheSessionWithoutLogin()
         {
@@ -42,7 +41,6 @@ namespace FendaRex.Tests
             Assert.DoesNotContain("StartUpPage", Screen);
         }
 
-        // B2
         [Fact]
         public void DrawerShowsTheUserAndTheMenus()
         {
@@ -58,7 +56,6 @@ namespace FendaRex.Tests
                 Assert.Contains("| " + title + "\n", Screen);
         }
 
-        // B3
         [Fact]
         public void GroupSubItemOpensItsPage()
         {
@@ -70,7 +67,6 @@ namespace FendaRex.Tests
             Assert.Contains("Top earners this quarter", Screen);
         }
 
-        // B4
         [Fact]
         public void ExternalLinkOpensOutsideTheApp()
         {
@@ -79,7 +75,6 @@ namespace FendaRex.Tests
             Assert.Contains("[open] https://loyalty-program.example/Contacts/ContactUs", Run("tap Contact Us"));
         }
 
-        // B5
         [Fact]
         public void QuizGameQandAAndPwaOpenInWebPages()
         {
@@ -101,7 +96,6 @@ namespace FendaRex.Tests
             Assert.Contains("[web PwaWebView] https://loyalty-program.example/", Screen);
         }
 
-        // B6
         [Fact]
         public void DrawerLogoutEndsTheSession()
         {
@@ -111,7 +105,6 @@ namespace FendaRex.Tests
             Assert.Contains("=== StartUpPage ===", Relaunch());
         }
 
-        // B6
         [Fact]
         public void BackOnHomeAsksBeforeLoggingOut()
         {
@@ -122,7 +115,6 @@ namespace FendaRex.Tests
             Assert.Contains("=== StartUpPage ===", Run("Yes"));
         }
 
-        // J1
         [Fact]
         public void RedeemRewardsOpensTheMerchandiseCatalogueUnlessOnHold()
         {
@@ -139,7 +131,6 @@ namespace FendaRex.Tests
             Assert.DoesNotContain("Merchandise Market", Run("OK"));
         }
 
-        // J2
         [Fact]
         public void ExperienceOpensTheExperienceCatalogue()
         {
@@ -153,7 +144,6 @@ namespace FendaRex.Tests
             Assert.Contains("name=\"first_name\"value='Prakash'", html);
         }
 
-        // J3
         [Fact]
         public void RedeemPointsShowsTheBalance()
         {
@@ -165,7 +155,6 @@ namespace FendaRex.Tests
             Assert.Contains("You have 1300 points", Screen);
         }
 
-        // J4
         [Fact]
         public void RewardsCatalogueOpensTheSignOnAddress()
         {
@@ -176,7 +165,6 @@ namespace FendaRex.Tests
             Assert.Contains("[web redeemWeb] " + Api.Root + "/v1.0/sso/catalogue/landing", Screen);
         }
 
-        // K1
         [Fact]
         public void ReportsShowTheChartsAndAWeekRange()
         {
@@ -195,7 +183,6 @@ namespace FendaRex.Tests
             Assert.Contains("[date ToDatePicker] " + from.AddDays(6).ToString("yyyy-MM-dd") + "\n", Screen);
         }
 
-        // K2
         [Fact]
         public void EmbeddedReportOpensTheReportPage()
         {

@@ -9,7 +9,6 @@ namespace FendaRex.Tests
 
         int Number(string pattern) => int.Parse(Regex.Match(Screen, pattern).Groups[1].Value);
 
-        // C1
         [Fact]
         public void HomeShowsTheNameProfileCompletenessAndPoints()
         {
@@ -21,7 +20,7 @@ namespace FendaRex.Tests
             Assert.Contains($"Available balance | {balance} | Points earned | {earned} | Points redeemed | {redeemed}", Screen);
         }
 
-        // C1: roles other than retailer and mechanic get no picture point, no progress bar and only the team's earned points
+        // roles other than retailer and mechanic get no picture point, no progress bar and only the team's earned points
         [Fact]
         public void OtherRolesSeeTheirTeamsEarnedPointsAndNoPicturePoint()
         {
@@ -32,7 +31,6 @@ namespace FendaRex.Tests
             Assert.Contains("Redeemed Points\n0\nBalance Points\n0\n", Screen);
         }
 
-        // C2
         [Fact]
         public void HomeListsTheHubTiles()
         {
@@ -50,7 +48,7 @@ namespace FendaRex.Tests
             Assert.Contains("Links | [list] 2 rows | [0] Program terms | [1] Frequently asked questions", Screen);
         }
 
-        // C3: a coupon texted in from the member's phone shows up on Refresh
+        // a coupon texted in from the member's phone shows up on Refresh
         [Fact]
         public async Task RefreshShowsPointsEarnedMeanwhile()
         {
@@ -67,7 +65,6 @@ namespace FendaRex.Tests
             Assert.Contains($"Points earned | {earned + 100}", Screen);
         }
 
-        // C5
         [Fact]
         public void LeagueTilePagesFiveRows()
         {
@@ -80,7 +77,6 @@ namespace FendaRex.Tests
             Assert.Contains("[list ParticipantList] 5 rows | [0] 1 |", Screen);
         }
 
-        // C6
         [Fact]
         public void SelectingAGoalQuestRewardSavesIt()
         {
@@ -93,7 +89,6 @@ namespace FendaRex.Tests
             Assert.Contains("Imran Khan | 1000 |", Screen);
         }
 
-        // C7
         [Fact]
         public void ArticleTileOpensTheArticle()
         {
@@ -103,7 +98,6 @@ namespace FendaRex.Tests
             Assert.Contains("[web ArticleWebView]", Screen);
         }
 
-        // C8
         [Fact]
         public void MyAwardsTileOpensMyAwards()
         {
@@ -112,7 +106,6 @@ namespace FendaRex.Tests
             Assert.Contains("=== My Awards === (MyAwardsPage, back to Home", Screen);
         }
 
-        // C9
         [Fact]
         public void LinksTileOpensTheLinkOutsideTheApp()
         {
@@ -122,7 +115,6 @@ namespace FendaRex.Tests
             Assert.Contains("(HomePage", Screen);
         }
 
-        // C10
         [Fact]
         public void PointsTileOpensTheStatement()
         {
@@ -132,7 +124,6 @@ namespace FendaRex.Tests
             Assert.Matches(@"\[list pointsStatementList\] [1-9]\d* rows", Screen);
         }
 
-        // C11
         [Fact]
         public void ClaimFormTileOpensTheClaimForm()
         {
@@ -142,7 +133,6 @@ namespace FendaRex.Tests
             Assert.Contains("Engine Oil 4L | 10 | Unclaimed | [button] Claim", Screen);
         }
 
-        // C12
         [Fact]
         public void EarnedPointsOpenThePointsHistory()
         {
@@ -153,7 +143,6 @@ namespace FendaRex.Tests
             Assert.Contains("Total Points | " + earned, Screen);
         }
 
-        // C13
         [Fact]
         public void ClaimButtonOpensTheCouponEntry()
         {
@@ -163,7 +152,6 @@ namespace FendaRex.Tests
             Assert.Contains("[entry CouponEntry|Enter a 10 Digit Coupon Code]", Screen);
         }
 
-        // C14
         [Fact]
         public void ViewAllLabelsOpenTheirDetailsPages()
         {
@@ -176,7 +164,6 @@ namespace FendaRex.Tests
             }
         }
 
-        // C15
         [Fact]
         public void ProfileCardOpensTheProfile()
         {
@@ -186,7 +173,6 @@ namespace FendaRex.Tests
             Assert.Contains("[entry FirstNameEntry] Prakash", Screen);
         }
 
-        // L10
         [Fact]
         public void TermsOfUseMustBeAcceptedAfterLogin()
         {

@@ -15,7 +15,6 @@ namespace FendaRex.Tests
             return Run("tap " + title);
         }
 
-        // C4
         [Fact]
         public void HubFromTheDrawerListsItsTiles()
         {
@@ -26,7 +25,7 @@ namespace FendaRex.Tests
             Assert.Contains("League | Top earners this quarter | Rank | Participant | Result | [list ParticipantList] 5 rows | [0] 1 |", Screen);
         }
 
-        // C4: the hub barred for the user's role answers 403
+        // the hub barred for the user's role answers 403
         [Fact]
         public void BarredHubSaysThereIsNoData()
         {
@@ -37,7 +36,6 @@ namespace FendaRex.Tests
             Assert.Matches(@"\[list ComponentListView\] \d+ rows? \(height 0\)", Screen);
         }
 
-        // C5
         [Fact]
         public void HubLeagueTilePagesFiveRows()
         {
@@ -48,7 +46,6 @@ namespace FendaRex.Tests
             Assert.Contains("[list ParticipantList] 5 rows | [0] 1 |", Screen);
         }
 
-        // C9
         [Fact]
         public void HubLinksTileOpensTheLinkOutsideTheApp()
         {
@@ -57,7 +54,6 @@ namespace FendaRex.Tests
             Assert.Contains("[open] https://loyalty-program.example/Contacts/TC", Screen);
         }
 
-        // C10
         [Fact]
         public void HubPointsTileOpensTheStatement()
         {
@@ -66,7 +62,7 @@ namespace FendaRex.Tests
             Assert.Contains("(PointsStatement", Run("tap Click here to view the detailed statement"));
         }
 
-        // C6: a hub's goal-quest rows show each level's target, and picking one saves it
+        // a hub's goal-quest rows show each level's target, and picking one saves it
         [Fact]
         public void HubGoalQuestRowsShowTheTargetsAndSaveTheChosenGoal()
         {
@@ -76,7 +72,6 @@ namespace FendaRex.Tests
             Assert.Contains("[alert] Goal Quest\n    Your selected Goal has been updated successfully", Screen);
         }
 
-        // L11
         [Fact]
         public void HubLeagueTileOpensTheLeagueTable()
         {

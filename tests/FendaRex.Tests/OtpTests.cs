@@ -7,7 +7,7 @@ namespace FendaRex.Tests
     {
         public OtpTests(ApiServer api) : base(api) { }
 
-        // A6, A7, M1: the OTP SMS is read by the Android receiver into the OTP field; a message without '#' is ignored
+        // the OTP SMS is read by the Android receiver into the OTP field; a message without '#' is ignored
         [Fact]
         public void LoginOtpIsReadFromTheSms()
         {

@@ -19,7 +19,6 @@ namespace FendaRex.Tests
             return Run("tap Points Statement");
         }
 
-        // D1
         [Fact]
         public void PointsSummaryShowsTheBalanceEarnedAndRedeemed()
         {
@@ -30,7 +29,6 @@ namespace FendaRex.Tests
             Assert.Contains("(PointsStatement", Run("tap Click here to view the detailed statement"));
         }
 
-        // D2
         [Fact]
         public void PointsStatementListsTheEarnedPoints()
         {
@@ -41,7 +39,6 @@ namespace FendaRex.Tests
             Assert.DoesNotContain("Redeemed:", Screen);
         }
 
-        // D3
         [Fact]
         public void RedeemedTabListsTheRedeemedPoints()
         {
@@ -52,7 +49,6 @@ namespace FendaRex.Tests
             Assert.Contains("Redeemed: Bluetooth speaker | 300", Screen);
         }
 
-        // D4
         [Fact]
         public void StatementSortsByDateDescriptionAndPoints()
         {
@@ -67,7 +63,6 @@ namespace FendaRex.Tests
             Assert.Contains("Welcome bonus on joining | 500", FirstRow());
         }
 
-        // D5
         [Fact]
         public void FilterNarrowsTheStatementAndRefusesAStartAfterTheEnd()
         {
@@ -88,7 +83,6 @@ namespace FendaRex.Tests
             Assert.Contains("Coupon RX20005 claimed | 120", Screen);
         }
 
-        // D6
         [Fact]
         public void PointsHistoryShowsTodayThisWeekAndThisMonth()
         {
@@ -101,7 +95,6 @@ namespace FendaRex.Tests
             Assert.Contains($"Total Points | 1800 | Today | This week | This month | 40 | {week} | {month}", Screen);
         }
 
-        // D7
         [Fact]
         public void EarnHistoryGroupsTheTeamsPointsByMember()
         {
@@ -114,7 +107,6 @@ namespace FendaRex.Tests
             Assert.Contains("40 | Coupon Code: RX20010 | Part No: EO-1L | Transaction Date: " + DateTime.Today.ToString("dd/MM/yyyy"), Screen);
         }
 
-        // D8
         [Fact]
         public void EarnHistoryFilterRefusesAStartAfterTheEndAndFiltersTheHistory()
         {

@@ -21,7 +21,6 @@ namespace FendaRex.Tests
             return Run("tap Change Password");
         }
 
-        // H1
         [Fact]
         public void MyProfileShowsTheUsersDetails()
         {
@@ -34,7 +33,6 @@ namespace FendaRex.Tests
             Assert.Contains("12 Main Road", Screen);
         }
 
-        // H2
         [Fact]
         public void EditedProfileIsSavedAndShownOnHome()
         {
@@ -50,7 +48,7 @@ namespace FendaRex.Tests
             Assert.Contains("[entry EmailIdEntry] deepankar@fendarex.test", Screen);
         }
 
-        // H2: the form's own check, then the server's uniqueness check
+        // the form's own check, then the server's uniqueness check
         [Fact]
         public void ProfileEditRejectsAnInvalidOrTakenEmail()
         {
@@ -66,7 +64,7 @@ namespace FendaRex.Tests
             Assert.Contains("[entry EmailIdEntry] subdist1@fendarex.test", Screen);
         }
 
-        // H2: a removed photo stays removed; a photo from the library is uploaded and shows on Home and, after a restart, in the drawer
+        // a removed photo stays removed; a photo from the library is uploaded and shows on Home and, after a restart, in the drawer
         [Fact]
         public void ProfilePhotoIsRemovedOrUploaded()
         {
@@ -90,7 +88,6 @@ namespace FendaRex.Tests
             Assert.Contains("[image] (StreamImageSource)", Run("menu"));
         }
 
-        // I1
         [Fact]
         public void ChangedPasswordIsNeededAtTheNextLogin()
         {
@@ -103,7 +100,7 @@ namespace FendaRex.Tests
             Assert.Contains("=== Home ===", LogIn("tso1", "Newpass@123"));
         }
 
-        // I1: mismatch on the page; wrong or reused old password from the server
+        // mismatch on the page; wrong or reused old password from the server
         [Fact]
         public void PasswordChangeRejectsMismatchWrongOldAndReusedPassword()
         {
@@ -114,7 +111,6 @@ namespace FendaRex.Tests
             Assert.Contains("The new password cannot be the same as the old password.", ChangePassword("Test@1234", "Test@1234", "Test@1234"));
         }
 
-        // I2
         [Fact]
         public void SecurityQuestionIsChanged()
         {
@@ -128,7 +124,6 @@ namespace FendaRex.Tests
             Assert.Contains("[picker SecurityQuestionPicker]   (options", Screen);
         }
 
-        // I3
         [Fact]
         public void PasswordFieldsShowAndHide()
         {
@@ -140,7 +135,7 @@ namespace FendaRex.Tests
             Assert.Contains("[entry CurrentPasswordEntry] *********", Run("tap PasswordIcon"));
         }
 
-        // I4: the globe on an article list and a CMS page
+        // the globe on an article list and a CMS page
         [Fact]
         public void LanguagePickedFromTheGlobeIsKept()
         {
@@ -158,7 +153,6 @@ namespace FendaRex.Tests
             Assert.Contains("radio_on.png | English", Run("tap icon_globe.png"));
         }
 
-        // A11
         [Fact]
         public void ExpiredPasswordIsChangedAtLogin()
         {
