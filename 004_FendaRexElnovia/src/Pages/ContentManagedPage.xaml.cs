@@ -180,8 +180,8 @@ namespace FendaRex.Elnovia.Pages
                 string IMG_Pattern = "<img";
                 System.Text.RegularExpressions.Match m1 = System.Text.RegularExpressions.Regex.Match(pageHtmlContent, IMG_Pattern);
                 // Counts "<img" without overlap, matching case. For example, two tags give
-                // matchCount = 2. A tag written as "<IMG" is not counted, even though the check at
-                // line 226 passes.
+                // matchCount = 2. A tag written as "<IMG" is not counted, even where the "img" check
+                // above passes.
                 int matchCount = CheckOccurrences(pageHtmlContent, IMG_Pattern);
                 for (int a = 1; a <= matchCount; a++)
                 {
@@ -198,8 +198,8 @@ namespace FendaRex.Elnovia.Pages
 
                     string retVal = pageHtmlContent.Substring(start, (end + endWithImgTag.Length) - start);
 
-                    // Finds the first "http-src=" in the whole page, not inside the tag cut out at
-                    // line 238, so it gets the right address only because each earlier tag is
+                    // Finds the first "http-src=" in the whole page, not inside the tag cut out
+                    // above, so it gets the right address only because each earlier tag is
                     // already replaced. The +1 assumes a double quote straight after the equals
                     // sign.
                     int startIndex = pageHtmlContent.IndexOf("http-src=") + "http-src=".Length + 1; // Adding 1 for the '"' after http-src=

@@ -491,7 +491,7 @@ namespace FendaRex.Elnovia.Pages
 
 
                 ShowHideActivityIndicator(true);
-                // Countries must be loaded before the user details, because line 487 casts
+                // Countries must be loaded before the user details, because the code below casts
                 // CountryPicker.ItemsSource to List<Country> and filters it.
                 await LoadCountriesAsync();
 
