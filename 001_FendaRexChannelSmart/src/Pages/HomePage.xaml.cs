@@ -285,15 +285,15 @@ namespace FendaRex.Elnovia.Pages
                             }
                             else
                             {
-                                var leaguesDivideBy2 = (countOfLeagueItems) / LeagueRecordsPerPage;
+                                var fullLeaguePages = (countOfLeagueItems) / LeagueRecordsPerPage;
 
-                                if (leaguesDivideBy2 > 1)
+                                if (fullLeaguePages > 1)
                                 {
                                     LeagueTotalPageNumber = (countOfLeagueItems) / LeagueRecordsPerPage + 1;
                                 }
                                 else
                                 {
-                                    LeagueTotalPageNumber = leaguesDivideBy2 + 1;
+                                    LeagueTotalPageNumber = fullLeaguePages + 1;
                                 }
                             }
 
