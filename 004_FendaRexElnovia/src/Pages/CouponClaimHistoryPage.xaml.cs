@@ -36,8 +36,7 @@ namespace FendaRex.Elnovia.Pages
                 // on the main thread.
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    var s = lstClaimCouponHistoryValue.items;
-                    lstClaimDetail.ItemsSource = s;
+                    lstClaimDetail.ItemsSource = lstClaimCouponHistoryValue.items;
                     lstClaimDetail.ItemAppearing += async (sender, e) =>
                     {
                         if (lstClaimCouponHistoryValue.items.Count == 0)
@@ -58,8 +57,7 @@ namespace FendaRex.Elnovia.Pages
                                 {
                                     ServiceResponse ContentValue = await App.servicesClient.GetCouponClaimHistory(AppConstants.Settings._searchFilter);
                                     lstClaimCouponHistoryValue = JsonConvert.DeserializeObject<lstClaimCouponHistory>(ContentValue.Content);
-                                    var t = lstClaimCouponHistoryValue.items;
-                                    lstClaimDetail.ItemsSource = t;
+                                    lstClaimDetail.ItemsSource = lstClaimCouponHistoryValue.items;
                                 }
                                 catch (Exception) { }
 
@@ -80,8 +78,7 @@ namespace FendaRex.Elnovia.Pages
             {
                 ServiceResponse res = await App.servicesClient.GetCouponClaimHistory(AppConstants.Settings._searchFilter);
                 var value = JsonConvert.DeserializeObject<lstClaimCouponHistory>(res.Content);
-                var t = value.items;
-                lstClaimDetail.ItemsSource = t;
+                lstClaimDetail.ItemsSource = value.items;
                 lstClaimCouponHistoryValue = value;
             }
             catch (Exception) { }
