@@ -67,14 +67,14 @@ namespace FendaRex.Elnovia.Pages
             chartView.Chart = (chartView.BindingContext as MyPerformancePieChartDisplayModel)?.Chart;
         }
 
-        // The infographic card (HomePageHub.5) takes its chart from its model.
+        // The infographic card (HomePageHub.PerformanceInfographic) takes its chart from its model.
         private void ChartView_BindingContextChanged_2(object sender, EventArgs e)
         {
             var chartView = (ChartView)sender;
             chartView.Chart = (chartView.BindingContext as MyPerformanceInfographicDisplayModel)?.Chart;
         }
 
-        // One carousel page of the message card (HomePageHub.2): teaser image, title and teaser text.
+        // One carousel page of the message card (HomePageHub.CmsMessageTemplates): teaser image, title and teaser text.
         private DataTemplate CreateArticleTemplate()
         {
             return new DataTemplate(() =>
@@ -91,7 +91,7 @@ namespace FendaRex.Elnovia.Pages
             });
         }
 
-        // A league row of the league card (HomePageHub.3): the row template of the header list.
+        // A league row of the league card (HomePageHub.LeagueTemplate): the row template of the header list.
         private object LoadParticipantTemplate() => LeagueParticipantList.ItemTemplate.CreateContent();
 
         // Claim-form cards open nothing, as on the 004 hub pages.

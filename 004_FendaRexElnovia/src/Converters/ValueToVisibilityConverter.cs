@@ -5,7 +5,7 @@ namespace FendaRex.Elnovia.Converters
 {
     /// <summary>
     /// Maps any value to visibility: null hides, a bool passes through, and any other non-null
-    /// value shows. For a GridLength target it gives a row height instead (.2.cs).
+    /// value shows. For a GridLength target it gives a row height instead (ValueToVisibilityConverter.GridLength.cs).
     /// </summary>
     public partial class ValueToVisibilityConverter : IValueConverter
     {

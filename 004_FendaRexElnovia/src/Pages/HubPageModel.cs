@@ -3,7 +3,7 @@ using FreshMvvm;
 namespace FendaRex.Elnovia.Pages
 {
     /// <summary>
-    /// Page model of HubPage (HubPage.11.xaml.cs resolves it through FreshIOC and calls it from
+    /// Page model of HubPage (HubPage.ManagerView.xaml.cs resolves it through FreshIOC and calls it from
     /// OnAppearing).
     /// </summary>
     public class HubPageModel : FreshBasePageModel

@@ -8,7 +8,7 @@ using Xamarin.Forms.Xaml;
 
 namespace FendaRex.Elnovia.Pages
 {    
-    //[XamlCompilation(XamlCompilationOptions.Compile)] one is on HomePage.5
+    //[XamlCompilation(XamlCompilationOptions.Compile)] one is on HomePage.CmsMessageTemplates
     public partial class HomePage : ContentPage, INotifyPropertyChanged
     {
 #if false // repeat: HomePage.xaml.cs has the one constructor, and its Init sets the Title
@@ -22,7 +22,7 @@ namespace FendaRex.Elnovia.Pages
 
         #region MyAwards
 
-#if false // HomePage.2.xaml.cs has these three handlers with their bodies (sour() exists nowhere)
+#if false // HomePage.PagingHandlers.xaml.cs has these three handlers with their bodies (sour() exists nowhere)
         /// <summary>
         /// My Awards component tapped
         /// </summary>          

@@ -7,7 +7,7 @@ using Xamarin.Forms.Xaml;
 
 namespace FendaRex.Elnovia.Pages
 {
-    //[XamlCompilation(XamlCompilationOptions.Compile)] one is on HomePage.5
+    //[XamlCompilation(XamlCompilationOptions.Compile)] one is on HomePage.CmsMessageTemplates
     public partial class HomePage : ContentPage
     {
 #if false // repeat: HomePage.xaml.cs has the one constructor

@@ -79,7 +79,7 @@ namespace FendaRex.Elnovia.Pages
 		}
 
 		/// <summary>
-		/// The league card's participant row (HomePage.7) is the ranking row above.
+		/// The league card's participant row (HomePage.LeagueCard) is the ranking row above.
 		/// </summary>
 		private object CreateLeagueParticipantCell() => CreateRankingItemTemplate().CreateContent();
 

@@ -10,7 +10,7 @@ using Xamarin.Forms.Xaml;
 
 namespace FendaRex.Elnovia.Pages
 {
-    //[XamlCompilation(XamlCompilationOptions.Compile)] one is on HomePage.5
+    //[XamlCompilation(XamlCompilationOptions.Compile)] one is on HomePage.CmsMessageTemplates
     public partial class HomePage : ContentPage
     {
 #if FOREIGN // foreign: consultant grid (ConfigurationService, TableGrid, HomeViewModel: another program's); HomePage.xaml.cs has the one constructor

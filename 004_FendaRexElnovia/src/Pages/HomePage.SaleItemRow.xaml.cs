@@ -10,7 +10,7 @@ using Plugin.Multilingual;
 
 namespace FendaRex.Elnovia.Pages
 {
-    //[XamlCompilation(XamlCompilationOptions.Compile)] one is on HomePage.5
+    //[XamlCompilation(XamlCompilationOptions.Compile)] one is on HomePage.CmsMessageTemplates
     public partial class HomePage : ContentPage, INotifyPropertyChanged
     {
 #if false // repeat: HomePage.xaml.cs has the one constructor (InitializeComponent, BindingContext = this)

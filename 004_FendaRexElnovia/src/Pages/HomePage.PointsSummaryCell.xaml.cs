@@ -17,7 +17,7 @@ using Xamarin.Essentials;
 
 namespace FendaRex.Elnovia.Pages
 {
-    //[XamlCompilation(XamlCompilationOptions.Compile)] one is on HomePage.5
+    //[XamlCompilation(XamlCompilationOptions.Compile)] one is on HomePage.CmsMessageTemplates
     public partial class HomePage : ContentPage
     {
         /// <summary>

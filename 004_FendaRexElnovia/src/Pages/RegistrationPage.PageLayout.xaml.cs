@@ -350,7 +350,7 @@ namespace FendaRex.Elnovia.Pages
             Content = root;
 
             // Wiring: values and messages bind to the page model (FreshMvvm sets it as the
-            // BindingContext), events go to the handlers in RegistrationPage.xaml.cs and .2.
+            // BindingContext), events go to the handlers in RegistrationPage.xaml.cs and RegistrationPage.ShopAddressProofs.xaml.cs.
             var rulesItem = new ToolbarItem { Text = "Rules" };
             rulesItem.Activated += search_Activated;
             ToolbarItems.Add(rulesItem);
