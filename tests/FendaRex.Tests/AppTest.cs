@@ -88,6 +88,8 @@ namespace FendaRex.Tests
             // The app's statics outlive one phone in this process; a newly started app has none of these set.
             Data.EarnHistoryFilterPrefs = null;
             Data.Username = null;
+            Data.userBearerToken = string.Empty;
+            Data.bearerToken = null;
             FendaRex.Elnovia.Models.Global.userdata = new FendaRex.Elnovia.Models.UserData();
             AppConstants.Settings.EarnRange = AppConstants.Settings.EarnFromDate = AppConstants.Settings.EarnToDate = string.Empty;
             AppConstants.Settings.isOTPLogin = false;
@@ -111,6 +113,10 @@ namespace FendaRex.Tests
         }
 
         protected string Run(string command) => Screen = Phone.Run(command);
+
+        /// <summary>The app's settings (Application.Properties) as saved in the phone's data folder.</summary>
+        protected static string SavedSettings() =>
+            File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("PHONE_DATA_DIR"), "properties.json"));
 
         /// <summary>Lets the phone run until the screen shows the text (work the app starts without awaiting it).</summary>
         protected string WaitFor(string text)

@@ -16,6 +16,7 @@ namespace FendaRex.Tests
             Assert.Contains("(LoginPage", Run("tap SIGN IN"));
         }
 
+        // a relaunch signs in again with the saved password, which the plain settings file doesn't hold
         [Fact]
         public void PasswordLoginShowsTheUsersHome()
         {
@@ -23,6 +24,8 @@ namespace FendaRex.Tests
             Assert.Contains("(HomePage", Screen);
             Assert.Contains("Prakash Patil", Screen);
             Assert.Contains("Balance Points", Screen);
+            Assert.Contains("Prakash Patil", Restart());
+            Assert.DoesNotContain("Test@1234", SavedSettings());
         }
 
         [Fact]

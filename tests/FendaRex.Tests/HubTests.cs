@@ -54,11 +54,14 @@ namespace FendaRex.Tests
             Assert.Contains("[open] https://loyalty-program.example/Contacts/TC", Screen);
         }
 
+        // this hub's tile is set to show the earned points and not the redeemed ones
         [Fact]
         public void HubPointsTileOpensTheStatement()
         {
             OpenHub("retailer1", "Rewards Hub");
             Assert.Contains("My Points | Keep claiming to climb the league.", Screen);
+            Assert.Contains("| Points earned | 1800 |", Screen);
+            Assert.DoesNotContain("Points redeemed", Screen);
             Assert.Contains("(PointsStatement", Run("tap Click here to view the detailed statement"));
         }
 

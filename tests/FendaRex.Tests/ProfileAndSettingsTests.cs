@@ -94,6 +94,8 @@ namespace FendaRex.Tests
             OpenFromMenu("tso1", "Security Settings");
             Assert.Contains("Password has been changed Successfully", ChangePassword("Test@1234", "Newpass@123", "Newpass@123"));
             Run("Ok");
+            Run("quit");
+            Assert.DoesNotContain("Newpass@123", SavedSettings());
             Phone.Dispose();
             Assert.Contains("Please enter the valid credentials", LogIn("tso1"));
             Phone.Dispose();

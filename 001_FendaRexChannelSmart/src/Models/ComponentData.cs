@@ -124,6 +124,8 @@ namespace FendaRex.Elnovia.Models
         public bool IsToDisplayAvaliableBalance { get; set; }
         [JsonProperty("IsToDisplayRedemeedPoints")]
         public bool IsToDisplayRedemeedPoints { get; set; }
+        [JsonProperty("IsToDisplayEarnedPoints")]
+        public bool IsToDisplayEarnedPoints { get; set; }
         [JsonProperty("avaliableBalanceLabel")]
         public string AvaliableBalanceLable { get; set; }
         [JsonProperty("earnedPointsLabel")]

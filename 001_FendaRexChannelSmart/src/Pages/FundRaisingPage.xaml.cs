@@ -157,12 +157,19 @@ namespace FendaRex.Elnovia.Pages
                 var _able = JsonConvert.DeserializeObject<PromotionLists>(_getPromotionList.Content);
                 // FirstOrDefault yields null when no contest matches the deep-linked id.
                 objPromotionList = _able.PromotionList.Where(m => m.Id == _promotionId).FirstOrDefault();
+                if (objPromotionList == null)
+                {
+                    Acr.UserDialogs.UserDialogs.Instance.HideLoading();
+                    Acr.UserDialogs.UserDialogs.Instance.Alert("Something went wrong!", "Alert", "Ok");
+                    return;
+                }
                 ProfileImageFetch();
                 imgContestImage.Source = ImageFromBase64(objPromotionList.PromotionPicturePath);
                 GetImageContestPromotionDetails(objPromotionList);
             }
             else
             {
+                Acr.UserDialogs.UserDialogs.Instance.HideLoading();
                 // The server-busy alert is posted to the main thread because this method runs
                 // after an await.
                 Device.BeginInvokeOnMainThread(async () =>
@@ -213,8 +220,8 @@ namespace FendaRex.Elnovia.Pages
         }
 
         /// <summary>
-        /// This is async void, so callers cannot await it. Every exception inside is caught and
-        /// discarded here.
+        /// This is async void, so callers cannot await it. Every exception inside is caught here
+        /// and reported with an alert.
         /// </summary>
         private async void GetImageContestPromotionDetails(PromotionList _PromotionList)
         {
@@ -574,12 +581,11 @@ namespace FendaRex.Elnovia.Pages
 
                         Acr.UserDialogs.UserDialogs.Instance.Alert("Something went wrong!", "Alert", "Ok");
                     }
-                    // The loading indicator is hidden only on the paths where the response was
-                    // non-null.
                     Acr.UserDialogs.UserDialogs.Instance.HideLoading();
                 }
                 else
                 {
+                    Acr.UserDialogs.UserDialogs.Instance.HideLoading();
                     // The alert is marshalled to the main thread because this code can resume off
                     // the UI thread after the await.
                     Device.BeginInvokeOnMainThread(async () =>
@@ -592,6 +598,8 @@ namespace FendaRex.Elnovia.Pages
             }
             catch (Exception)
             {
+                Acr.UserDialogs.UserDialogs.Instance.HideLoading();
+                Acr.UserDialogs.UserDialogs.Instance.Alert("Something went wrong!", "Alert", "Ok");
             }
         }
 

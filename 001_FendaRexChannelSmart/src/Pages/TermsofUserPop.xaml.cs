@@ -53,11 +53,16 @@ namespace FendaRex.Elnovia.Pages
         {
             var responseTnC = await App.servicesClient.updateTncStatus();
 
-            // Local acceptance is recorded only when the server answers OK.
-            if(responseTnC.StatusCode == HttpStatusCode.OK)
+            // Local acceptance is recorded, and the popup closed, only when the server answers OK.
+            if(responseTnC?.StatusCode == HttpStatusCode.OK)
             {
                 Settings.isTnCAccepted = true;
                 Global.userdata.termsAccepted = true;
+            }
+            else
+            {
+                UserDialogs.Instance.Toast("Unable to accept the TnC, please try again");
+                return;
             }
             // The popup is closed on the main thread.
             Device.BeginInvokeOnMainThread(async () =>

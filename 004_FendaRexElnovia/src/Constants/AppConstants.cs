@@ -180,7 +180,7 @@ namespace FendaRex.Elnovia.Constants
             /// <summary>
             /// Page size is fixed at 10 and only the first page is requested.
             /// </summary>
-            public static string MyAwardsFilterServiceTemplate = "/v1.0/myawards/{0}?claimsEndDate={1}&claimsStartDate={2}&itemsPerPage=10&pageNumber=1&salesEndDate={3}&salesStartDate={4}&searchTerm={5}&sortAscending=false&sortField=Date+of+Sale"; // taskid, claimsEndDate, claimsStartDate, salesEndDate, salesStartDate, searchTerm
+            public static string MyAwardsFilterServiceTemplate = "/v1.0/myawards/{0}?claimsEndDate={1}&claimsStartDate={2}&itemsPerPage={6}&pageNumber=1&salesEndDate={3}&salesStartDate={4}&searchTerm={5}&sortAscending=false&sortField=Date+of+Sale"; // taskid, claimsEndDate, claimsStartDate, salesEndDate, salesStartDate, searchTerm, itemsPerPage
             public static string SelectedRewardServiceTemplate = "/v1.0/goalquestpages/selectreward";
 
             public static string MessageArticleListServiceTemplate = "/v1.0/messagepage/view/{0}"; // messagePageId

@@ -111,7 +111,7 @@ namespace FendaRex.Elnovia.Networking
 
         Task<ServiceResponse> MakeSaleClaimAsync(string claimId, string saleId, string ChallengeReason);
 
-        Task<ServiceResponse> GetFilteredMyAwardsDataAsync(string myAwardsId, string userId, MyAwardsFilterSettings prefs);
+        Task<ServiceResponse> GetFilteredMyAwardsDataAsync(string myAwardsId, string userId, MyAwardsFilterSettings prefs, string itemsPerPage);
 
         /// <summary>
         /// itemsPerPage is a string here, while GetPointsStatementList takes an int with a default.

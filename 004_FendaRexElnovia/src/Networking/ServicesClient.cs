@@ -66,6 +66,7 @@ namespace FendaRex.Elnovia.Networking
                 if (Data.bearerToken.ExpiresUtc <= dt)
                 {
                     await RefreshUserBearerToken();
+                    bearerToken = Data.userBearerToken;
                 }
             }
             // Clearing drops any Authorization header another method left on the shared client, so
@@ -75,17 +76,17 @@ namespace FendaRex.Elnovia.Networking
             client.DefaultRequestHeaders.Add("Nexus-Environment-Key", nexusEnvironmentKey);
             if (!string.IsNullOrEmpty(bearerToken))
             {
-                // The header carries the bearerToken argument as it was passed in, not a value
-                // re-read from Data after the refresh above.
+                // After a refresh above, the header carries the new token instead of the argument.
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, bearerToken);
             }
             return await client.GetAsync(uri);
         }
 
         /// <summary>
-        /// Exchanges the stored refresh token for a new token set. Data.bearerToken is replaced
-        /// only when the response parses and holds a non-empty AccessToken. On any error or
-        /// exception the old token stays in place and nothing is reported.
+        /// Exchanges the stored refresh token for a new token set. Data.bearerToken and
+        /// Data.userBearerToken are replaced only when the response parses and holds a non-empty
+        /// AccessToken. On any error or exception the old token stays in place and nothing is
+        /// reported.
         /// </summary>
         private async Task RefreshUserBearerToken()
         {
@@ -112,6 +113,7 @@ namespace FendaRex.Elnovia.Networking
                 if (token != null && !string.IsNullOrEmpty(token.AccessToken))
                 {
                     Data.bearerToken = token;
+                    Data.userBearerToken = token.AccessToken;
                 }
             }
             catch (Exception ex)
@@ -197,8 +199,9 @@ namespace FendaRex.Elnovia.Networking
             }
         }
         /// <summary>
-        /// Repeats the password grant from the credentials saved in App properties. If "Username",
-        /// "Password" or "LoginType" is absent, the indexer throws and the method returns null.
+        /// Repeats the password grant from the credentials saved at login: the password in secure
+        /// storage, the rest in App properties. If "Username" or "LoginType" is absent, the
+        /// indexer throws and the method returns null.
         /// </summary>
         public async Task<ServiceResponse> GetUserBearerTokenAsync()
         {
@@ -211,7 +214,7 @@ namespace FendaRex.Elnovia.Networking
                 data.Add("grant_type", "password");
                 data.Add("client_id", "nexusWeb");
                 data.Add("username", App.Current.Properties["Username"].ToString());
-                data.Add("password", App.Current.Properties["Password"].ToString());
+                data.Add("password", await Xamarin.Essentials.SecureStorage.GetAsync("Password"));
                 data.Add("type", App.Current.Properties["LoginType"].ToString());
                 HttpContent content = new FormUrlEncodedContent(data);
                 var contentText = await content.ReadAsStringAsync();
@@ -885,10 +888,10 @@ namespace FendaRex.Elnovia.Networking
         }
 
         /// <summary>
-        /// Placeholders run: id, claim end, claim start, sale end, sale start, value filter. The
-        /// end date of each pair comes before its start date.
+        /// Placeholders run: id, claim end, claim start, sale end, sale start, value filter, items
+        /// per page. The end date of each pair comes before its start date.
         /// </summary>
-        public async Task<ServiceResponse> GetFilteredMyAwardsDataAsync(string myAwardsId, string userId, MyAwardsFilterSettings prefs)
+        public async Task<ServiceResponse> GetFilteredMyAwardsDataAsync(string myAwardsId, string userId, MyAwardsFilterSettings prefs, string itemsPerPage)
         {
             string id =  "2918e671-66a5-4d0d-85b1-a84800d1e44c";
             try
@@ -901,7 +904,8 @@ namespace FendaRex.Elnovia.Networking
                     prefs.noClaimFilter ? string.Empty : prefs.ClaimStartDate.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"),
                     prefs.noSaleFilter ? string.Empty : prefs.SaleEndDate.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"),
                     prefs.noSaleFilter ? string.Empty : prefs.SaleStartDate.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"),
-                    prefs.ValueFilter
+                    prefs.ValueFilter,
+                    itemsPerPage
                     );
                 Uri uri = new Uri(fullPath);
                 HttpResponseMessage response = await client.GetAsync(uri);
@@ -2079,9 +2083,9 @@ namespace FendaRex.Elnovia.Networking
 
         /// <summary>
         /// Three cases are set by ExpiresUtc. Within the last five minutes before expiry (for
-        /// example, now 09:57 with expiry 10:00), only a refresh is done, and OK comes back with a
-        /// status message instead of the fields. After expiry, and before the five-minute window,
-        /// the fields are fetched. Without a token, OK is returned with empty content.
+        /// example, now 09:57 with expiry 10:00), the token is refreshed before the fields are
+        /// fetched. After expiry, and before the five-minute window, the fields are fetched.
+        /// Without a token, OK is returned with empty content.
         /// </summary>
         public async Task<ServiceResponse> GetInvoiceClaimFields(string GUID)
         {
@@ -2095,7 +2099,10 @@ namespace FendaRex.Elnovia.Networking
                     if (dt >= refreshIn && dt <= Data.bearerToken.ExpiresUtc)
                     {
                         await RefreshUserBearerToken();
-                        responseContent = $"In CheckSessionState. Refreshing at {dt.ToString()}, ExpiresUtc - {Data.bearerToken.ExpiresUtc}";
+                        Uri uri = new Uri(Data.InstanceInfo.ApiInstanceUrl + string.Format(AppConstants.Urls.InvoiceBasedClaimGetFields));
+                        var response = await CreateGetRequest(uri, Data.userBearerToken);
+                        responseContent = await response.Content.ReadAsStringAsync();
+                        return new ServiceResponse(response.StatusCode, responseContent);
                     }
                     else if (Data.bearerToken.ExpiresUtc < dt)
                     {
@@ -2150,6 +2157,7 @@ namespace FendaRex.Elnovia.Networking
                 HttpContent content = new FormUrlEncodedContent(data);
                 var contentText = await content.ReadAsStringAsync();
 
+                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(AppConstants.ApiConstants.AuthenticationSchemeBearer, Data.userBearerToken);
                 HttpResponseMessage response = await client.PutAsync(uri, content);
                 string responseContent = await response.Content.ReadAsStringAsync();
 

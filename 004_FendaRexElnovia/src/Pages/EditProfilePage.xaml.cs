@@ -140,13 +140,13 @@ namespace FendaRex.Elnovia.Pages
                         {
                             var json = JsonConvert.DeserializeObject<dynamic>(cityResponse.Content);
                             List<City> Items = ((JArray)json.cityList).ToObject<List<City>>();
-                            // Cities are compared by CityName against userCity, which LoadAsync
+                            // Cities are compared by CityID against userCity, which LoadAsync
                             // fills from OrgCityId. userCity is set to "" rather than null when
                             // empty, so this branch also runs with "" and finds no city.
                             if (userCity != null)
                             {
-                                CityPicker.ItemsSource = Items.FindAll(sse => sse.CityName == userCity);
-                                CityPicker.SelectedItem = Items.Find(cs => cs.CityName == userCity);
+                                CityPicker.ItemsSource = Items.FindAll(sse => sse.CityID == userCity);
+                                CityPicker.SelectedItem = Items.Find(cs => cs.CityID == userCity);
                             }
                         }
                     }
@@ -262,7 +262,7 @@ namespace FendaRex.Elnovia.Pages
                         // This runs when the image control pulls the stream, not when the source
                         // is assigned.
                         isProfilePictureUpdated = true;
-                        return photo.GetStream();
+                        return new MemoryStream(imgByteData);
                     });
                     ProfilePicImage.Aspect = Aspect.AspectFill;
                     if (isProfilePictureUpdated)
@@ -272,7 +272,7 @@ namespace FendaRex.Elnovia.Pages
                             ShowHideActivityIndicator(true);
                             MemoryStream memoryStream2 = new MemoryStream();
                             // The photo is copied to a byte array before Dispose, because the
-                            // upload needs the bytes after the MediaFile is released.
+                            // upload and the image need the bytes after the MediaFile is released.
                             photo.GetStream().CopyTo(memoryStream2);
                             imgByteData = memoryStream2.ToArray();
 

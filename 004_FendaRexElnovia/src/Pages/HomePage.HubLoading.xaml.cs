@@ -201,10 +201,7 @@ namespace FendaRex.Elnovia.Pages
 
                                 ShowAvailablePoints = component.Data.IsToDisplayAvaliableBalance;
                                 ShowRedeemedPoints = component.Data.IsToDisplayRedemeedPoints;
-                                // The earned-points flag is taken from the redeemed-points
-                                // setting, so earned and redeemed points are shown or hidden
-                                // together.
-                                ShowEarnedPoints = component.Data.IsToDisplayRedemeedPoints;
+                                ShowEarnedPoints = component.Data.IsToDisplayEarnedPoints;
 
                                 #endregion
 

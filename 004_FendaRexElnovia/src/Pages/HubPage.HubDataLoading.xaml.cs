@@ -116,7 +116,7 @@ namespace FendaRex.Elnovia.Pages
                                 // seen.
                                 ShowAvailablePoints = component.Data.IsToDisplayAvaliableBalance;
                                 ShowRedeemedPoints = component.Data.IsToDisplayRedemeedPoints;
-                                ShowEarnedPoints = component.Data.IsToDisplayRedemeedPoints;
+                                ShowEarnedPoints = component.Data.IsToDisplayEarnedPoints;
                                
                                 try
                                 {

@@ -34,9 +34,9 @@ namespace FendaRex.Elnovia.Pages
             mobilecheck.IsChecked = false;
         }
 
-        private void LoginButton_Clicked(object sender, EventArgs e)
+        private async void LoginButton_Clicked(object sender, EventArgs e)
         {
-            App.Current.Properties["Password"] = PasswordEntry.Text;
+            await Xamarin.Essentials.SecureStorage.SetAsync("Password", PasswordEntry.Text ?? string.Empty);
         }
 
         protected override void OnAppearing()
@@ -319,55 +319,63 @@ namespace FendaRex.Elnovia.Pages
                 AppConstants.Settings.isOTPLogin = true;
 
                 UserDialogs.Instance.ShowLoading("Validating entered data..", MaskType.Gradient);
-                AppConstants.Settings.loginMode = "login";
-                var response1 = await App.servicesClient.GetUserAccountDetails(UsernameEntry.Text.Trim(), AppConstants.Settings.LoginType);
-                if (response1.StatusCode == HttpStatusCode.OK)
+                try
                 {
-                    var UserdObj = JsonConvert.DeserializeObject<AcctDetails>(response1.Content.ToString());
-                    if (UserdObj != null)
+                    AppConstants.Settings.loginMode = "login";
+                    var response1 = await App.servicesClient.GetUserAccountDetails(UsernameEntry.Text.Trim(), AppConstants.Settings.LoginType);
+                    if (response1.StatusCode == HttpStatusCode.OK)
                     {
-                        Global.userdata.id = UserdObj.id.ToString();
-                        UserDialogs.Instance.Toast($"Info:Your Your registered mobile number is {UserdObj.mobilePhoneNumber} and email id is {UserdObj.emailAddress}", TimeSpan.FromSeconds(5));
-                        UserDialogs.Instance.HideLoading();
-                        pageModel.LoginButtonText = "Send OTP";
-                        PasswordPromptLabel.Text = "Enter OTP";
+                        var UserdObj = JsonConvert.DeserializeObject<AcctDetails>(response1.Content.ToString());
+                        if (UserdObj != null)
+                        {
+                            Global.userdata.id = UserdObj.id.ToString();
+                            UserDialogs.Instance.Toast($"Info:Your Your registered mobile number is {UserdObj.mobilePhoneNumber} and email id is {UserdObj.emailAddress}", TimeSpan.FromSeconds(5));
+                            UserDialogs.Instance.HideLoading();
+                            pageModel.LoginButtonText = "Send OTP";
+                            PasswordPromptLabel.Text = "Enter OTP";
+                        }
                     }
-                }
-                else if (response1.StatusCode == HttpStatusCode.BadRequest)
-                {
-                    OTPCheck.IsChecked = false;
-                    var ErrorResponse = JsonConvert.DeserializeObject<ValidateErrorResponse>(response1.Content);
-                    if (ErrorResponse.ModelState.UserInvalid != null)
+                    else if (response1.StatusCode == HttpStatusCode.BadRequest)
                     {
-                        UserDialogs.Instance.HideLoading();
-                        UserDialogs.Instance.Toast("The username is invalid", TimeSpan.FromSeconds(3));
-                    }
-                    else if (ErrorResponse.ModelState.MobileInvalid != null)
-                    {
-                        UserDialogs.Instance.HideLoading();
-                        UserDialogs.Instance.Toast("The mobile number is invalid", TimeSpan.FromSeconds(3));
-                    }
-                    else if (ErrorResponse.ModelState.EmailInvalid != null)
-                    {
-                        UserDialogs.Instance.HideLoading();
-                        UserDialogs.Instance.Toast("The Email is Invalid", TimeSpan.FromSeconds(3));
-                    }
-                    else if (ErrorResponse.ModelState.ParticipantNotActivated != null)
-                    {
-                        UserDialogs.Instance.HideLoading();
-                        UserDialogs.Instance.Toast("The User account is not Activated", TimeSpan.FromSeconds(3));
+                        OTPCheck.IsChecked = false;
+                        var ErrorResponse = JsonConvert.DeserializeObject<ValidateErrorResponse>(response1.Content);
+                        if (ErrorResponse.ModelState.UserInvalid != null)
+                        {
+                            UserDialogs.Instance.HideLoading();
+                            UserDialogs.Instance.Toast("The username is invalid", TimeSpan.FromSeconds(3));
+                        }
+                        else if (ErrorResponse.ModelState.MobileInvalid != null)
+                        {
+                            UserDialogs.Instance.HideLoading();
+                            UserDialogs.Instance.Toast("The mobile number is invalid", TimeSpan.FromSeconds(3));
+                        }
+                        else if (ErrorResponse.ModelState.EmailInvalid != null)
+                        {
+                            UserDialogs.Instance.HideLoading();
+                            UserDialogs.Instance.Toast("The Email is Invalid", TimeSpan.FromSeconds(3));
+                        }
+                        else if (ErrorResponse.ModelState.ParticipantNotActivated != null)
+                        {
+                            UserDialogs.Instance.HideLoading();
+                            UserDialogs.Instance.Toast("The User account is not Activated", TimeSpan.FromSeconds(3));
+                        }
+                        else
+                        {
+                            UserDialogs.Instance.HideLoading();
+                            UserDialogs.Instance.Toast("Please check all fields", TimeSpan.FromSeconds(3));
+                        }
                     }
                     else
                     {
+                        OTPCheck.IsChecked = false;
                         UserDialogs.Instance.HideLoading();
                         UserDialogs.Instance.Toast("Please check all fields", TimeSpan.FromSeconds(3));
                     }
                 }
-                else
+                catch (Exception)
                 {
-                    OTPCheck.IsChecked = false;
+                    UserDialogs.Instance.Toast("Something went wrong, please check all fields and try again..", TimeSpan.FromSeconds(3));
                     UserDialogs.Instance.HideLoading();
-                    UserDialogs.Instance.Toast("Please check all fields", TimeSpan.FromSeconds(3));
                 }
             }
         }
@@ -438,50 +446,58 @@ namespace FendaRex.Elnovia.Pages
 
             Task.Run(async () =>
             {
-                var response = await App.servicesClient.SendOTPAsync();
+                try
+                {
+                    var response = await App.servicesClient.SendOTPAsync();
 
-                if (response.StatusCode == System.Net.HttpStatusCode.OK)
-                {
-                    var OTPObj = JsonConvert.DeserializeObject<OTPResponse>(response.Content.ToString());
-                    AppConstants.Settings.referenceID = OTPObj.referenceID;
-                    Device.BeginInvokeOnMainThread(() =>
+                    if (response.StatusCode == System.Net.HttpStatusCode.OK)
                     {
-                        pageModel.LoginButtonText = "Login";
-                        pageModel.IsLoginInProgress = false;
-                        PasswordPromptLabel.Text = "Enter OTP";
-                        UserDialogs.Instance.HideLoading();
-                        UserDialogs.Instance.Toast("OTP sent succesfully!");
-                    });
-                }
-                else if (response.StatusCode == System.Net.HttpStatusCode.BadRequest)
-                {
-                    var ErrorResponse = JsonConvert.DeserializeObject<ValidateErrorResponse>(response.Content);
-                    if (ErrorResponse.ModelState.UserInvalid != null)
-                    {
-                        UserDialogs.Instance.HideLoading();
-                        UserDialogs.Instance.Toast("Username is Invalid", TimeSpan.FromSeconds(3));
+                        var OTPObj = JsonConvert.DeserializeObject<OTPResponse>(response.Content.ToString());
+                        AppConstants.Settings.referenceID = OTPObj.referenceID;
+                        Device.BeginInvokeOnMainThread(() =>
+                        {
+                            pageModel.LoginButtonText = "Login";
+                            pageModel.IsLoginInProgress = false;
+                            PasswordPromptLabel.Text = "Enter OTP";
+                            UserDialogs.Instance.HideLoading();
+                            UserDialogs.Instance.Toast("OTP sent succesfully!");
+                        });
                     }
-                    else if (ErrorResponse.ModelState.MobileInvalid != null)
+                    else if (response.StatusCode == System.Net.HttpStatusCode.BadRequest)
                     {
-                        UserDialogs.Instance.HideLoading();
-                        UserDialogs.Instance.Toast("Mobile number is Invalid", TimeSpan.FromSeconds(3));
-                    }
-                    else if (ErrorResponse.ModelState.EmailInvalid != null)
-                    {
-                        UserDialogs.Instance.HideLoading();
-                        UserDialogs.Instance.Toast("Email Id is Invalid", TimeSpan.FromSeconds(3));
+                        var ErrorResponse = JsonConvert.DeserializeObject<ValidateErrorResponse>(response.Content);
+                        if (ErrorResponse.ModelState.UserInvalid != null)
+                        {
+                            UserDialogs.Instance.HideLoading();
+                            UserDialogs.Instance.Toast("Username is Invalid", TimeSpan.FromSeconds(3));
+                        }
+                        else if (ErrorResponse.ModelState.MobileInvalid != null)
+                        {
+                            UserDialogs.Instance.HideLoading();
+                            UserDialogs.Instance.Toast("Mobile number is Invalid", TimeSpan.FromSeconds(3));
+                        }
+                        else if (ErrorResponse.ModelState.EmailInvalid != null)
+                        {
+                            UserDialogs.Instance.HideLoading();
+                            UserDialogs.Instance.Toast("Email Id is Invalid", TimeSpan.FromSeconds(3));
+                        }
+                        else
+                        {
+                            UserDialogs.Instance.HideLoading();
+                            UserDialogs.Instance.Toast("Please check all fields", TimeSpan.FromSeconds(3));
+                        }
                     }
                     else
                     {
                         UserDialogs.Instance.HideLoading();
-                        UserDialogs.Instance.Toast("Please check all fields", TimeSpan.FromSeconds(3));
+                        UserDialogs.Instance.Toast(new ToastConfig("Please check all fields") { Position = ToastConfig.DefaultPosition, Duration = ToastConfig.DefaultDuration });
+
                     }
                 }
-                else
+                catch (Exception)
                 {
                     UserDialogs.Instance.HideLoading();
-                    UserDialogs.Instance.Toast(new ToastConfig("Please check all fields") { Position = ToastConfig.DefaultPosition, Duration = ToastConfig.DefaultDuration });
-
+                    UserDialogs.Instance.Toast("Something went wrong, please check all fields and try again..", TimeSpan.FromSeconds(3));
                 }
 
 

@@ -292,7 +292,7 @@ namespace FendaRex.Elnovia.Pages
         {
             IsDataFetchInProgress = true;
 
-            var response = await App.servicesClient.GetFilteredMyAwardsDataAsync(model.Id, Global.userdata.id, prefs);
+            var response = await App.servicesClient.GetFilteredMyAwardsDataAsync(model.Id, Global.userdata.id, prefs, TotalItemsPerPage.ToString());
 
             if (response != null)
             {

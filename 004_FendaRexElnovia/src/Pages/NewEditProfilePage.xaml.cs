@@ -455,7 +455,7 @@ namespace FendaRex.Elnovia.Pages
 					// The stream factory runs lazily when the image is rendered, so the updated
 					// flag is set here for the upload just below.
 					isProfilePictureUpdated = true;
-					ProfilePicImage.Source = ImageSource.FromStream(() => photo.GetStream());
+					ProfilePicImage.Source = ImageSource.FromStream(() => new MemoryStream(imgByteData));
 					ProfilePicImage.Aspect = Aspect.AspectFill;
 					if (isProfilePictureUpdated)
 					{
@@ -463,9 +463,8 @@ namespace FendaRex.Elnovia.Pages
 						{
 							ShowHideActivityIndicator(true);
 							MemoryStream s = new MemoryStream();
-							// A second stream is opened from the media file, so the upload does
-							// not depend on the one the image control consumes. The file is
-							// disposed only after the bytes are copied.
+							// The photo is copied to the bytes that the upload and the image
+							// control both read, so the file can be disposed after the copy.
 							photo.GetStream().CopyTo(s);
 							imgByteData = s.ToArray();
 							photo.Dispose();

@@ -493,7 +493,7 @@ namespace FendaRex.Elnovia.Pages
                     pageModel.ProfileImageValidityMessage = string.Empty;
                     ProfilePicImage.Source = ImageSource.FromStream(() =>
                     {
-                        return photo.GetStream();
+                        return new MemoryStream(pageModel.imgByteData);
                     });
                     ProfilePicImage.Aspect = Aspect.AspectFill;
                     try

@@ -60,7 +60,7 @@ namespace FendaRex.Elnovia.Pages
                     if (changePasswordResponse.StatusCode.Equals(HttpStatusCode.OK))
                     {
                         await DisplayAlert("Success", "Password has been changed Successfully", "Ok");
-                        App.Current.Properties["Password"] = ConfirmNewPasswordEntry.Text;
+                        await Xamarin.Essentials.SecureStorage.SetAsync("Password", ConfirmNewPasswordEntry.Text);
                         this.CurrentPasswordEntry.Text = "";
                         this.NewPasswordEntry.Text = "";
                         this.ConfirmNewPasswordEntry.Text = "";
