@@ -2099,12 +2099,10 @@ namespace FendaRex.Elnovia.Networking
                     if (dt >= refreshIn && dt <= Data.bearerToken.ExpiresUtc)
                     {
                         await RefreshUserBearerToken();
-                        Uri uri = new Uri(Data.InstanceInfo.ApiInstanceUrl + string.Format(AppConstants.Urls.InvoiceBasedClaimGetFields));
-                        var response = await CreateGetRequest(uri, Data.userBearerToken);
-                        responseContent = await response.Content.ReadAsStringAsync();
-                        return new ServiceResponse(response.StatusCode, responseContent);
                     }
-                    else if (Data.bearerToken.ExpiresUtc < dt)
+                    // A token in that window has not expired, refreshed or not, so the last
+                    // branch below fetches the fields.
+                    if (Data.bearerToken.ExpiresUtc < dt)
                     {
                         Uri uri = new Uri(Data.InstanceInfo.ApiInstanceUrl + string.Format(AppConstants.Urls.InvoiceBasedClaimGetFields));
                         HttpResponseMessage response1 = await CreateGetRequest(uri, Data.userBearerToken);
