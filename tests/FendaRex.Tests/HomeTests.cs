@@ -1,4 +1,6 @@
 using System.Text.RegularExpressions;
+using FendaRex.Elnovia.Models;
+using FendaRex.Elnovia.Pages;
 using Xunit;
 
 namespace FendaRex.Tests
@@ -41,7 +43,9 @@ namespace FendaRex.Tests
             Assert.Contains("Message Page | [list] 3 rows", Screen);
             Assert.Contains("Double points on engine oil this month", Screen);
             Assert.Contains("League | Top earners this quarter | Rank | Participant | Result | [list ParticipantList] 5 rows | [0] 1 | Prakash Patil", Screen);
-            Assert.Contains("Festive Sales Drive | [ChartView]", Screen);
+            Assert.Contains("Festive Sales Drive | [ChartView] | 70%", Screen);
+            // the gauge's ring is the target that the percentage is taken of, and the arc what was achieved
+            Assert.Equal(new[] { 1000f, 700f }, Phone.OnMain(() => ((HomePage)Phone.VisiblePage).HubItems.OfType<MyPerformancePieChartDisplayModel>().Single().Chart.Entries.Select(e => e.Value).ToArray()));
             Assert.Contains("Goal Quest | [list] 3 rows | [0] 1 | 500", Screen);
             Assert.Matches(@"My Awards \|.*\[list MyAwardsSalesList\] [1-5] rows? \| \[0\]", Screen);
             Assert.Contains("Claim Form | Date | Product | Quantity | [list SalesList] 5 rows", Screen);

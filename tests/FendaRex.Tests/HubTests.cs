@@ -1,3 +1,5 @@
+using FendaRex.Elnovia.Models;
+using FendaRex.Elnovia.Pages;
 using Xunit;
 
 namespace FendaRex.Tests
@@ -63,6 +65,15 @@ namespace FendaRex.Tests
             Assert.Contains("| Points earned | 1800 |", Screen);
             Assert.DoesNotContain("Points redeemed", Screen);
             Assert.Contains("(PointsStatement", Run("tap Click here to view the detailed statement"));
+        }
+
+        // a hub's performance gauge is drawn against the target that its percentage is taken of
+        [Fact]
+        public void HubPerformanceGaugeUsesTheTargetOfItsPercentage()
+        {
+            OpenHub("retailer1", "Rewards Hub");
+            Assert.Contains("Festive Sales Drive | [ChartView] | 70%", Screen);
+            Assert.Equal(new[] { 1000f, 700f }, Phone.OnMain(() => ((HubPage)Phone.VisiblePage).HubItems.OfType<MyPerformancePieChartDisplayModel>().Single().Chart.Entries.Select(e => e.Value).ToArray()));
         }
 
         // a hub's goal-quest rows show each level's target, and picking one saves it

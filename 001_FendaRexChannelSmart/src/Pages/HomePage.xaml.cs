@@ -360,9 +360,10 @@ namespace FendaRex.Elnovia.Pages
                                         break;
                                     }
                                 }
+                                data.Target = (long)targetTarget;
 
-                                // Achieved is capped at the first target, not at the one picked
-                                // above. The caps only affect the displayed value and the gauge.
+                                // Achieved is capped at the target picked above. The caps only
+                                // affect the displayed value and the gauge.
                                 if (data.Achieved > data.Target)
                                 {
                                     data.Achieved = data.Target;

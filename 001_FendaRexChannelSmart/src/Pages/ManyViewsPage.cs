@@ -514,7 +514,7 @@ namespace FendaRex.Elnovia.Pages
                 headerView = new DataTemplate(() => new ListView
                 {
                     Footer = "",
-                    HeightRequest = EarnedHeader.transactionList.Count * 1.5,
+                    HeightRequest = EarnedHeader.transactionList.Count * 25 + (EarnedHeader.transactionList.Count * 19) + 30,
                     HasUnevenRows = true,
                     Header = headerGrid,
                     ItemTemplate = gridRecords,

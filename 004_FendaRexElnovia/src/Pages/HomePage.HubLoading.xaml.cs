@@ -568,10 +568,11 @@ namespace FendaRex.Elnovia.Pages
                                             break;
                                         }
                                     }
+                                    performanceModel.Target = (long)nextTarget;
 
-                                    // Caps the gauge value at the first target so the achieved
-                                    // segment cannot exceed the target segment. The percentage
-                                    // still uses the raw value.
+                                    // Caps the gauge value at the target picked above so the
+                                    // achieved segment cannot exceed the target segment. The
+                                    // percentage still uses the raw value.
                                     if (performanceModel.Achieved > performanceModel.Target)
                                     {
                                         performanceModel.Achieved = performanceModel.Target;

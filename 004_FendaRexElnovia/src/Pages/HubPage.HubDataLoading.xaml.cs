@@ -419,6 +419,7 @@ namespace FendaRex.Elnovia.Pages
                                             break;
                                         }
                                     }
+                                    myPerfPieObj.Target = (long)newTargetBen;
 
                                     // The gauge entries are Target and Achieved, so capping
                                     // Achieved at Target keeps the filled part from growing past
